@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class M6EggOrItem : GetOrSetItem
+{
+	public override void SmoothHandle()
+	{
+		base.SmoothHandle();
+		Window_Chat.SetFinishCallBack(() =>
+				{
+					GameManager.Instance.GoTo(6,true);
+					GameDataManager.SaveSetting("Mission6Finish","6");
+				});
+
+	}
+
+}

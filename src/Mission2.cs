@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 章节2
+/// </summary>
+public class Mission2 : MissionBase
+{
+    public override void Init(MissionName Name)
+    {
+        base.Init(Name);
+        Window_Chat.ChargeStartChat("2", null, true);
+    }
+
+    public void Btn_Next()
+    {
+        GameManager.Instance.GoTo(2, true);
+        GameDataManager.SaveSetting("Mission2Finish", "1");
+    }
+
+}

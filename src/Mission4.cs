@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class Mission4 : MissionBase
+{
+    public Text m_computersContet;
+
+    public override void InitOperation()
+    {
+        base.InitOperation();
+        Window_Chat.ChargeStartChat("5");
+
+
+    }
+    public void Btn_Next()
+    {
+     
+        GameManager.Instance.GoTo(4);
+        GameDataManager.SaveSetting("Mission4Finish", "4");
+    }
+
+}

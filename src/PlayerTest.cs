@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayerTest : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	void Update () {
+		
+	}
+}

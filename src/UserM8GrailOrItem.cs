@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+public class UserM8GrailOrItem : GetOrSetItem
+{
+    public override void SmoothHandle()
+    {
+        base.SmoothHandle();
+        Window_Chat.ChargeStartChat("12");
+        Window_Chat.SetFinishCallBack(delegate ()
+        {
+            GameManager.Instance.GoTo(8);
+            GameDataManager.SaveSetting("Mission8Finish", "8");
+        });
+    }
+}
