@@ -54,6 +54,7 @@ public enum WindowName
     Window_Pause = 7,           //暂停
     Window_Aprise = 8,          //评价
     Window_AlreadyBuyTip = 9,
+    Window_Tips = 10,
 }
 
 public enum ItemType

@@ -30,7 +30,7 @@ public class ComponentLockChat : MonoBehaviour
             yield return 0;
         }
 
-        Window_Chat.ChargeStartChat(m_ParagraphId, null, true);
+        Window_Chat.ChargeStartChat(m_ParagraphId, (System.Action)null, true);
         enabled = false;
     }
 }

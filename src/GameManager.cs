@@ -40,6 +40,7 @@ public class GameManager : MonoBehaviour
         MissionManager.Instance.Init();
         SoundManager.Instance.Init();
         LanguageManager.Instance.Init();
+        IAPManager.Instance.Init();
         ServerBackInfo();
 
         WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);

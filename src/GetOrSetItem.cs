@@ -222,7 +222,7 @@ public class GetOrSetItem : OperationBase, IPointerClickHandler
         // delegate, which Unity does not serialize, so it has to be set from code.
         if (!string.IsNullOrEmpty(m_DramaTextId))
         {
-            Window_Chat.ChargeStartChat(m_DramaTextId, null, true);
+            Window_Chat.ChargeStartChat(m_DramaTextId, (System.Action)null, true);
             Window_Chat.SetFinishCallBack(m_DramaFinishedCallBack);
         }
         if (m_closePop)

@@ -25,6 +25,10 @@ public class IAPManager : IStoreListener
 
     internal bool m_IsPurchasing;
 
+    public Common.IAPConfig IAP_Config = new Common.IAPConfig();
+    private System.Action<bool, string> m_BuyCallBack; //购买结果回调 (它发放产品)
+    private string m_BuyProductId;
+
     public void Init()
     {
         var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
@@ -58,6 +62,32 @@ public class IAPManager : IStoreListener
         CoroutineManager.Instance.AddCoroutine("PurchaseFailed", PurchaseFailed(30));
 
         m_controller.InitiatePurchase(ProductId);
+    }
+
+    /// <summary>
+    /// 购买产品, 结果交给回调: true 由回调发放产品
+    /// </summary>
+    public void BuyProduct(string ProductId, System.Action<bool, string> callBack)
+    {
+        m_BuyCallBack = callBack;
+        m_BuyProductId = ProductId;
+        if (!m_Inited)
+        {
+            Init();
+            BuyResult(false, ProductId);
+            return;
+        }
+        BuyProduct(ProductId);
+    }
+
+    private bool BuyResult(bool isSuss, string ProductId)
+    {
+        System.Action<bool, string> CallBack = m_BuyCallBack;
+        if (CallBack == null || ProductId != m_BuyProductId)
+            return false;
+        m_BuyCallBack = null;
+        CallBack(isSuss, ProductId);
+        return true;
     }
 
     public string GetProdectPrice(string ProductId)
@@ -130,6 +160,12 @@ public class IAPManager : IStoreListener
     PurchaseProcessingResult IStoreListener.ProcessPurchase(PurchaseEventArgs e)
     {
         CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
+        if (BuyResult(true, e.purchasedProduct.definition.id))
+        {//回调已发放
+            UIRoot.Instance.CloseLoading(false);
+            CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
+            return PurchaseProcessingResult.Complete;
+        }
         ProductName Name = (ProductName)Enum.Parse(typeof(ProductName), e.purchasedProduct.definition.id);
         int GiveGoldValue = (int)Name;
         //购买成功
@@ -149,6 +185,7 @@ public class IAPManager : IStoreListener
         //购买失败
         CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
         UIRoot.Instance.CloseLoading(false);
+        BuyResult(false, m_BuyProductId);
     }
 
     private IEnumerator PurchaseFailed(float time)
@@ -156,6 +193,7 @@ public class IAPManager : IStoreListener
         yield return new WaitForSeconds(time);
         UIRoot.Instance.CloseLoading(false);
         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowConnectionFailed();
+        BuyResult(false, m_BuyProductId);
 
     }
 

@@ -9,7 +9,7 @@ public class Mission2 : MissionBase
     public override void Init(MissionName Name)
     {
         base.Init(Name);
-        Window_Chat.ChargeStartChat("2", null, true);
+        Window_Chat.ChargeStartChat("2", (System.Action)null, true);
     }
 
     public void Btn_Next()

@@ -14,7 +14,7 @@ public class Mission5 : MissionBase {
 
     public override void InitOperation() {
         base.InitOperation();
-        Window_Chat.ChargeStartChat("6", null, true);
+        Window_Chat.ChargeStartChat("6", (System.Action)null, true);
     }
 
     public void Btn_Next() {

@@ -62,7 +62,7 @@ public class Mission6 : MissionBase
 
 	public void IllustrationComplete()
 	{
-		Window_Chat.ChargeStartChat("7", null, true);
+		Window_Chat.ChargeStartChat("7", (System.Action)null, true);
 		Ad_Manager.Instance.ShowInterstitialAd();
 	}
 

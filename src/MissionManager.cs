@@ -225,7 +225,7 @@ public class MissionManager : MonoBehaviour
 
     public void ClosePop()
     {
-        if (!GameDataManager.GetQuidData("guidGetM1Code") && m_MissionNow.m_MissionName == MissionName.Mission_0)
+        if (!GameDataManager.GetQuidData("guidGetM1Code") && m_MissionNow.m_MissionName == MissionName.Mission1)
         {
             Window_Chat.ChargeStartChat("guid9", () => { });
             return;

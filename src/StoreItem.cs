@@ -41,13 +41,13 @@ public class StoreItem : MonoBehaviour
     private void LanguageTitle()
     {
         string strTitle = LanguageManager.Instance.GetText("204");
-        int goldnum = IAP_Manager.Instance.IAP_Config.GetBuyNumByProduct_ID(productId);
+        int goldnum = IAPManager.Instance.IAP_Config.GetBuyNumByProduct_ID(productId);
         mTitle.text = strTitle.Replace("[num]", goldnum.ToString());
     }
 
     public void RefreshPrice()
     {
-        mPrice.text = IAP_Manager.Instance.GetProdectPrice(productId);
+        mPrice.text = IAPManager.Instance.GetProdectPrice(productId);
     }
 
     void Update()
@@ -69,12 +69,12 @@ public class StoreItem : MonoBehaviour
     private void BuyProduct()
     {
 
-        IAP_Manager.Instance.BuyProduct(productId, (isSuss, pid) =>
+        IAPManager.Instance.BuyProduct(productId, (isSuss, pid) =>
         {
             var pro = pid;
             if (isSuss)
             {
-                IAPConfig config = IAP_Manager.Instance.IAP_Config;
+                IAPConfig config = IAPManager.Instance.IAP_Config;
                 int buynum = config.GetBuyNumByProduct_ID(pid);
                 if (buynum < 0)
                 {
@@ -95,7 +95,7 @@ public class StoreItem : MonoBehaviour
                         gameObject.SetActive(false);
                     }
 
-                    int coinnum = IAP_Manager.Instance.IAP_Config.GetBuyNumByProduct_ID(pid);
+                    int coinnum = IAPManager.Instance.IAP_Config.GetBuyNumByProduct_ID(pid);
                     Debug.LogError("------购买成功-------"+ coinnum);
                     WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowRewardGold(coinnum);
                 }

@@ -177,7 +177,7 @@ public class Window_Start : WindowBase
     public void Btn_Restore()
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
-        IAP_Manager.Instance.RestoreTransaction();
+        IAPManager.Instance.RestoreTransaction();
     }//内购还原功能
 
     public void Btn_MissionNext(int value)

@@ -158,7 +158,7 @@ public class Window_Store : WindowBase
         {
             // Enum names serve as store product ids, in the same order as the titles; the loop is
             // bounded by the title array, so the price array must be at least as long.
-            m_ProductPriceText[i].text = IAP_Manager.Instance.GetProdectPrice(Products[i]);
+            m_ProductPriceText[i].text = IAPManager.Instance.GetProdectPrice(Products[i]);
         }
     }
 
