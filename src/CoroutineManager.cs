@@ -60,9 +60,11 @@ public class CoroutineManager : MonoBehaviour
         }
     }
 
+    //逐步驱动: 停掉它就停掉整个协程 (a yielded IEnumerator would run on its own)
     private IEnumerator Run(string name, IEnumerator routine)
     {
-        yield return routine;
+        while (routine.MoveNext())
+            yield return routine.Current;
         m_Coroutines.Remove(name);
     }
 }

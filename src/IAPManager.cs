@@ -128,6 +128,7 @@ public class IAPManager : IStoreListener
             {
                 UIRoot.Instance.ShowFloatingText(TextID.RestoreFailed);
             }
+            CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
             UIRoot.Instance.CloseLoading(false);
             CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
         });

@@ -40,7 +40,7 @@ public class JigsawLock : LockBase
     public override void LockReset() {
         for (int i = 0; i < m_MyKey.Length; i++) {
             m_MyKey[i] = m_initKey[i];
-            m_Triggers[i].sprite = m_Sprites[m_Key[i]];
+            m_Triggers[i].sprite = m_Sprites[m_initKey[i]];
         }
     }
 

@@ -1,7 +1,7 @@
 /*
  * A picture story bound on a mission: its frames (m_IllustrationImage) show in turn while their
- * subtitles type out; a tap finishes the typing or goes on; past the last frame it closes, is saved as
- * watched (it does not play again in that mission's save) and calls the complete action.
+ * subtitles type out; a tap finishes the typing or goes on; past the last frame it closes and calls
+ * the complete action.
  */
 using DG.Tweening;
 using UnityEngine;
@@ -29,11 +29,6 @@ public class Window_Illustration : MonoBehaviour
     protected System.Action m_CompleteAction;
     private bool m_StartPending;
 
-    string WatchKey
-    {
-        get { return "WatchIllustration" + gameObject.name; }
-    }
-
     public void SetCompleteAction(System.Action Action)
     {
         m_CompleteAction = Action;
@@ -41,11 +36,6 @@ public class Window_Illustration : MonoBehaviour
 
     public void Open()
     {
-        if (GameDataManager.GetOpreationData(WatchKey))
-        {
-            gameObject.SetActive(false);
-            return;
-        }
         gameObject.SetActive(true);
         transform.SetAsLastSibling();
         if (!string.IsNullOrEmpty(m_beginTextId))
@@ -155,14 +145,13 @@ public class Window_Illustration : MonoBehaviour
     }
 
     /// <summary>
-    /// 结束：关闭，记为已看，回调
+    /// 结束：关闭，回调
     /// </summary>
     protected void CloseIllustration()
     {
         if (!gameObject.activeSelf)
             return;
         gameObject.SetActive(false);
-        GameDataManager.SaveOperationData(WatchKey);
         UIRoot.Instance.ShowHideBagForCommon(true);
         UIRoot.Instance.m_fingerHint.setShowFinger();
         System.Action Action = m_CompleteAction;

@@ -26,7 +26,6 @@ namespace DG.Tweening
         public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.m_Unscaled = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween => t.SetUpdate(isIndependentUpdate);
         public static T SetRelative<T>(this T t) where T : Tween => t.SetRelative(true);
         public static T SetRelative<T>(this T t, bool isRelative) where T : Tween { if (t != null && !t.m_Started) t.m_Relative = isRelative; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
@@ -53,7 +52,6 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween { t?.DoPlay(null); return t; }
         public static void PlayForward(this Tween t) => t?.DoPlay(false);
         public static void PlayBackwards(this Tween t) => t?.DoPlay(true);
-        public static void TogglePause(this Tween t) { if (t != null && t.m_Playing) t.Pause(); else t?.DoPlay(null); }
         public static void Rewind(this Tween t, bool includeDelay = true) => t?.DoRewind(includeDelay);
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)
         {
@@ -73,14 +71,6 @@ namespace DG.Tweening
         public static bool IsComplete(this Tween t) => t != null && t.m_Active && t.m_Complete;
         public static bool IsBackwards(this Tween t) => t != null && t.m_Backwards;
         public static float Duration(this Tween t, bool includeLoops = true) => t == null ? 0 : includeLoops ? (t.m_Loops < 0 ? float.PositiveInfinity : t.m_Duration * t.m_Loops) : t.m_Duration;
-        public static float Elapsed(this Tween t, bool includeLoops = true)
-        {
-            if (t == null) return 0;
-            float e = Math.Max(0, t.m_Pos - t.m_Delay);
-            return includeLoops || t.m_Duration <= 0 ? e : e - (float)Math.Floor(e / t.m_Duration) * t.m_Duration;
-        }
-        public static int CompletedLoops(this Tween t) => t == null || t.m_Duration <= 0 ? 0 : (int)(Math.Max(0, t.m_Pos - t.m_Delay) / t.m_Duration);
-        public static float Delay(this Tween t) => t == null ? 0 : t.m_Delay;
     }
 
     public static class ShortcutExtensions
@@ -178,13 +168,6 @@ namespace DG.Tweening
         // RectTransform
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
             => Vec2(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, snapping);
-
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
-        {
-            var t = Vec2(target, () => target.anchoredPosition, v => { var p = target.anchoredPosition; p.x = v.x; target.anchoredPosition = p; }, new Vector2(endValue, 0), duration, snapping);
-            t.m_OnStartup = c => c.endValue = new Vector2(c.endValue.x, c.startValue.y);
-            return t;
-        }
 
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {

@@ -8,7 +8,6 @@ using DG.Tweening.Core;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate void TweenCallback<in T>(T value);
 
     public enum Ease
     {
@@ -20,7 +19,6 @@ namespace DG.Tweening
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
     public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
-    public enum UpdateType { Normal, Late, Fixed, Manual }
     public enum PathType { Linear, CatmullRom, CubicBezier }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 
@@ -87,21 +85,17 @@ namespace DG.Tweening
             }
         }
 
-        // Runs the step; a failure (e.g. a destroyed target) is logged and kills the tween, as DOTween's safe mode.
+        // Runs the step; a destroyed target or a failing setter kills the tween with a log, as DOTween's safe mode.
         bool Guard(Action step)
         {
-            try
+            if (target is UnityEngine.Object o && o == null && !(this is Sequence))
             {
-                if (target is UnityEngine.Object o && o == null && !(this is Sequence)) throw new InvalidOperationException("its target was destroyed");
-                step();
-                return true;
-            }
-            catch (Exception e)
-            {
-                Debug.LogWarning("DOTween: a tween was killed: " + e.Message);
+                Debug.LogWarning("DOTween: the target of a " + GetType().Name.Split('`')[0] + " was destroyed: tween killed");
                 DoKill();
                 return false;
             }
+            try { step(); return true; }
+            catch (Exception e) { Debug.LogException(e); DoKill(); return false; }
         }
 
         internal static void Fire(TweenCallback cb)
@@ -395,8 +389,6 @@ namespace DG.Tweening
 
         public static TweenerCore<float, float, Plugins.Options.FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
             => Make<float, float, Plugins.Options.FloatOptions>(null, () => getter(), v => setter(v), endValue, duration, Lerps.F, (x, y) => x + y);
-        public static TweenerCore<int, int, Plugins.Options.NoOptions> To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
-            => Make<int, int, Plugins.Options.NoOptions>(null, () => getter(), v => setter(v), endValue, duration, (x, y, k) => (int)Math.Round(x + (y - x) * k), (x, y) => x + y);
         public static TweenerCore<Vector2, Vector2, Plugins.Options.VectorOptions> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
             => Make<Vector2, Vector2, Plugins.Options.VectorOptions>(null, () => getter(), v => setter(v), endValue, duration, Vector2.LerpUnclamped, (x, y) => x + y);
         public static TweenerCore<Vector3, Vector3, Plugins.Options.VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
@@ -428,7 +420,6 @@ namespace DG.Tweening
         public static int Restart(object targetOrId, bool includeDelay = true) => Each(targetOrId, t => t.Restart(includeDelay));
         public static int Rewind(object targetOrId, bool includeDelay = true) => Each(targetOrId, t => t.DoRewind(includeDelay));
         public static bool IsTweening(object targetOrId) => Each(targetOrId, t => { }) > 0;
-        public static int TotalPlayingTweens() { int n = 0; foreach (var t in s_Tweens) if (t.m_Active && t.m_Playing && t.m_Sequence == null) n++; return n; }
     }
 
     internal static class Lerps
@@ -487,7 +478,6 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening.Plugins.Options
 {
-    public struct NoOptions { }
     public struct FloatOptions { public bool snapping; }
     public struct VectorOptions { public bool snapping; }
     public struct ColorOptions { public bool alphaOnly; }

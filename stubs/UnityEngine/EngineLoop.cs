@@ -198,7 +198,6 @@ namespace UnityEngine
                 return null;
             }
             var co = new Coroutine { m_Owner = mb, m_Routine = routine, m_Method = method };
-            co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Step(co);
             return co;
@@ -210,39 +209,47 @@ namespace UnityEngine
                 if (c.m_Owner == (object)mb && which(c)) { c.m_Done = true; s_Coroutines.Remove(c); }
         }
 
+        // runs the routine to its next yield; a yielded IEnumerator runs as a coroutine of its own (as Unity:
+        // stopping the outer one leaves it running) and the outer one waits for it
         static void Step(Coroutine co)
         {
             co.m_LastFrame = Time.frameCount;
             co.m_Wait = null;
             while (!co.m_Done)
             {
-                if (co.m_Stack.Count == 0) { co.m_Done = true; break; }
-                var top = co.m_Stack.Peek();
                 bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); co.m_Done = true; break; }
-                if (co.m_Done) break;
-                if (!moved) { co.m_Stack.Pop(); continue; }
-                var y = top.Current;
-                if (y is IEnumerator inner && !(y is CustomYieldInstruction)) { co.m_Stack.Push(inner); continue; }
+                try { moved = co.m_Routine.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); moved = false; }
+                if (co.m_Done) return;
+                if (!moved) break;
+                var y = co.m_Routine.Current;
+                if (y is IEnumerator inner && !(y is CustomYieldInstruction))
+                {
+                    var child = StartCoroutine(co.m_Owner, inner, null);
+                    if (child == null || child.m_Done) continue;
+                    y = child;
+                }
                 if (y is WaitForSeconds w) co.m_Until = Time.time + w.m_Seconds;
                 else if (y is WaitForSecondsRealtime wr) co.m_Until = Time.unscaledTime + wr.m_Seconds;
                 co.m_Wait = y;
                 return;
             }
+            co.m_Done = true;
             s_Coroutines.Remove(co);
+            // whoever waits for this one goes on at once
+            foreach (var p in s_Coroutines.ToArray()) if (p.m_Wait == co && !p.m_Done) Step(p);
         }
 
         static bool Ready(Coroutine co, bool endOfFrame)
         {
             var y = co.m_Wait;
             if (y is WaitForEndOfFrame) return endOfFrame;
+            if (y is Coroutine c) return c.m_Done;
             if (endOfFrame || co.m_LastFrame == Time.frameCount) return false;
             switch (y)
             {
                 case WaitForSeconds _: return Time.time >= co.m_Until - 1e-5f;
                 case WaitForSecondsRealtime _: return Time.unscaledTime >= co.m_Until - 1e-5f;
-                case Coroutine c: return c.m_Done;
                 case AsyncOperation a: return a.isDone;
                 case CustomYieldInstruction cy: return !cy.keepWaiting;
                 default: return true;
@@ -266,7 +273,6 @@ namespace UnityEngine
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
         internal string m_Method;
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal object m_Wait;
         internal float m_Until;
