@@ -60,26 +60,7 @@ public static class GameDataManager
     private static SaveInfo ReadSave(string file)
     {
         string text = FileManager.ReadFile(file);
-        SaveInfo info = null;
-        if (!string.IsNullOrEmpty(text))
-        {
-            try
-            {
-                info = JsonUtility.FromJson<SaveInfo>(text);
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("Save file " + file + " broken: " + e.Message);
-            }
-        }
-        if (info == null)
-        {
-            info = new SaveInfo();
-        }
-        if (info.Keys == null) info.Keys = new List<string>();
-        if (info.Values == null) info.Values = new List<string>();
-        if (info.Bag == null) info.Bag = new List<string>();
-        return info;
+        return string.IsNullOrEmpty(text) ? new SaveInfo() : JsonUtility.FromJson<SaveInfo>(text);
     }
 
     private static void WriteSave(string file, Dictionary<string, string> dic, List<string> bag)
@@ -375,15 +356,8 @@ public static class GameDataManager
         string text = FileManager.ReadFile(TipFile);
         if (!string.IsNullOrEmpty(text))
         {
-            try
-            {
-                m_TipData = JsonUtility.FromJson<TipData>(text);
-                m_TipSaved = m_TipData != null;
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("Save file " + TipFile + " broken: " + e.Message);
-            }
+            m_TipData = JsonUtility.FromJson<TipData>(text);
+            m_TipSaved = true;
         }
         if (m_TipData == null)
         {

@@ -55,7 +55,7 @@ public class UIRoot : MonoBehaviour
 
         m_LoadingBg.gameObject.SetActive(true);
         m_LoadingBg.raycastTarget = false;
-        SetAlpha(m_LoadingBg, 0);
+        m_LoadingBg.Shadow(0);
         if (m_LoadingIcon) m_LoadingIcon.SetActive(false);
         m_BlackImage.gameObject.SetActive(false);
         HidePops();
@@ -80,13 +80,6 @@ public class UIRoot : MonoBehaviour
             m_FloatingTime -= Time.deltaTime;
             if (m_FloatingTime <= 0) m_FloatingText.gameObject.SetActive(false);
         }
-    }
-
-    static void SetAlpha(Graphic g, float a)
-    {
-        Color c = g.color;
-        c.a = a;
-        g.color = c;
     }
 
     /// <summary>
@@ -116,7 +109,7 @@ public class UIRoot : MonoBehaviour
         m_LoadingBg.DOKill(false);
         m_LoadingBg.transform.SetAsLastSibling();
         m_LoadingBg.raycastTarget = true;
-        SetAlpha(m_LoadingBg, IsOpaque ? 1 : 0);
+        m_LoadingBg.Shadow(IsOpaque ? 1 : 0);
         if (m_LoadingIcon) m_LoadingIcon.SetActive(true);
     }
 
@@ -136,7 +129,7 @@ public class UIRoot : MonoBehaviour
         if (IsFade && m_LoadingBg.color.a > 0)
             m_LoadingBg.DOFade(0, 0.3f);
         else
-            SetAlpha(m_LoadingBg, 0);
+            m_LoadingBg.Shadow(0);
     }
 
     /// <summary>
@@ -149,7 +142,7 @@ public class UIRoot : MonoBehaviour
         m_BlackImage.raycastTarget = true;
         if (IsNow)
         {
-            SetAlpha(m_BlackImage, 1);
+            m_BlackImage.Shadow(1);
             if (CallBack != null) CallBack();
             return;
         }
@@ -164,7 +157,7 @@ public class UIRoot : MonoBehaviour
         m_BlackImage.DOKill(false);
         if (IsNow || !m_BlackImage.gameObject.activeSelf)
         {
-            SetAlpha(m_BlackImage, 0);
+            m_BlackImage.Shadow(0);
             m_BlackImage.gameObject.SetActive(false);
             if (CallBack != null) CallBack();
             return;
