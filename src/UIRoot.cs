@@ -28,9 +28,7 @@ public class UIRoot : MonoBehaviour
     public GameObject m_TopBar;
     public Text m_TopText;
     public Text m_FloatingText;
-    public Button m_BtnSkip;
-    public Text m_SkipNumText;
-    public Button m_BtnReset;
+    public SkipResetButtons m_SkipReset; //弹框的跳过和重置按钮
 
     public FingerHint m_fingerHint;
     public GuideClick m_Guide;
@@ -39,9 +37,6 @@ public class UIRoot : MonoBehaviour
 
     private float m_TopTime;
     private float m_FloatingTime;
-    private int m_SkipNum;
-    private System.Action m_SkipAction;
-    private System.Action m_ResetAction;
 
     public void Init()
     {
@@ -61,10 +56,6 @@ public class UIRoot : MonoBehaviour
         HidePops();
         m_TopBar.SetActive(false);
         m_FloatingText.gameObject.SetActive(false);
-        m_BtnSkip.onClick.AddListener(Btn_Skip);
-        m_BtnReset.onClick.AddListener(Btn_Reset);
-        HideSkipBtn();
-        HideReset();
         m_Guide.gameObject.SetActive(false);
     }
 
@@ -193,44 +184,22 @@ public class UIRoot : MonoBehaviour
     /// </summary>
     public void ShowSkipBtn(int num, System.Action CallBack)
     {
-        m_SkipNum = num;
-        m_SkipAction = CallBack;
-        if (m_SkipNumText) m_SkipNumText.text = num.ToString();
-        m_BtnSkip.gameObject.SetActive(true);
+        m_SkipReset.ShowSkipBtn(num, CallBack);
     }
 
     public void HideSkipBtn()
     {
-        m_SkipAction = null;
-        m_BtnSkip.gameObject.SetActive(false);
+        m_SkipReset.HideSkipBtn();
     }
 
     public void ShowResetBtn(System.Action CallBack)
     {
-        m_ResetAction = CallBack;
-        m_BtnReset.gameObject.SetActive(true);
+        m_SkipReset.ShowResetBtn(CallBack);
     }
 
     public void HideReset()
     {
-        m_ResetAction = null;
-        m_BtnReset.gameObject.SetActive(false);
-    }
-
-    public void Btn_Skip()
-    {
-        SoundManager.Instance.PlayEffect(SoundName.button);
-        System.Action CallBack = m_SkipAction;
-        if (CallBack != null && Window_CW.PayGold(m_SkipNum))
-        {
-            CallBack();
-        }
-    }
-
-    public void Btn_Reset()
-    {
-        SoundManager.Instance.PlayEffect(SoundName.button);
-        if (m_ResetAction != null) m_ResetAction();
+        m_SkipReset.HideReset();
     }
 
     /// <summary>

@@ -7,25 +7,15 @@ using UnityEngine.UI;
 
 public class Window_Common : WindowBase
 {
-    public Button m_BtnSkip;
-    public Text m_SkipNumText;
-    public Button m_BtnReset;
+    public SkipResetButtons m_SkipReset; //锁的跳过和重置按钮
     public Button m_BtnHint;     //已购提示，新手引导指向它
     public Button m_BtnTips;     //提示列表
-
-    private int m_SkipNum;
-    private System.Action m_SkipAction;
-    private System.Action m_ResetAction;
 
     public override void Init(WindowName Name)
     {
         base.Init(Name);
-        m_BtnSkip.onClick.AddListener(Btn_Skip);
-        m_BtnReset.onClick.AddListener(Btn_Reset);
         m_BtnHint.onClick.AddListener(Btn_Hint);
         if (m_BtnTips) m_BtnTips.onClick.AddListener(Btn_Tips);
-        HideSkipBtn();
-        HideReset();
     }
 
     public void RefreshName(MissionBase Mission)
@@ -39,28 +29,22 @@ public class Window_Common : WindowBase
 
     public void ShowSkipBtn(int num, System.Action CallBack)
     {
-        m_SkipNum = num;
-        m_SkipAction = CallBack;
-        if (m_SkipNumText) m_SkipNumText.text = num.ToString();
-        m_BtnSkip.gameObject.SetActive(true);
+        m_SkipReset.ShowSkipBtn(num, CallBack);
     }
 
     public void HideSkipBtn()
     {
-        m_SkipAction = null;
-        m_BtnSkip.gameObject.SetActive(false);
+        m_SkipReset.HideSkipBtn();
     }
 
     public void ShowResetBtn(System.Action CallBack)
     {
-        m_ResetAction = CallBack;
-        m_BtnReset.gameObject.SetActive(true);
+        m_SkipReset.ShowResetBtn(CallBack);
     }
 
     public void HideReset()
     {
-        m_ResetAction = null;
-        m_BtnReset.gameObject.SetActive(false);
+        m_SkipReset.HideReset();
     }
 
     /// <summary>
@@ -68,24 +52,7 @@ public class Window_Common : WindowBase
     /// </summary>
     public void BtnSkiipRestActive(bool IsActive)
     {
-        m_BtnSkip.gameObject.SetActive(IsActive && m_SkipAction != null);
-        m_BtnReset.gameObject.SetActive(IsActive && m_ResetAction != null);
-    }
-
-    public void Btn_Skip()
-    {
-        SoundManager.Instance.PlayEffect(SoundName.button);
-        System.Action CallBack = m_SkipAction;
-        if (CallBack != null && Window_CW.PayGold(m_SkipNum))
-        {
-            CallBack();
-        }
-    }
-
-    public void Btn_Reset()
-    {
-        SoundManager.Instance.PlayEffect(SoundName.button);
-        if (m_ResetAction != null) m_ResetAction();
+        m_SkipReset.SetActive(IsActive);
     }
 
     public void Btn_Hint()

@@ -25,7 +25,7 @@ public class LockTests
     public void CodeLockOpensOnItsDigitsAndStaysOpenAfterReload()
     {
         BoxLock Box = Lock<BoxLock>("LockCode");
-        Assert.True(UIRoot.Instance.m_BtnSkip.gameObject.activeSelf);
+        Assert.True(UIRoot.Instance.m_SkipReset.m_BtnSkip.gameObject.activeSelf);
         Box.Btn_TriggerClick(0);
         Box.Btn_TriggerClick(1);
         Assert.False(Box.m_LockOpend);
@@ -35,7 +35,7 @@ public class LockTests
         Assert.True(Box.m_LockOpend);
         Assert.Equal("2", Box.m_Texts[0].text);
         Assert.True(Box.m_openObject.activeSelf);
-        Assert.False(UIRoot.Instance.m_BtnSkip.gameObject.activeSelf);
+        Assert.False(UIRoot.Instance.m_SkipReset.m_BtnSkip.gameObject.activeSelf);
         Assert.True(Game.Window<Window_Chat>(WindowName.Window_Chat).gameObject.activeInHierarchy);
         GameDataManager.GetMissionDatas(7);
         Assert.True(GameDataManager.GetOpreationData("LockCodeOpen"));
@@ -46,12 +46,12 @@ public class LockTests
     {
         LockSpriteBase Sprites = Lock<LockSpriteBase>("LockSprite");
         Sprites.Btn_TriggerClick(0);
-        Game.Click(UIRoot.Instance.m_BtnReset.gameObject);
+        Game.Click(UIRoot.Instance.m_SkipReset.m_BtnReset.gameObject);
         Assert.Equal(new[] { 0, 0 }, Sprites.m_MyKey);
         Assert.Equal("S0", Sprites.m_Triggers[0].sprite.name);
 
         GameDataManager.Gold = 4;
-        Game.Click(UIRoot.Instance.m_BtnSkip.gameObject);
+        Game.Click(UIRoot.Instance.m_SkipReset.m_BtnSkip.gameObject);
         Assert.False(Sprites.m_LockOpend);
         Assert.Equal(4, GameDataManager.Gold);
         Window_CW Tip = Game.Window<Window_CW>(WindowName.Window_CW);
@@ -59,16 +59,16 @@ public class LockTests
         Game.Click(Tip.m_BtnNo.gameObject);
 
         GameDataManager.Gold = 12;
-        Game.Click(UIRoot.Instance.m_BtnSkip.gameObject);
+        Game.Click(UIRoot.Instance.m_SkipReset.m_BtnSkip.gameObject);
         Assert.True(Sprites.m_LockOpend);
         Assert.Equal(7, GameDataManager.Gold);
         Assert.Equal("S2", Sprites.m_Triggers[1].sprite.name);
-        Assert.False(UIRoot.Instance.m_BtnReset.gameObject.activeSelf);
+        Assert.False(UIRoot.Instance.m_SkipReset.m_BtnReset.gameObject.activeSelf);
 
         Sprites = Lock<LockSpriteBase>("LockSprite", false);
         Assert.True(Sprites.m_LockOpend);
         Assert.Equal("S1", Sprites.m_Triggers[0].sprite.name);
-        Assert.False(UIRoot.Instance.m_BtnSkip.gameObject.activeSelf);
+        Assert.False(UIRoot.Instance.m_SkipReset.m_BtnSkip.gameObject.activeSelf);
     }
 
     [Fact]
@@ -149,13 +149,13 @@ public class LockTests
         Jigsaw.Btn_TriggerClick(0);
         Game.Wait();
         Assert.True(Jigsaw.m_LockOpend);
-        Assert.Equal("6", UIRoot.Instance.m_SkipNumText.text);
+        Assert.Equal("6", UIRoot.Instance.m_SkipReset.m_SkipNumText.text);
 
         Choose.Btn_TriggerClick(0);
         Choose.Btn_TriggerClick(1);
         Assert.Equal(0, Choose.m_Triggers[0].color.a, 3);
         GameDataManager.Gold = 6;
-        Game.Click(UIRoot.Instance.m_BtnSkip.gameObject);
+        Game.Click(UIRoot.Instance.m_SkipReset.m_BtnSkip.gameObject);
         Assert.True(Choose.m_LockOpend);
         Assert.Equal(0, GameDataManager.Gold);
         Assert.Equal(1, Choose.m_Triggers[6].color.a, 3);
