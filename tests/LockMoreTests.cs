@@ -9,26 +9,12 @@ using Xunit;
 
 public class LockMoreTests
 {
-    static T Lock<T>(string Prefab, bool Boot = true) where T : LockBase
-    {
-        if (Boot) Game.Boot();
-        else Game.Restart();
-        GameManager.Instance.StartMission(7);
-        Game.Wait(2);
-        GameObject Template = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, Prefab);
-        T Panel = Object.Instantiate(Template, MissionManager.Instance.m_MissionNow.transform).GetComponent<T>();
-        Panel.Init();
-        Panel.Btn_Open();
-        Game.Wait();
-        return Panel;
-    }
-
     static float Alpha(Image Img) => Img.color.a;
 
     [Fact]
     public void ChessBoxOpensWhenTheBigPieceSlidesIntoTheFreedCorner()
     {
-        M7BoxLock Box = Lock<M7BoxLock>("LockMoreBox");
+        M7BoxLock Box = LockTests.Lock<M7BoxLock>("LockMoreBox");
         HeroChess Cao = Box.m_CaoCaoHero;
         Assert.True(InputSimulator.Drag(Cao.gameObject, new Vector2(0, 60)));
         Game.Wait();
@@ -53,7 +39,7 @@ public class LockMoreTests
     [Fact]
     public void GardenFlipsEachTriggersListAndResetRestoresTheStart()
     {
-        GardenPanel Garden = Lock<GardenPanel>("LockMoreGarden");
+        GardenPanel Garden = LockTests.Lock<GardenPanel>("LockMoreGarden");
         Assert.Equal("F0", Garden.m_Triggers[0].sprite.name);
         Assert.Equal("B1", Garden.m_Triggers[1].sprite.name);
         Garden.Btn_TriggerClick(0);
@@ -73,7 +59,7 @@ public class LockMoreTests
     [Fact]
     public void MoaiTurnsEveryOtherHeadAndOnceTheLeftMoaiIsDoneShowsTheBridge()
     {
-        M7MoaiLock Moai = Lock<M7MoaiLock>("LockMoreMoai");
+        M7MoaiLock Moai = LockTests.Lock<M7MoaiLock>("LockMoreMoai");
         Moai.Btn_TriggerClick(2);
         Assert.Equal(new[] { 1, 1, 0 }, Moai.m_MyKey);
         Assert.Equal("S1", Moai.m_Triggers[0].sprite.name);
@@ -94,7 +80,7 @@ public class LockMoreTests
     [Fact]
     public void DeskLightsWaitForBothRocksThenJudgeEveryThirdLight()
     {
-        WoodenDeskPanel Desk = Lock<WoodenDeskPanel>("LockMoreDesk");
+        WoodenDeskPanel Desk = LockTests.Lock<WoodenDeskPanel>("LockMoreDesk");
         Desk.Btn_TriggerClick(0);
         Game.Wait();
         Assert.Equal(0, Alpha(Desk.m_lightImage[0]), 3);
@@ -121,7 +107,7 @@ public class LockMoreTests
     [Fact]
     public void BoxKeypadTogglesLightsClearsOnFourWrongAndShowsItsKeyAfterReload()
     {
-        M5BoxPanel Box = Lock<M5BoxPanel>("LockMoreM5Box");
+        M5BoxPanel Box = LockTests.Lock<M5BoxPanel>("LockMoreM5Box");
         Box.Btn_TriggerClick(0);
         Box.Btn_TriggerClick(0);
         Box.Btn_TriggerClick(1);
@@ -139,7 +125,7 @@ public class LockMoreTests
         Box.Btn_TriggerClick(3);
         Assert.True(Box.m_LockOpend);
 
-        Box = Lock<M5BoxPanel>("LockMoreM5Box", false);
+        Box = LockTests.Lock<M5BoxPanel>("LockMoreM5Box", false);
         Assert.Equal(1, Alpha(Box.m_lightImages[3]), 3);
         Assert.Equal(0, Alpha(Box.m_lightImages[2]), 3);
     }
@@ -147,7 +133,7 @@ public class LockMoreTests
     [Fact]
     public void ColorPanelMirrorsEachColourOnTheMainButtons()
     {
-        ColorPanel Colors = Lock<ColorPanel>("LockMoreColor");
+        ColorPanel Colors = LockTests.Lock<ColorPanel>("LockMoreColor");
         Colors.Btn_TriggerClick(1);
         Assert.Equal("S1", Colors.m_mainTriggers[1].sprite.name);
         Colors.Btn_TriggerClick(0);
@@ -155,7 +141,7 @@ public class LockMoreTests
         Colors.Btn_TriggerClick(1);
         Assert.True(Colors.m_LockOpend);
 
-        Colors = Lock<ColorPanel>("LockMoreColor", false);
+        Colors = LockTests.Lock<ColorPanel>("LockMoreColor", false);
         Assert.True(Colors.m_LockOpend);
         Assert.Equal("S2", Colors.m_mainTriggers[1].sprite.name);
     }
@@ -163,7 +149,7 @@ public class LockMoreTests
     [Fact]
     public void OrganCylinderResetDropsEveryPieceToItsFirstStepAndOpeningLocksTheTriggers()
     {
-        M6OrganCylinder Organ = Lock<M6OrganCylinder>("LockMoreOrgan");
+        M6OrganCylinder Organ = LockTests.Lock<M6OrganCylinder>("LockMoreOrgan");
         Assert.Equal(10, Organ.m_MoveTrans[0].anchoredPosition.y, 3);
         Organ.Btn_TriggerClick(1);
         Organ.LockReset();

@@ -7,7 +7,8 @@ using Xunit;
 
 public class LockTests
 {
-    static T Lock<T>(string Prefab, bool Boot = true) where T : LockBase
+    // A lock prefab opened in a mission (index 7 opens no chat), as a mission's panel would be.
+    internal static T Lock<T>(string Prefab, bool Boot = true) where T : LockBase
     {
         if (Boot) Game.Boot();
         else Game.Restart();
