@@ -4,71 +4,39 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public static class PlayMore
-{
-    public static Window_Bag Bag { get { return Game.Window<Window_Bag>(WindowName.Window_Bag); } }
-
-    public static void Start(int Mission = 1)
-    {
-        Game.Boot();
-        GameManager.Instance.StartMission(Mission);
-        EndChat();
-    }
-
-    public static void EndChat()
-    {
-        Window_Chat Chat = Game.Window<Window_Chat>(WindowName.Window_Chat);
-        while (Chat != null && Chat.gameObject.activeInHierarchy)
-        {
-            Game.Click(Chat.m_MaskImage.gameObject);
-        }
-    }
-
-    public static GameObject Content(string Name)
-    {
-        return Object.Instantiate(AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, Name), MissionManager.Instance.m_MissionNow.transform);
-    }
-
-    public static T Init<T>(GameObject Obj) where T : OperationBase
-    {
-        foreach (T Op in Obj.GetComponentsInChildren<T>(true))
-        {
-            Op.Init();
-        }
-        return Obj.GetComponentInChildren<T>(true);
-    }
-
-    public static BagItem Give(string Name, ItemType Type = ItemType.Normal)
-    {
-        BagItem Item = Bag.GetItem(new ItemInfo(Name, null, Type, AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, Name)), false);
-        Game.Wait();
-        return Item;
-    }
-}
-
 public class PlayMoreTests
 {
     [Fact]
-    public void BagItemOpensItsPopWhoseCloseUnselectsItAndTheWaterGameStarts()
+    public void BagItemOpensItsPopWhoseCloseUnselectsItAndTheWaterGameLeadsToMission4()
     {
-        PlayMore.Start(2);
-        BagItem Item = PlayMore.Give("PlayMoreWaterGame", ItemType.BagPop);
-        PlayMore.EndChat();
-        PlayMore.Bag.SelectItem(Item);
-        Game.Wait();
+        Play.Start(2);
+        Window_Illustration Story = ((Mission3)MissionManager.Instance.m_MissionNow).m_illustration;
+        for (int i = 0; i < 20 && Story.gameObject.activeSelf; i++)
+        {
+            Game.Click(Story.transform.Find("Bg").gameObject);
+        }
+        BagItem Item = Play.Give("PlayMoreWaterGame", ItemType.BagPop);
+        Play.EndChat();
+        Game.Click(Item.gameObject);
         M3SmallGame Pop = Game.Find("PlayMoreWaterGame").GetComponent<M3SmallGame>();
         Assert.Equal(MissionManager.Instance.m_PopPanel, Pop.transform.parent);
         Assert.True(UIRoot.Instance.m_PopsBg.gameObject.activeSelf);
-        Assert.True(PlayMore.Bag.IsSelect("PlayMoreWaterGame"));
+        Assert.True(Play.Bag.IsSelect("PlayMoreWaterGame"));
         Pop.Btn_Close();
         Assert.False(Pop.gameObject.activeSelf);
-        Assert.False(PlayMore.Bag.IsSelectItem());
+        Assert.False(Play.Bag.IsSelectItem());
 
-        PlayMore.Bag.SelectItem(Item);
-        Game.Wait();
+        Game.Click(Item.gameObject);
         Assert.True(Pop.gameObject.activeSelf);
+        Play.EndChat();
         Pop.ButtonTouchStartAgain();
         Assert.False(Pop.m_startAgain.gameObject.activeSelf);
+        // the player runs 2 px a frame at 30 fps from -292 to 370
+        Game.Wait(12);
+        Assert.True(Game.Window<Window_Chat>(WindowName.Window_Chat).gameObject.activeInHierarchy);
+        Play.EndChat();
+        Assert.True(GameDataManager.IsCompleteTwoMission);
+        Assert.IsType<Mission4>(MissionManager.Instance.m_MissionNow);
     }
 
     static void DrawPath(DrawSpell Spell, params int[] Cells)
@@ -89,8 +57,8 @@ public class PlayMoreTests
     [Fact]
     public void DoorPopDrawsASpellOnlyAfterItsPanelAndSkipsForGold()
     {
-        PlayMore.Start();
-        DoorPopPanel Door = PlayMore.Content("PlayMoreDoor").GetComponent<DoorPopPanel>();
+        Play.Start();
+        DoorPopPanel Door = Play.Content("PlayMoreDoor").GetComponent<DoorPopPanel>();
         Door.Init();
         Door.Btn_Open();
         Game.Wait();
@@ -122,33 +90,33 @@ public class PlayMoreTests
     [Fact]
     public void ItemScratchesOffOrDrawsTheImage()
     {
-        PlayMore.Start();
-        GameObject Obj = PlayMore.Content("PlayMoreDust");
-        PlayMore.Init<UIDETB>(Obj);
+        Play.Start();
+        GameObject Obj = Play.Content("PlayMoreDust");
+        Play.Init<UIDETB>(Obj);
         GameObject Dust = Obj.transform.Find("Dust").gameObject, Paint = Obj.transform.Find("Paint").gameObject;
         Assert.True(InputSimulator.Drag(Dust, new Vector2(10, 0)));
         Assert.Equal(LanguageManager.Instance.GetText("2_1"), UIRoot.Instance.m_TopText.text);
         Assert.False(GameDataManager.GetOpreationData("PlayMoreDusted"));
 
-        Game.Click(PlayMore.Give("PlayMoreCloth").gameObject);
+        Game.Click(Play.Give("PlayMoreCloth").gameObject);
         InputSimulator.Drag(Dust, new Vector2(10, 0));
         Assert.True(GameDataManager.GetOpreationData("PlayMoreDusted"));
-        Assert.False(PlayMore.Bag.IsContain("PlayMoreCloth"));
+        Assert.False(Play.Bag.IsContain("PlayMoreCloth"));
         Assert.False(Dust.GetComponent<Image>().enabled);
 
-        Game.Click(PlayMore.Give("PlayMoreBrush").gameObject);
+        Game.Click(Play.Give("PlayMoreBrush").gameObject);
         InputSimulator.Drag(Paint, new Vector2(10, 0));
         Assert.True(GameDataManager.GetOpreationData("PlayMorePainted"));
-        Assert.True(PlayMore.Bag.IsContain("PlayMoreBrush"));
+        Assert.True(Play.Bag.IsContain("PlayMoreBrush"));
         Assert.False(Paint.GetComponent<Image>().raycastTarget);
     }
 
     [Fact]
     public void MoreOperationAppliesItsExtraChangesOnceAllListedAreDoneAndTheBoxSlides()
     {
-        PlayMore.Start();
-        GameObject Obj = PlayMore.Content("PlayMoreOps");
-        PlayMore.Init<GetOrSetItem>(Obj);
+        Play.Start();
+        GameObject Obj = Play.Content("PlayMoreOps");
+        Play.Init<GetOrSetItem>(Obj);
         Game.Wait();
         Image MarkA = Obj.transform.Find("MarkA").GetComponent<Image>(), MarkB = Obj.transform.Find("MarkB").GetComponent<Image>();
         Game.Click(Obj.transform.Find("A").gameObject);
@@ -169,8 +137,8 @@ public class PlayMoreTests
 
         Game.Restart();
         GameManager.Instance.StartMission(1);
-        Obj = PlayMore.Content("PlayMoreOps");
-        PlayMore.Init<GetOrSetItem>(Obj);
+        Obj = Play.Content("PlayMoreOps");
+        Play.Init<GetOrSetItem>(Obj);
         Game.Wait();
         Assert.Equal(0, Obj.transform.Find("MarkA").GetComponent<Image>().color.a);
         Assert.Equal(-145, Obj.transform.Find("Box").localPosition.x, 1);
@@ -179,8 +147,8 @@ public class PlayMoreTests
     [Fact]
     public void CursorSwingsWhileShownAndIrregularButtonLetsClicksThroughClearPixels()
     {
-        PlayMore.Start();
-        GameObject Obj = PlayMore.Content("PlayMoreHelpers");
+        Play.Start();
+        GameObject Obj = Play.Content("PlayMoreHelpers");
         RectTransform Cursor = Obj.transform.Find("Cursor") as RectTransform;
         Game.Wait(0.5f);
         Assert.Equal(15, Cursor.anchoredPosition.x, 0);

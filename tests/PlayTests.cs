@@ -25,6 +25,29 @@ public static class Play
             Game.Click(Chat.m_MaskImage.gameObject);
         }
     }
+
+    public static void Start(int Mission = 1)
+    {
+        Game.Boot();
+        GameManager.Instance.StartMission(Mission);
+        EndChat();
+    }
+
+    public static T Init<T>(GameObject Obj) where T : OperationBase
+    {
+        foreach (T Op in Obj.GetComponentsInChildren<T>(true))
+        {
+            Op.Init();
+        }
+        return Obj.GetComponentInChildren<T>(true);
+    }
+
+    public static BagItem Give(string Name, ItemType Type = ItemType.Normal)
+    {
+        BagItem Item = Bag.GetItem(new ItemInfo(Name, null, Type, AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, Name)), false);
+        Game.Wait();
+        return Item;
+    }
 }
 
 public class PlayChatTests

@@ -192,6 +192,7 @@ namespace UnityEngine.EventSystems
             point = Vector2.zero;
             if (go == null || !go.activeInHierarchy)
             {
+                Debug.Log("InputSimulator: " + (go == null ? "null" : go.name) + " is not active in the hierarchy");
                 return false;
             }
             point = ScreenPointOf(go);
