@@ -42,6 +42,19 @@ public class LockBase : MissionPanelBase
     }
 
     /// <summary>
+    /// 钥匙都对上时开锁
+    /// </summary>
+    protected void OpenOnKey(int[] MyKey, int[] Key)
+    {
+        for (int i = 0; i < MyKey.Length; i++)
+        {
+            if (MyKey[i] != Key[i])
+                return;
+        }
+        LockOpen();
+    }
+
+    /// <summary>
     /// 开锁
     /// </summary>
     public virtual void LockOpen()

@@ -55,12 +55,7 @@ public class LockMoveBase : LockBase
         base.Btn_TriggerClick(index);
         m_MyKey[index] = (m_MyKey[index] + 1) % Mathf.Max(1, m_MaxKey);
         m_MoveTrans[index].DOAnchorPos(m_RegionPos[index] + m_Distance * m_MyKey[index], 0.1f);
-        for (int i = 0; i < m_MyKey.Length; i++)
-        {
-            if (m_MyKey[i] != m_Key[i])
-                return;
-        }
-        LockOpen();
+        OpenOnKey(m_MyKey, m_Key);
     }
 
     public override void LockOpen()

@@ -38,12 +38,7 @@ public class LockSpriteBase : LockBase
         base.Btn_TriggerClick(index);
         m_MyKey[index] = (m_MyKey[index] + 1) % m_Sprites.Length;
         m_Triggers[index].sprite = m_Sprites[m_MyKey[index]];
-        for (int i = 0; i < m_MyKey.Length; i++)
-        {
-            if (m_MyKey[i] != m_Key[i])
-                return;
-        }
-        LockOpen();
+        OpenOnKey(m_MyKey, m_Key);
     }
 
     public override void LockOpen()
