@@ -55,7 +55,7 @@ public static class Program
                 EngineLoop.RunSeconds(float.Parse(Words[1], CultureInfo.InvariantCulture));
                 break;
             case "show":
-                foreach (GameObject Root in EngineLoop.AllObjects.Where(o => o.transform.parent == null && o.activeInHierarchy))
+                foreach (GameObject Root in EngineLoop.AllObjects.Where(o => o.transform.parent == null && o.activeInHierarchy && o.hideFlags == HideFlags.None))
                 {
                     Show(Root.transform, 0);
                 }
