@@ -12,15 +12,14 @@ public class GuideClick : MonoBehaviour
 
     private string m_Key;
     private System.Action m_Done;
-    private bool m_Wired;
+
+    void Awake()
+    {
+        m_BtnCircle.onClick.AddListener(Btn_Click);
+    }
 
     public void InitClick(Vector2 pos, int radius, string key, System.Action done)
     {
-        if (!m_Wired && m_BtnCircle != null)
-        {
-            m_BtnCircle.onClick.AddListener(Btn_Click);
-            m_Wired = true;
-        }
         gameObject.SetActive(true);
         transform.SetAsLastSibling();
         m_Circle.anchoredPosition = pos;

@@ -50,9 +50,4 @@ public class LogToScreen : MonoBehaviour
             m_Dirty = false;
         }
     }
-
-    public void Btn_Close()
-    {
-        m_DrawWindow = false;
-    }
 }
