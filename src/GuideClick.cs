@@ -48,7 +48,7 @@ public class GuideClick : MonoBehaviour
     }
 
     /// <summary>
-    /// The last-drawn active, interactable button under pos; positions add up anchoredPosition from UIRoot down.
+    /// The last-drawn active, interactable button under pos that a click could hit (its graphic enabled, a raycast target); positions add up anchoredPosition from UIRoot down.
     /// </summary>
     Button FindButtonAt(Vector2 pos)
     {
@@ -68,7 +68,8 @@ public class GuideClick : MonoBehaviour
         RectTransform rt = t as RectTransform;
         Vector2 center = parentPos + (rt != null ? rt.anchoredPosition : Vector2.zero);
         Button b = t.GetComponent<Button>();
-        if (b != null && b.enabled && b.interactable && rt != null
+        Graphic g = t.GetComponent<Graphic>();
+        if (b != null && b.enabled && b.interactable && g != null && g.enabled && g.raycastTarget && rt != null
             && Mathf.Abs(pos.x - center.x) <= rt.sizeDelta.x / 2 && Mathf.Abs(pos.y - center.y) <= rt.sizeDelta.y / 2)
         {
             Found = b;

@@ -84,7 +84,9 @@ public class IAPManager : IStoreListener
     {
         System.Action<bool, string> CallBack = m_BuyCallBack;
         if (CallBack == null || ProductId != m_BuyProductId)
+        {
             return false;
+        }
         m_BuyCallBack = null;
         CallBack(isSuss, ProductId);
         return true;
@@ -186,6 +188,7 @@ public class IAPManager : IStoreListener
         //购买失败
         CoroutineManager.Instance.RemoveCoroutine("PurchaseFailed");
         UIRoot.Instance.CloseLoading(false);
+        CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
         BuyResult(false, m_BuyProductId);
     }
 
@@ -194,6 +197,7 @@ public class IAPManager : IStoreListener
         yield return new WaitForSeconds(time);
         UIRoot.Instance.CloseLoading(false);
         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowConnectionFailed();
+        CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
         BuyResult(false, m_BuyProductId);
 
     }

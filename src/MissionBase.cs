@@ -73,6 +73,23 @@ public class MissionBase : MonoBehaviour
     int m_ChapterIndex=0;//当前加载的章节
     public virtual void InitOperation()
     {
+        m_ChapterIndex = GameDataManager.ChapterIndex;
+        if (m_OperationDatas.Length >= m_ChapterIndex)
+        {
+            OperationBase[] Operations = m_OperationDatas[m_ChapterIndex - 1].m_ChapterOperationDatas;
+            for (int i = 0; i < Operations.Length; i++)
+            {
+                Operations[i].Init();
+            }
+        }
+        if (m_ChapterLocks.Length >= m_ChapterIndex)
+        {
+            ChapterLock[] Locks = m_ChapterLocks[m_ChapterIndex - 1].m_Locks;
+            for (int i = 0; i < Locks.Length; i++)
+            {
+                Locks[i].Init();
+            }
+        }
     }
     public virtual void Open()
     {

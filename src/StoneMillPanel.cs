@@ -33,13 +33,13 @@ public class StoneMillPanel : BagPopBase
 
 	public void MillAction()
 	{
-		m_milButton.raycastTarget= false;
 		Window_Bag bagWindow = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
 
 		//如果使用了滚轮,则进行动画效果（石磨的动画，化合物显示）
 		//没有生成化合物的情况下，无需进行其他操作
 		if (bagWindow.IsSelect("M6Roller"))
 		{
+			m_milButton.raycastTarget= false;
 			bagWindow.UseItem(true);
 			m_millObject.SetActive(true);
 			SoundManager.Instance.PlayEffect(SoundName.grind);

@@ -586,6 +586,7 @@ public class Window_AlreadyBuyTip : WindowBase
 
         if (nextTipsInfo != null)
         {
+            noHintPanel.SetActive(false);
             string message = LanguageManager.Instance.GetText(105.ToString());
 			string tipStr = message.Replace("[consume]", nextTipsInfo.useGold.ToString());
 			firstCcontentText.text = tipStr;

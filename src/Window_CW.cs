@@ -68,11 +68,25 @@ public class Window_CW : WindowBase
     public static void RefreshGold()
     {
         Window_Store Store = WindowManager.Instance.GetWindow<Window_Store>(WindowName.Window_Store);
-        if (Store != null && Store.m_GoldCount != null) Store.m_GoldCount.text = GameDataManager.Gold.ToString();
+        if (Store != null && Store.m_GoldCount != null)
+        {
+            Store.m_GoldCount.text = GameDataManager.Gold.ToString();
+        }
         Window_AlreadyBuyTip BuyTip = WindowManager.Instance.GetWindow<Window_AlreadyBuyTip>(WindowName.Window_AlreadyBuyTip);
-        if (BuyTip != null) BuyTip.RefreshToalGold();
+        if (BuyTip != null)
+        {
+            BuyTip.RefreshToalGold();
+        }
+        Window_Tips Tips = WindowManager.Instance.GetWindow<Window_Tips>(WindowName.Window_Tips);
+        if (Tips != null && Tips.m_GoldCountText != null)
+        {
+            Tips.m_GoldCountText.text = GameDataManager.Gold.ToString();
+        }
         Window_Bag Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-        if (Bag != null) Bag.RefreshTotalGold();
+        if (Bag != null)
+        {
+            Bag.RefreshTotalGold();
+        }
     }
 
     public void ShowDeleteSave(Window_Start Window)

@@ -80,6 +80,13 @@ public class HintTests
             GameDataManager.SaveOperationData(Step);
         Tip = OpenBuyTip(Common);
         Assert.True(Tip.noHintPanel.activeInHierarchy);
+
+        Tip.Btn_CloseWindow();
+        GameManager.Instance.StartMission(2);
+        Game.Wait(2);
+        Tip = OpenBuyTip(Common);
+        Assert.False(Tip.noHintPanel.activeInHierarchy);
+        Assert.True(Shown(Tip, "FirstBuyPanel"));
     }
 
     static TipItem[] Items(Window_Tips Tips)
@@ -100,6 +107,7 @@ public class HintTests
         Tips.Btn_ItemClick(0);
         Game.Click(Game.Window<Window_CW>(WindowName.Window_CW).m_BtnYes.gameObject);
         Assert.Equal(3, GameDataManager.Gold);
+        Assert.Equal("3", Tips.m_GoldCountText.text);
         Assert.True(Tips.m_TipPanel.activeInHierarchy);
         Assert.Equal("Level1Tip0", Tips.m_TipPic.sprite.name);
         Assert.False(List[0].m_ConsumeText.enabled);

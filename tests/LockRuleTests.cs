@@ -248,8 +248,6 @@ public class LockRuleTests
         Case = LockTests.Lock<M1CodeCaseLock>("LockRuleM1Case", false);
         Guide = UIRoot.Instance.m_Guide;
         EndChat();
-        // the circle passes its click on to the bag's big icon, which wants an item selected
-        Select("M3TomeOfWaterMagic");
         Game.Click(Guide.m_BtnCircle.gameObject);
         Assert.True(GameDataManager.GetQuidData("guid06"));
         EndChat();

@@ -310,7 +310,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void NoCenterBannerWhilePurchasingUntilThreeSecondsAfterThePurchase()
+    public void NoCenterBannerWhilePurchasingUntilThreeSecondsAfterThePurchaseOrItsFailure()
     {
         Game.Boot();
         List<string> Logs = CaptureLogs();
@@ -322,6 +322,16 @@ public class MenuTests
 
         ((IStoreListener)IAPManager.Instance).ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition(ProductName.planc_coin_1.ToString(), ProductType.Consumable), null)));
         Game.Wait(1);
+        EngineLoop.ApplicationPause(true);
+        Assert.DoesNotContain("Ad: center banner shown", Logs);
+        Game.Wait(3);
+        EngineLoop.ApplicationPause(true);
+        Assert.Contains("Ad: center banner shown", Logs);
+
+        // the unpaid store fails the next purchase
+        Game.Window<Window_CW>(WindowName.Window_CW).Btn_CloseWindow();
+        Logs.Clear();
+        IAPManager.Instance.BuyProduct(ProductName.planc_coin_1.ToString());
         EngineLoop.ApplicationPause(true);
         Assert.DoesNotContain("Ad: center banner shown", Logs);
         Game.Wait(3);

@@ -241,7 +241,7 @@ public class PlayRulePopTests
         Play.EndChat();
         StoneMillPanel Mill = Open<StoneMillPanel>("PlayRuleMill");
         Mill.MillAction();
-        Assert.False(Img(Mill, "Button").raycastTarget);
+        Assert.True(Img(Mill, "Button").raycastTarget);
         Assert.True(Play.Chat.gameObject.activeInHierarchy);
         Play.EndChat();
 
@@ -251,6 +251,7 @@ public class PlayRulePopTests
         Play.Bag.GetItem("M6Roller", out Roller);
         Game.Click(Roller.gameObject);
         Mill.MillAction();
+        Assert.False(Img(Mill, "Button").raycastTarget);
         Assert.False(Play.Bag.IsContain("M6Roller"));
         Assert.True(Mill.m_millObject.activeSelf);
         Game.Wait(4);
