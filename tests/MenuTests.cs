@@ -42,6 +42,7 @@ public class MenuTests
         GameDataManager.SaveSetting("Mission1Finish");
         Game.Click(Game.Find("BtnPlay"));
         Assert.True(Start.m_MissionSelectPanel.activeSelf);
+        Assert.False(Start.m_MissionLock.enabled);
 
         Game.Click(Game.Find("BtnPrev"));
         Assert.Equal("MissionCover8", Start.m_MissionImage.sprite.name);
@@ -200,6 +201,7 @@ public class MenuTests
 
         Game.Click(Setting.m_BtnLanguagePrev.gameObject);
         Assert.Equal(1, GameDataManager.Language);
+        Assert.Equal("中文", Setting.m_LanguageText.text);
         Assert.Equal("TitleZh", Start.m_titleImage.sprite.name);
         Assert.Equal(LanguageManager.Instance.GetText("3000"), Start.m_MissionName.text);
         Game.Click(Setting.m_BtnClose.gameObject);
