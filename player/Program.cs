@@ -76,19 +76,26 @@ public static class Program
                 EngineLoop.RunSeconds(CommandSeconds);
                 break;
             default:
-                Console.WriteLine("commands: call <object> <method> [args], click <object>, drag <object> dx dy, wait <seconds>, show, quit");
+                Console.WriteLine("commands: call <object>[#n] <method> [args], click <object>[#n], drag <object> dx dy, wait <seconds>, show, quit");
                 break;
         }
         return true;
     }
 
     // An active object by its name (a window is named after its WindowName), "(Clone)" aside, or by
-    // the end of its path ("Window_Start/Btn").
+    // the end of its path ("Window_Start/Btn"); "BagItem#2" is the second of several such objects.
     private static GameObject Find(string Name)
     {
+        int Count = 1;
+        int Mark = Name.LastIndexOf('#');
+        if (Mark > 0)
+        {
+            Count = int.Parse(Name.Substring(Mark + 1), CultureInfo.InvariantCulture);
+            Name = Name.Substring(0, Mark);
+        }
         foreach (GameObject Obj in EngineLoop.AllObjects)
         {
-            if (Obj.activeInHierarchy && (Obj.name == Name || Obj.name == Name + "(Clone)" || PathOf(Obj.transform).EndsWith("/" + Name)))
+            if (Obj.activeInHierarchy && (Obj.name == Name || Obj.name == Name + "(Clone)" || PathOf(Obj.transform).EndsWith("/" + Name)) && --Count == 0)
             {
                 return Obj;
             }
