@@ -1,4 +1,6 @@
-// Whether the player bought the ads off: kept in the settings save as "IsBuyAd".
+/*
+ * Whether the player bought the ads off: kept in the settings save as "IsBuyAd".
+ */
 namespace Common
 {
     public static class AdUtil

@@ -1,5 +1,7 @@
-// The game's ads: banners and interstitials through Google Mobile Ads, the rewarded video through Unity Ads,
-// and the game's own promotion banner. No ad shows once ads are bought off (AdUtil.IsBuyAd).
+/*
+ * The game's ads: banners and interstitials through Google Mobile Ads, the rewarded video through Unity Ads,
+ * and the game's own promotion banner. No ad shows once ads are bought off (AdUtil.IsBuyAd).
+ */
 using System;
 using Common;
 using GoogleMobileAds.Api;
@@ -21,7 +23,7 @@ public class Ad_Manager : MonoBehaviour
         }
     }
 
-    // 广告位 (the scripts hold no ad ids: these names stand for them)
+    // Ad units (the scripts hold no ad ids: these names stand for them)
     private const string AppId = "app";
     private const string BottomBannerId = "bottom banner";
     private const string CenterBannerId = "center banner";
@@ -119,7 +121,7 @@ public class Ad_Manager : MonoBehaviour
         m_Interstitial.LoadAd(new AdRequest.Builder().Build());
     }
 
-    //激励视频: onWatched when watched to the end (ads bought off: the reward without a video)
+    // Rewarded video: onWatched when watched to the end (ads bought off: the reward without a video)
     public void ShowRewardVideo(Action onWatched)
     {
         if (AdUtil.IsBuyAd)

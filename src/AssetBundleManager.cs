@@ -1,4 +1,6 @@
-// Loads the StreamingAssets bundles (one per AssetBundleNames) and the assets in them.
+/*
+ * Loads the StreamingAssets bundles (one per AssetBundleNames) and the assets in them.
+ */
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,6 @@
-// Pop opened from a bag item (MissionManager.OpenBagPop -> Init(itemName)); closing it unselects that item.
+/*
+ * Pop opened from a bag item (MissionManager.OpenBagPop -> Init(itemName)); closing it unselects that item.
+ */
 using UnityEngine;
 
 public class BagPopBase : PopBase

@@ -1,4 +1,6 @@
-// Runs coroutines for plain classes: delayed calls and named, stoppable coroutines.
+/*
+ * Runs coroutines for plain classes: delayed calls and named, stoppable coroutines.
+ */
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,7 +62,7 @@ public class CoroutineManager : MonoBehaviour
         }
     }
 
-    //逐步驱动: 停掉它就停掉整个协程 (a yielded IEnumerator would run on its own)
+    // Steps the routine itself, so stopping it stops the whole coroutine (a yielded IEnumerator would run on its own)
     private IEnumerator Run(string name, IEnumerator routine)
     {
         while (routine.MoveNext())

@@ -1,4 +1,6 @@
-// Extension methods of the scripts: alpha fades and settings of Images and Texts, language texts.
+/*
+ * Extension methods of the scripts: alpha fades and settings of Images and Texts, language texts.
+ */
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

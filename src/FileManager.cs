@@ -1,4 +1,6 @@
-// Save files by name under Application.persistentDataPath (the path is built at each call).
+/*
+ * Save files by name under Application.persistentDataPath (the path is built at each call).
+ */
 using System.IO;
 using UnityEngine;
 

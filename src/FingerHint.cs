@@ -37,7 +37,10 @@ public class FingerHint : MonoBehaviour
 
     void HideFinger()
     {
-        if (m_FingerImage) m_FingerImage.gameObject.SetActive(false);
+        if (m_FingerImage)
+        {
+            m_FingerImage.gameObject.SetActive(false);
+        }
     }
 
     void Update()

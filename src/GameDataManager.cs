@@ -1,4 +1,6 @@
-// The game's saved data: settings, guide flags, per-mission operations and bag, hint data; chat and item tables.
+/*
+ * The game's saved data: settings, guide flags, per-mission operations and bag, hint data; chat and item tables.
+ */
 using System;
 using System.Collections.Generic;
 using UnityEngine;

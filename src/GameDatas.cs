@@ -1,4 +1,6 @@
-// A gamedatas table as JsonUtility reads it: {"Infos":[{"Texts":["id", ...]}]}.
+/*
+ * A gamedatas table as JsonUtility reads it: {"Infos":[{"Texts":["id", ...]}]}.
+ */
 using System;
 
 [Serializable]

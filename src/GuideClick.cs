@@ -44,7 +44,10 @@ public class GuideClick : MonoBehaviour
         {
             Under.onClick.Invoke();
         }
-        if (Done != null) Done();
+        if (Done != null)
+        {
+            Done();
+        }
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
-// The store products' content: a product id is a ProductName and gives that many gold.
+/*
+ * The store products' content: a product id is a ProductName and gives that many gold.
+ */
 using System;
 
 namespace Common

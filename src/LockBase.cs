@@ -1,5 +1,7 @@
-// Base of every lock panel: triggers, shut/open state kept by the panel's operation, unlocking,
-// reset, and removal for good once its work is done (m_IsDelete).
+/*
+ * Base of every lock panel: triggers, shut/open state kept by the panel's operation, unlocking,
+ * reset, and removal for good once its work is done (m_IsDelete).
+ */
 using UnityEngine;
 using UnityEngine.UI;
 

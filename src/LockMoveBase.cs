@@ -1,5 +1,7 @@
-// Lock of sliding pieces: a trigger click moves its piece one m_Distance step (wrapping at m_MaxKey)
-// from its m_RegionPos; open when every piece stands at its m_Key step.
+/*
+ * Lock of sliding pieces: a trigger click moves its piece one m_Distance step (wrapping at m_MaxKey)
+ * from its m_RegionPos; open when every piece stands at its m_Key step.
+ */
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

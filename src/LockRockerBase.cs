@@ -1,5 +1,7 @@
-// Lock worked by a RockerPart joystick: the cells it moves through are recorded and, when the last
-// moves spell m_Key, the lock opens once the joystick has settled.
+/*
+ * Lock worked by a RockerPart joystick: the cells it moves through are recorded and, when the last
+ * moves spell m_Key, the lock opens once the joystick has settled.
+ */
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;

@@ -1,4 +1,6 @@
-// Lock whose triggers each step through m_Sprites; open when every trigger shows its m_Key sprite.
+/*
+ * Lock whose triggers each step through m_Sprites; open when every trigger shows its m_Key sprite.
+ */
 using UnityEngine;
 using UnityEngine.UI;
 

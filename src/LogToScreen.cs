@@ -1,5 +1,7 @@
-// The debug console (Window_Start.Btn_OpenConsolo): keeps the log lines it receives and, while m_DrawWindow,
-// shows the last of them in a Text on a child object "LogWindow".
+/*
+ * The debug console (Window_Start.Btn_OpenConsolo): keeps the log lines it receives and, while m_DrawWindow,
+ * shows the last of them in a Text on a child object "LogWindow".
+ */
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

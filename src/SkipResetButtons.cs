@@ -27,7 +27,10 @@ public class SkipResetButtons : MonoBehaviour
     {
         m_SkipNum = num;
         m_SkipAction = CallBack;
-        if (m_SkipNumText) m_SkipNumText.text = num.ToString();
+        if (m_SkipNumText)
+        {
+            m_SkipNumText.text = num.ToString();
+        }
         m_BtnSkip.gameObject.SetActive(true);
     }
 
@@ -71,6 +74,9 @@ public class SkipResetButtons : MonoBehaviour
     public void Btn_Reset()
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
-        if (m_ResetAction != null) m_ResetAction();
+        if (m_ResetAction != null)
+        {
+            m_ResetAction();
+        }
     }
 }

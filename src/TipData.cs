@@ -1,4 +1,6 @@
-// Hint pictures bought with gold (gamedatas "TipData", saved as file "TipConsume") and one hint's record.
+/*
+ * Hint pictures bought with gold (gamedatas "TipData", saved as file "TipConsume") and one hint's record.
+ */
 using System;
 using System.Collections.Generic;
 

@@ -51,7 +51,10 @@ public class UIRoot : MonoBehaviour
         m_LoadingBg.gameObject.SetActive(true);
         m_LoadingBg.raycastTarget = false;
         m_LoadingBg.Shadow(0);
-        if (m_LoadingIcon) m_LoadingIcon.SetActive(false);
+        if (m_LoadingIcon)
+        {
+            m_LoadingIcon.SetActive(false);
+        }
         m_BlackImage.gameObject.SetActive(false);
         HidePops();
         m_TopBar.SetActive(false);
@@ -64,12 +67,18 @@ public class UIRoot : MonoBehaviour
         if (m_TopTime > 0)
         {
             m_TopTime -= Time.deltaTime;
-            if (m_TopTime <= 0) m_TopBar.SetActive(false);
+            if (m_TopTime <= 0)
+            {
+                m_TopBar.SetActive(false);
+            }
         }
         if (m_FloatingTime > 0)
         {
             m_FloatingTime -= Time.deltaTime;
-            if (m_FloatingTime <= 0) m_FloatingText.gameObject.SetActive(false);
+            if (m_FloatingTime <= 0)
+            {
+                m_FloatingText.gameObject.SetActive(false);
+            }
         }
     }
 
@@ -101,7 +110,10 @@ public class UIRoot : MonoBehaviour
         m_LoadingBg.transform.SetAsLastSibling();
         m_LoadingBg.raycastTarget = true;
         m_LoadingBg.Shadow(IsOpaque ? 1 : 0);
-        if (m_LoadingIcon) m_LoadingIcon.SetActive(true);
+        if (m_LoadingIcon)
+        {
+            m_LoadingIcon.SetActive(true);
+        }
     }
 
     public void ShowTransLoading()
@@ -116,7 +128,10 @@ public class UIRoot : MonoBehaviour
     {
         m_LoadingBg.DOKill(false);
         m_LoadingBg.raycastTarget = false;
-        if (m_LoadingIcon) m_LoadingIcon.SetActive(false);
+        if (m_LoadingIcon)
+        {
+            m_LoadingIcon.SetActive(false);
+        }
         if (IsFade && m_LoadingBg.color.a > 0)
             m_LoadingBg.DOFade(0, 0.3f);
         else
@@ -134,12 +149,18 @@ public class UIRoot : MonoBehaviour
         if (IsNow)
         {
             m_BlackImage.Shadow(1);
-            if (CallBack != null) CallBack();
+            if (CallBack != null)
+            {
+                CallBack();
+            }
             return;
         }
         m_BlackImage.DOFade(1, 0.3f).OnComplete(() =>
         {
-            if (CallBack != null) CallBack();
+            if (CallBack != null)
+            {
+                CallBack();
+            }
         });
     }
 
@@ -150,13 +171,19 @@ public class UIRoot : MonoBehaviour
         {
             m_BlackImage.Shadow(0);
             m_BlackImage.gameObject.SetActive(false);
-            if (CallBack != null) CallBack();
+            if (CallBack != null)
+            {
+                CallBack();
+            }
             return;
         }
         m_BlackImage.DOFade(0, 0.3f).OnComplete(() =>
         {
             m_BlackImage.gameObject.SetActive(false);
-            if (CallBack != null) CallBack();
+            if (CallBack != null)
+            {
+                CallBack();
+            }
         });
     }
 
@@ -208,8 +235,14 @@ public class UIRoot : MonoBehaviour
     public void ShowHideBagForCommon(bool IsShow)
     {
         WindowBase Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-        if (Bag != null) Bag.gameObject.SetActive(IsShow);
+        if (Bag != null)
+        {
+            Bag.gameObject.SetActive(IsShow);
+        }
         WindowBase Common = WindowManager.Instance.GetWindow<Window_Common>(WindowName.Window_Common);
-        if (Common != null) Common.gameObject.SetActive(IsShow);
+        if (Common != null)
+        {
+            Common.gameObject.SetActive(IsShow);
+        }
     }
 }

@@ -1,4 +1,6 @@
-// Opens, finds and closes the UI windows (prefab "<WindowName>" under UIRoot's layer for its Depth).
+/*
+ * Opens, finds and closes the UI windows (prefab "<WindowName>" under UIRoot's layer for its Depth).
+ */
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -28,7 +28,15 @@ public class Window_CW : WindowBase
 
     static string GetText(TextID id)
     {
-        return LanguageManager.Instance.GetText(((int)id).ToString()) ?? string.Empty;
+        string Value = LanguageManager.Instance.GetText(((int)id).ToString());
+        if (Value != null)
+        {
+            return Value;
+        }
+        else
+        {
+            return string.Empty;
+        }
     }
 
     /// <summary>
@@ -42,9 +50,18 @@ public class Window_CW : WindowBase
         m_BtnYes.gameObject.SetActive(IsConfirm);
         m_BtnNo.gameObject.SetActive(IsConfirm);
         m_BtnOk.gameObject.SetActive(!IsConfirm);
-        if (m_YesText) m_YesText.text = GetText(YesText);
-        if (m_NoText) m_NoText.text = GetText(TextID.BtnCancel);
-        if (m_OkText) m_OkText.text = GetText(TextID.BtnYes);
+        if (m_YesText)
+        {
+            m_YesText.text = GetText(YesText);
+        }
+        if (m_NoText)
+        {
+            m_NoText.text = GetText(TextID.BtnCancel);
+        }
+        if (m_OkText)
+        {
+            m_OkText.text = GetText(TextID.BtnYes);
+        }
     }
 
     /// <summary>
@@ -99,7 +116,10 @@ public class Window_CW : WindowBase
         string Content = GetText(TextID.UseGoldContent).Replace("[consume]", Cost.ToString());
         Show(TextID.TipTitle, Content, true, () =>
         {
-            if (PayGold(Cost) && CallBack != null) CallBack();
+            if (PayGold(Cost) && CallBack != null)
+            {
+                CallBack();
+            }
         });
     }
 
@@ -160,7 +180,10 @@ public class Window_CW : WindowBase
         System.Action Action = m_YesAction;
         m_YesAction = null;
         Close();
-        if (Action != null) Action();
+        if (Action != null)
+        {
+            Action();
+        }
     }
 
     public void Btn_No()

@@ -15,7 +15,10 @@ public class Window_Common : WindowBase
     {
         base.Init(Name);
         m_BtnHint.onClick.AddListener(Btn_Hint);
-        if (m_BtnTips) m_BtnTips.onClick.AddListener(Btn_Tips);
+        if (m_BtnTips)
+        {
+            m_BtnTips.onClick.AddListener(Btn_Tips);
+        }
     }
 
     public void RefreshName(MissionBase Mission)

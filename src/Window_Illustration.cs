@@ -53,7 +53,10 @@ public class Window_Illustration : MonoBehaviour
         {
             m_IllustrationImage[i].m_image.InVisiable();
         }
-        if (m_moveImage) m_moveImage.InVisiable();
+        if (m_moveImage)
+        {
+            m_moveImage.InVisiable();
+        }
         for (int i = 0; i < m_topImage.Length; i++)
         {
             m_topImage[i].transform.SetAsLastSibling();
@@ -101,8 +104,15 @@ public class Window_Illustration : MonoBehaviour
             string SubtitleId = getSubtitleText();
             if (!string.IsNullOrEmpty(SubtitleId))
             {
-                string Subtitle = LanguageManager.Instance.GetText(SubtitleId) ?? string.Empty;
-                if (m_moveImage) m_moveImage.Show();
+                string Subtitle = LanguageManager.Instance.GetText(SubtitleId);
+                if (Subtitle == null)
+                {
+                    Subtitle = string.Empty;
+                }
+                if (m_moveImage)
+                {
+                    m_moveImage.Show();
+                }
                 m_subtitleText.text = string.Empty;
                 m_isChatOver = false;
                 m_IsTypeWord = true;
@@ -155,6 +165,9 @@ public class Window_Illustration : MonoBehaviour
         UIRoot.Instance.ShowHideBagForCommon(true);
         UIRoot.Instance.m_fingerHint.setShowFinger();
         System.Action Action = m_CompleteAction;
-        if (Action != null) Action();
+        if (Action != null)
+        {
+            Action();
+        }
     }
 }

@@ -24,11 +24,26 @@ public class Window_Setting : WindowBase
     public override void Init(WindowName Name)
     {
         base.Init(Name);
-        if (m_BtnSound) m_BtnSound.onClick.AddListener(Btn_Sound);
-        if (m_BtnLanguagePrev) m_BtnLanguagePrev.onClick.AddListener(() => Btn_LanguageNext(-1));
-        if (m_BtnLanguageNext) m_BtnLanguageNext.onClick.AddListener(() => Btn_LanguageNext(1));
-        if (m_BtnBackToStart) m_BtnBackToStart.onClick.AddListener(Btn_BackToStart);
-        if (m_BtnClose) m_BtnClose.onClick.AddListener(Btn_CloseWindow);
+        if (m_BtnSound)
+        {
+            m_BtnSound.onClick.AddListener(Btn_Sound);
+        }
+        if (m_BtnLanguagePrev)
+        {
+            m_BtnLanguagePrev.onClick.AddListener(() => Btn_LanguageNext(-1));
+        }
+        if (m_BtnLanguageNext)
+        {
+            m_BtnLanguageNext.onClick.AddListener(() => Btn_LanguageNext(1));
+        }
+        if (m_BtnBackToStart)
+        {
+            m_BtnBackToStart.onClick.AddListener(Btn_BackToStart);
+        }
+        if (m_BtnClose)
+        {
+            m_BtnClose.onClick.AddListener(Btn_CloseWindow);
+        }
     }
 
     public override void Open()
@@ -39,11 +54,26 @@ public class Window_Setting : WindowBase
 
     void RefreshView()
     {
-        if (m_TitleText) m_TitleText.SetText(TextID.SettingTitle);
-        if (m_LanguageTitle) m_LanguageTitle.SetText(TextID.LanguageTitle);
-        if (m_LanguageText) m_LanguageText.SetText(TextID.Language);
-        if (m_SoundTitle) m_SoundTitle.SetText(TextID.SoundTitle);
-        if (m_BackToStartText) m_BackToStartText.SetText(TextID.BtnBackToStart);
+        if (m_TitleText)
+        {
+            m_TitleText.SetText(TextID.SettingTitle);
+        }
+        if (m_LanguageTitle)
+        {
+            m_LanguageTitle.SetText(TextID.LanguageTitle);
+        }
+        if (m_LanguageText)
+        {
+            m_LanguageText.SetText(TextID.Language);
+        }
+        if (m_SoundTitle)
+        {
+            m_SoundTitle.SetText(TextID.SoundTitle);
+        }
+        if (m_BackToStartText)
+        {
+            m_BackToStartText.SetText(TextID.BtnBackToStart);
+        }
         if (m_SoundImage && m_SoundSprites.Length > 1)
             m_SoundImage.sprite = m_SoundSprites[GameDataManager.IsOpenSound ? 0 : 1];
     }
@@ -60,10 +90,16 @@ public class Window_Setting : WindowBase
         LanguageManager.Instance.GetLanguageInfo();
         RefreshView();
         Window_Start Start = WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start);
-        if (Start != null) Start.RefreshLanguage();
+        if (Start != null)
+        {
+            Start.RefreshLanguage();
+        }
         MissionBase Mission = MissionManager.Instance.m_MissionNow;
         Window_Common Common = WindowManager.Instance.GetWindow<Window_Common>(WindowName.Window_Common);
-        if (Mission != null && Common != null) Common.RefreshName(Mission);
+        if (Mission != null && Common != null)
+        {
+            Common.RefreshName(Mission);
+        }
     }
 
     /// <summary>
