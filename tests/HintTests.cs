@@ -1,5 +1,5 @@
 /*
- * Jobs 14-15: hints to buy (Window_AlreadyBuyTip) and the hint list (Window_Tips).
+ * Hints to buy (Window_AlreadyBuyTip) and the hint list (Window_Tips).
  */
 using System.Linq;
 using UnityEngine;

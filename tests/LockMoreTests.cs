@@ -1,5 +1,5 @@
 /*
- * Job 23: more locks, each by its own rule (board chess box, garden, moai, desk lights, box keypad, colour panel, organ cylinder).
+ * More locks, each by its own rule (board chess box, garden, moai, desk lights, box keypad, colour panel, organ cylinder).
  */
 using System.Reflection;
 using UnityEngine;

@@ -1,5 +1,5 @@
 /*
- * Job 23: locks by their own rule (tile board, snake heads, puzzle tags, ant cave, moai balls, scale, safe keys, office box, code case guide, cabinet).
+ * Locks by their own rule (tile board, snake heads, puzzle tags, ant cave, moai balls, scale, safe keys, office box, code case guide, cabinet).
  */
 using UnityEngine;
 using UnityEngine.EventSystems;

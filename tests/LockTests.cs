@@ -1,5 +1,5 @@
 /*
- * Job 23: locks opened by their own puzzle, by the gold skip, reset, and the chat on opening.
+ * Locks opened by their own puzzle, by the gold skip, reset, and the chat on opening.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;

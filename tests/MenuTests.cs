@@ -1,5 +1,6 @@
 /*
- * Jobs 2-8 (start screen and menus), 25 (progress) and 26 (app pause, time scale), with the save rules they rest on.
+ * The start screen and its menus (missions, sound, saves, links, settings, console), progress across
+ * missions and restarts, and app pause and time scale, with the save rules they rest on.
  */
 using System.Collections.Generic;
 using System.IO;

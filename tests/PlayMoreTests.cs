@@ -1,4 +1,6 @@
-// Jobs 20-22, 24 beyond PlayTests: bag pops, DoorPopPanel with DrawSpell and its gold skip, UIDETB, MoreGetOrSetItem and MoveBox, cursor and irregular button.
+/*
+ * More of play than PlayTests covers: bag pops, DoorPopPanel with DrawSpell and its gold skip, UIDETB, MoreGetOrSetItem and MoveBox, cursor and irregular button.
+ */
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,4 +1,6 @@
-// Jobs 20, 22: each GetOrSetItem subclass's own step, bag pops and ComponentSkip's waiting path.
+/*
+ * Each GetOrSetItem subclass's own step, bag pops and ComponentSkip's waiting path.
+ */
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

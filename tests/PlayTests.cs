@@ -1,4 +1,6 @@
-// Jobs 16-22, 24: dialogue, mission-1 guide, stories and ending, bag, item operations, panels and pops, scene helpers.
+/*
+ * Dialogue, mission-1 guide, stories and ending, bag, item operations, panels and pops, scene helpers.
+ */
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,5 @@
 /*
- * Job 1: the game boots to the start screen.
+ * The game boots to the start screen.
  */
 using System.IO;
 using UnityEngine;

@@ -1,5 +1,5 @@
 /*
- * Jobs 9-13 and 27: store window, buying, restore, free gold and rating, ads, HttpRequestManager.
+ * Store window, buying, restore, free gold and rating, ads, HttpRequestManager.
  */
 using System;
 using System.Collections.Generic;
