@@ -1,19 +1,9 @@
-// Stand-ins for DOTween Pro's inspector components DOTweenAnimation and DOTweenPath (fields set from prefab files),
-// and the bare `DG` namespace a script imports.
+// Stand-ins for DOTween Pro's inspector components DOTweenAnimation and DOTweenPath (fields set from prefab files).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening.Plugins.Options;
-
-namespace DG
-{
-    // Only here so that `using DG;` resolves, as with the vendor's assemblies.
-    public static class DGInfo
-    {
-        public const string Name = "DOTween stand-in";
-    }
-}
 
 namespace DG.Tweening.Core
 {
@@ -52,13 +42,6 @@ namespace DG.Tweening.Core
         }
 
         public void DOPlay() { CreateTween(); DOTween.Play(gameObject); }
-        public void DOPause() => DOTween.Pause(gameObject);
-        public void DOPlayForward() { CreateTween(); DOTween.PlayForward(gameObject); }
-        public void DOPlayBackwards() => DOTween.PlayBackwards(gameObject);
-        public void DORestart() { CreateTween(); DOTween.Restart(gameObject); }
-        public void DORewind() => DOTween.Rewind(gameObject);
-        public void DOComplete() => DOTween.Complete(gameObject);
-        public void DOKill() { DOTween.Kill(gameObject); tween = null; }
     }
 }
 
@@ -136,7 +119,6 @@ namespace DG.Tweening
     public class DOTweenPath : ABSAnimationComponent
     {
         public PathType pathType = PathType.Linear;
-        public PathMode pathMode = PathMode.Full3D;
         public bool isLocal;
         public bool relative;
         public List<Vector3> wps = new List<Vector3>();
@@ -148,8 +130,6 @@ namespace DG.Tweening
             Action<Vector3> set = isLocal ? v => tr.localPosition = v : v => tr.position = v;
             var pts = new List<Vector3>();
             var t = DOTween.Make<Vector3, Vector3, PathOptions>(tr, get, set, Vector3.zero, duration, (a, b, k) => PathPoint(pts, k, pathType == PathType.CatmullRom));
-            t.plugOptions.pathType = pathType;
-            t.plugOptions.isLocal = isLocal;
             t.m_OnStartup = c =>
             {
                 pts.Clear();

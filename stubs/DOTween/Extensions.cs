@@ -20,21 +20,13 @@ namespace DG.Tweening
             t.m_LoopType = loopType;
             return t;
         }
-        public static T SetAutoKill<T>(this T t) where T : Tween => t.SetAutoKill(true);
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { if (t != null) t.m_AutoKill = autoKillOnCompletion; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null && !t.m_Started) t.m_Delay = Math.Max(0, delay); return t; }
         public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (t != null) t.target = target; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.m_Unscaled = isIndependentUpdate; return t; }
-        public static T SetRelative<T>(this T t) where T : Tween => t.SetRelative(true);
         public static T SetRelative<T>(this T t, bool isRelative) where T : Tween { if (t != null && !t.m_Started) t.m_Relative = isRelative; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onKill = action; return t; }
-        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onRewind = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStepComplete = action; return t; }
     }
 
     public static class TweenExtensions
@@ -47,30 +39,9 @@ namespace DG.Tweening
             t.DoKill();
         }
         public static void Complete(this Tween t) => t?.DoComplete();
-        public static void Complete(this Tween t, bool withCallbacks) => t?.DoComplete();
         public static T Pause<T>(this T t) where T : Tween { if (t != null && t.m_Sequence == null) t.m_Playing = false; return t; }
-        public static T Play<T>(this T t) where T : Tween { t?.DoPlay(null); return t; }
         public static void PlayForward(this Tween t) => t?.DoPlay(false);
         public static void PlayBackwards(this Tween t) => t?.DoPlay(true);
-        public static void Rewind(this Tween t, bool includeDelay = true) => t?.DoRewind(includeDelay);
-        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)
-        {
-            if (t == null || !t.m_Active || t.m_Sequence != null) return;
-            if (changeDelayTo >= 0) t.m_Delay = changeDelayTo;
-            t.DoRewind(includeDelay);
-            t.DoPlay(false);
-        }
-        public static void Goto(this Tween t, float to, bool andPlay = false)
-        {
-            if (t == null || !t.m_Active || t.m_Sequence != null) return;
-            t.SetPos(t.m_Delay + Math.Max(0, to), false);
-            if (andPlay) t.DoPlay(null); else t.m_Playing = false;
-        }
-        public static bool IsActive(this Tween t) => t != null && t.m_Active;
-        public static bool IsPlaying(this Tween t) => t != null && t.m_Active && t.m_Playing;
-        public static bool IsComplete(this Tween t) => t != null && t.m_Active && t.m_Complete;
-        public static bool IsBackwards(this Tween t) => t != null && t.m_Backwards;
-        public static float Duration(this Tween t, bool includeLoops = true) => t == null ? 0 : includeLoops ? (t.m_Loops < 0 ? float.PositiveInfinity : t.m_Duration * t.m_Loops) : t.m_Duration;
     }
 
     public static class ShortcutExtensions
@@ -84,14 +55,12 @@ namespace DG.Tweening
         static TweenerCore<Vector3, Vector3, VectorOptions> Vec3(Component target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration, bool snapping)
         {
             var t = DOTween.Make<Vector3, Vector3, VectorOptions>(target, get, set, end, duration, (a, b, k) => R(V3(a, b, k), snapping), (a, b) => a + b);
-            t.plugOptions.snapping = snapping;
             return t;
         }
 
         static TweenerCore<Vector2, Vector2, VectorOptions> Vec2(Component target, Func<Vector2> get, Action<Vector2> set, Vector2 end, float duration, bool snapping)
         {
             var t = DOTween.Make<Vector2, Vector2, VectorOptions>(target, get, set, end, duration, (a, b, k) => R(V2(a, b, k), snapping), (a, b) => a + b);
-            t.plugOptions.snapping = snapping;
             return t;
         }
 
@@ -119,13 +88,9 @@ namespace DG.Tweening
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
             => Vec3(target, () => target.localScale, v => target.localScale = v, endValue, duration, false);
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration)
-            => target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-
         static TweenerCore<Quaternion, Vector3, QuaternionOptions> Rotate(Transform target, Func<Vector3> get, Action<Vector3> set, Vector3 endValue, float duration, RotateMode mode)
         {
             var t = DOTween.Make<Quaternion, Vector3, QuaternionOptions>(target, get, set, endValue, duration, V3, (a, b) => a + b);
-            t.plugOptions.rotateMode = mode;
             t.m_OnStartup = c =>
             {
                 Vector3 s = c.startValue, e = c.endValue;
@@ -183,7 +148,6 @@ namespace DG.Tweening
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Graphic target, float endValue, float duration)
         {
             var t = DOTween.Make<Color, Color, ColorOptions>(target, () => target.color, c => { var cc = target.color; cc.a = c.a; target.color = cc; }, new Color(0, 0, 0, endValue), duration, Lerps.C, (a, b) => a + b);
-            t.plugOptions.alphaOnly = true;
             t.m_OnStartup = c => c.endValue = new Color(c.startValue.r, c.startValue.g, c.startValue.b, c.endValue.a);
             return t;
         }
@@ -198,8 +162,6 @@ namespace DG.Tweening
         public static TweenerCore<string, string, StringOptions> DOText(this Text target, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
         {
             var t = DOTween.Make<string, string, StringOptions>(target, () => target.text, v => target.text = v, endValue ?? "", duration, (a, b, k) => TypeText(a ?? "", b, k, richTextEnabled));
-            t.plugOptions.richTextEnabled = richTextEnabled;
-            t.plugOptions.scrambleMode = scrambleMode;
             return t;
         }
 
@@ -228,10 +190,6 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
         public static int DOComplete(this Component target, bool withCallbacks = false) => DOTween.Complete(target, withCallbacks);
         public static int DOPause(this Component target) => DOTween.Pause(target);
-        public static int DOPlay(this Component target) => DOTween.Play(target);
         public static int DOPlayForward(this Component target) => DOTween.PlayForward(target);
-        public static int DOPlayBackwards(this Component target) => DOTween.PlayBackwards(target);
-        public static int DORestart(this Component target, bool includeDelay = true) => DOTween.Restart(target, includeDelay);
-        public static int DORewind(this Component target, bool includeDelay = true) => DOTween.Rewind(target, includeDelay);
     }
 }

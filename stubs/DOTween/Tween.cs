@@ -20,7 +20,6 @@ namespace DG.Tweening
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
     public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
     public enum PathType { Linear, CatmullRom, CubicBezier }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 
     // Base of tweeners and sequences. Its timeline is delay + duration * loops; m_Pos is the place on it.
     public abstract class Tween
@@ -39,9 +38,6 @@ namespace DG.Tweening
         internal Sequence m_Sequence;
 
         internal float FullDuration => m_Loops < 0 ? float.PositiveInfinity : m_Delay + m_Duration * m_Loops;
-        public bool active => m_Active;
-        public bool isBackwards => m_Backwards;
-        public bool isRelative => m_Relative;
 
         internal abstract void Startup();
         // a, b: positions past the delay (loops * duration + position in loop), from and to.
@@ -120,16 +116,6 @@ namespace DG.Tweening
             SetPos(FullDuration, false);
         }
 
-        internal void DoRewind(bool includeDelay = true)
-        {
-            if (!m_Active || m_Sequence != null) return;
-            m_Playing = false;
-            if (m_Started) SetPos(includeDelay ? 0 : Math.Min(m_Delay, m_Pos), false);
-            else m_Pos = 0;
-            m_Complete = false;
-            Fire(onRewind);
-        }
-
         internal void DoPlay(bool? backwards)
         {
             if (!m_Active || m_Sequence != null) return;
@@ -177,7 +163,6 @@ namespace DG.Tweening
     // A tween of one value.
     public abstract class Tweener : Tween
     {
-        internal bool m_Snapping;
     }
 
     // A timeline of nested tweens, intervals and callbacks.
@@ -185,7 +170,7 @@ namespace DG.Tweening
     {
         internal class Item { public float time; public Tween tween; public TweenCallback callback; }
         internal readonly List<Item> m_Items = new List<Item>();
-        float m_LastStart, m_Local = -1f;
+        float m_Local = -1f;
         int m_LastLoop;
 
         internal Sequence() { m_Ease = Ease.Linear; }
@@ -204,7 +189,6 @@ namespace DG.Tweening
             t.m_Sequence = this;
             if (t.m_Loops < 0) t.m_Loops = 1;
             m_Items.Add(new Item { time = at, tween = t });
-            m_LastStart = at;
             m_Duration = Math.Max(m_Duration, at + t.FullDuration);
             return this;
         }
@@ -213,32 +197,18 @@ namespace DG.Tweening
         {
             if (Locked("adding a callback")) return this;
             m_Items.Add(new Item { time = at, callback = cb });
-            m_LastStart = at;
             m_Duration = Math.Max(m_Duration, at);
             return this;
         }
 
-        internal Sequence Shift(float by)
-        {
-            if (Locked("prepending")) return this;
-            foreach (var it in m_Items) it.time += by;
-            m_Duration += by;
-            return this;
-        }
-
         public Sequence Append(Tween t) => AddTween(m_Duration, t);
-        public Sequence Join(Tween t) => AddTween(m_LastStart, t);
         public Sequence Insert(float atPosition, Tween t) => AddTween(atPosition, t);
-        public Sequence Prepend(Tween t) => t == null || Locked("prepending") ? this : Shift(t.FullDuration).AddTween(0, t);
         public Sequence AppendCallback(TweenCallback callback) => AddCallback(m_Duration, callback);
-        public Sequence InsertCallback(float atPosition, TweenCallback callback) => AddCallback(atPosition, callback);
-        public Sequence PrependCallback(TweenCallback callback) => AddCallback(0, callback);
         public Sequence AppendInterval(float interval)
         {
             if (!Locked("AppendInterval")) m_Duration += interval;
             return this;
         }
-        public Sequence PrependInterval(float interval) => Shift(interval);
 
         internal override void Startup() { }
 
@@ -387,15 +357,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static TweenerCore<float, float, Plugins.Options.FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => Make<float, float, Plugins.Options.FloatOptions>(null, () => getter(), v => setter(v), endValue, duration, Lerps.F, (x, y) => x + y);
-        public static TweenerCore<Vector2, Vector2, Plugins.Options.VectorOptions> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-            => Make<Vector2, Vector2, Plugins.Options.VectorOptions>(null, () => getter(), v => setter(v), endValue, duration, Vector2.LerpUnclamped, (x, y) => x + y);
-        public static TweenerCore<Vector3, Vector3, Plugins.Options.VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-            => Make<Vector3, Vector3, Plugins.Options.VectorOptions>(null, () => getter(), v => setter(v), endValue, duration, Vector3.LerpUnclamped, (x, y) => x + y);
-        public static TweenerCore<Color, Color, Plugins.Options.ColorOptions> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-            => Make<Color, Color, Plugins.Options.ColorOptions>(null, () => getter(), v => setter(v), endValue, duration, Lerps.C, (x, y) => x + y);
-
         // Operations on the root tweens whose target or id is the given object.
         internal static int Each(object targetOrId, Action<Tween> op)
         {
@@ -411,15 +372,10 @@ namespace DG.Tweening
         }
 
         public static int Kill(object targetOrId, bool complete = false) => Each(targetOrId, t => t.Kill(complete));
-        public static int KillAll(bool complete = false) => Each(null, t => t.Kill(complete));
         public static int Complete(object targetOrId, bool withCallbacks = false) => Each(targetOrId, t => t.DoComplete());
         public static int Pause(object targetOrId) => Each(targetOrId, t => t.m_Playing = false);
         public static int Play(object targetOrId) => Each(targetOrId, t => t.DoPlay(null));
         public static int PlayForward(object targetOrId) => Each(targetOrId, t => t.DoPlay(false));
-        public static int PlayBackwards(object targetOrId) => Each(targetOrId, t => t.DoPlay(true));
-        public static int Restart(object targetOrId, bool includeDelay = true) => Each(targetOrId, t => t.Restart(includeDelay));
-        public static int Rewind(object targetOrId, bool includeDelay = true) => Each(targetOrId, t => t.DoRewind(includeDelay));
-        public static bool IsTweening(object targetOrId) => Each(targetOrId, t => { }) > 0;
     }
 
     internal static class Lerps
@@ -434,8 +390,7 @@ namespace DG.Tweening.Core
     // A tween of one value of type T2 (T1 is the property's type, as DOTween's generic signature).
     public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
     {
-        public T2 startValue, endValue, changeValue;
-        public TPlugOptions plugOptions;
+        public T2 startValue, endValue;
         internal Func<T2> m_Get;
         internal Action<T2> m_Set;
         internal Func<T2, T2, float, T2> m_Lerp;
@@ -447,7 +402,6 @@ namespace DG.Tweening.Core
             startValue = m_Get();
             if (m_Relative && m_Add != null) endValue = m_Add(startValue, endValue);
             m_OnStartup?.Invoke(this);
-            changeValue = endValue;
         }
 
         internal override void Render(float a, float b, bool callbacks)
@@ -457,9 +411,6 @@ namespace DG.Tweening.Core
             m_Set(m_Lerp(startValue, endValue, t));
         }
     }
-
-    public delegate T DOGetter<out T>();
-    public delegate void DOSetter<in T>(T pNewValue);
 
     // The hidden component whose Update drives every tween.
     public class DOTweenComponent : MonoBehaviour
@@ -478,10 +429,10 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening.Plugins.Options
 {
-    public struct FloatOptions { public bool snapping; }
-    public struct VectorOptions { public bool snapping; }
-    public struct ColorOptions { public bool alphaOnly; }
-    public struct QuaternionOptions { public RotateMode rotateMode; }
-    public struct StringOptions { public bool richTextEnabled; public ScrambleMode scrambleMode; }
-    public struct PathOptions { public PathType pathType; public bool isLocal; }
+    public struct FloatOptions { }
+    public struct VectorOptions { }
+    public struct ColorOptions { }
+    public struct QuaternionOptions { }
+    public struct StringOptions { }
+    public struct PathOptions { }
 }
