@@ -161,9 +161,7 @@ namespace DG.Tweening
     }
 
     // A tween of one value.
-    public abstract class Tweener : Tween
-    {
-    }
+    public abstract class Tweener : Tween { }
 
     // A timeline of nested tweens, intervals and callbacks.
     public sealed class Sequence : Tween

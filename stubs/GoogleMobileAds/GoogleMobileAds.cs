@@ -26,10 +26,7 @@ namespace GoogleMobileAds.Api
         public AdSize(int width, int height) { Width = width; Height = height; }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class CustomNativeEventArgs : EventArgs { }
 
@@ -62,8 +59,6 @@ namespace GoogleMobileAds.Api
             IsShown = false;
             UnityEngine.Debug.Log("Ad: " + m_AdUnitId + " hidden");
         }
-
-        public void Destroy() { Hide(); }
     }
 
     // A full-screen ad: loads at once, shows once per load.
@@ -87,7 +82,5 @@ namespace GoogleMobileAds.Api
             m_Loaded = false;
             UnityEngine.Debug.Log("Ad: " + m_AdUnitId + " shown");
         }
-
-        public void Destroy() { m_Loaded = false; }
     }
 }

@@ -78,8 +78,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(string productId);
-        void InitiatePurchase(Product product);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension { }
@@ -162,8 +160,6 @@ namespace UnityEngine.Purchasing
             Debug.Log("Purchasing: " + product.definition.id + " not paid");
             m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
         }
-
-        public void ConfirmPendingPurchase(Product product) { }
 
         public T GetExtension<T>() where T : IStoreExtension { return this is T Ext ? Ext : default(T); }
 
