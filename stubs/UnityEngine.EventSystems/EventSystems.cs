@@ -3,8 +3,6 @@
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
@@ -23,16 +21,9 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position;
         public Vector2 delta;
-        public Vector2 pressPosition;
-        public int pointerId;
         public InputButton button = InputButton.Left;
-        public int clickCount;
-        public float clickTime;
-        public bool dragging;
         public bool eligibleForClick;
-        public GameObject pointerEnter;
         public GameObject pointerPress;
-        public GameObject rawPointerPress;
         public GameObject pointerDrag;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
@@ -41,14 +32,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-
-        // The object InputSimulator's pointer is pressed on (until released).
-        internal static GameObject s_PointerOver;
-
-        public bool IsPointerOverGameObject()
-        {
-            return s_PointerOver != null && s_PointerOver.activeInHierarchy;
-        }
 
         protected override void OnEnable()
         {
@@ -72,20 +55,12 @@ namespace UnityEngine.EventSystems
     // Base of the UI components (Graphic, Selectable, ScrollRect, layout, effects).
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
 
         public virtual bool IsActive()
         {
             return this != null && enabled && gameObject.activeInHierarchy;
-        }
-
-        public bool IsDestroyed()
-        {
-            return this == null;
         }
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine.EventSystems
                 return false;
             }
             PointerEventData data = NewData(point);
-            data.pointerEnter = go;
             EngineLoop.SetPointer(point, true);
             bool handled = Press(go, data);
             EngineLoop.SetPointer(point, false);
@@ -57,7 +56,6 @@ namespace UnityEngine.EventSystems
                 return false;
             }
             PointerEventData data = NewData(point);
-            data.pointerEnter = go;
             EngineLoop.SetPointer(point, true);
             bool handled = Press(go, data);
             data.pointerDrag = GetEventHandler<IDragHandler>(go);
@@ -70,7 +68,6 @@ namespace UnityEngine.EventSystems
                     data.eligibleForClick = false;
                     data.pointerPress = null;
                 }
-                data.dragging = true;
                 handled |= Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
             }
             Vector2 step = delta / DragSteps;
@@ -90,7 +87,6 @@ namespace UnityEngine.EventSystems
             {
                 handled |= Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
             }
-            data.dragging = false;
             RectTransform rt = go.transform as RectTransform;
             data.eligibleForClick &= rt == null || RectTransformUtility.RectangleContainsScreenPoint(rt, data.position, null);
             EngineLoop.SetPointer(data.position, false);
@@ -116,18 +112,13 @@ namespace UnityEngine.EventSystems
             return new PointerEventData(EventSystem.current)
             {
                 position = point,
-                pressPosition = point,
-                pointerId = -1,
                 button = PointerEventData.InputButton.Left,
                 eligibleForClick = true,
-                clickTime = Time.unscaledTime,
             };
         }
 
         private static bool Press(GameObject go, PointerEventData data)
         {
-            EventSystem.s_PointerOver = go;
-            data.rawPointerPress = go;
             data.pointerPress = GetEventHandler<IPointerDownHandler>(go);
             if (data.pointerPress != null)
             {
@@ -148,13 +139,11 @@ namespace UnityEngine.EventSystems
                 GameObject clickTarget = GetEventHandler<IPointerClickHandler>(go);
                 if (data.eligibleForClick && clickTarget != null && clickTarget == data.pointerPress)
                 {
-                    data.clickCount = 1;
                     handled |= Execute<IPointerClickHandler>(clickTarget, h => h.OnPointerClick(data));
                 }
             }
             data.pointerPress = null;
             data.eligibleForClick = false;
-            EventSystem.s_PointerOver = null;
             return handled;
         }
 

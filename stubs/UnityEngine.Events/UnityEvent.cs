@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     // One inspector-set call: a public method of a component on target, with an optional argument.
     [Serializable]
@@ -72,11 +71,6 @@ namespace UnityEngine.Events
     {
         public List<PersistentCall> m_Calls = new List<PersistentCall>();
 
-        public int GetPersistentEventCount()
-        {
-            return m_Calls == null ? 0 : m_Calls.Count;
-        }
-
         protected void InvokePersistent(object[] args)
         {
             if (m_Calls == null)
@@ -105,57 +99,12 @@ namespace UnityEngine.Events
             Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
         public void Invoke()
         {
             InvokePersistent(null);
             foreach (UnityAction call in Listeners.ToArray())
             {
                 call();
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        [NonSerialized] private List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
-
-        private List<UnityAction<T0>> Listeners
-        {
-            get { return m_Listeners ?? (m_Listeners = new List<UnityAction<T0>>()); }
-        }
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            Listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(new object[] { arg0 });
-            foreach (UnityAction<T0> call in Listeners.ToArray())
-            {
-                call(arg0);
             }
         }
     }

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.UI's layout and effects: Vertical/HorizontalLayoutGroup (active children
 // placed in sibling order by their sizes and the spacing, each LateUpdate), AspectRatioFitter,
-// and Shadow/Outline (their settings only: nothing is drawn).
+// and Shadow/Outline (nothing is drawn).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -171,27 +171,6 @@ namespace UnityEngine.UI
 
     public class Shadow : BaseMeshEffect
     {
-        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        [SerializeField] private bool m_UseGraphicAlpha = true;
-
-        public Color effectColor
-        {
-            get { return m_EffectColor; }
-            set { m_EffectColor = value; }
-        }
-
-        public Vector2 effectDistance
-        {
-            get { return m_EffectDistance; }
-            set { m_EffectDistance = value; }
-        }
-
-        public bool useGraphicAlpha
-        {
-            get { return m_UseGraphicAlpha; }
-            set { m_UseGraphicAlpha = value; }
-        }
     }
 
     public class Outline : Shadow

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
-        public Graphic targetGraphic;
 
         public bool interactable
         {
@@ -100,11 +99,6 @@ namespace UnityEngine.UI
                 content.anchoredPosition += Offset();
             }
             m_Dragging = false;
-        }
-
-        public void StopMovement()
-        {
-            velocity = Vector2.zero;
         }
 
         // How far the content must move so it covers the view (or, when smaller, stays inside it).
