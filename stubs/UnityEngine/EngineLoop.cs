@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: the live scene objects, the lifecycle messages, coroutines, Invoke,
+// Stand-in for Unity's player loop: the live scene objects, the lifecycle messages, coroutines,
 // the destroy queue and Time. player/ and tests/ drive it through EngineLoop.Frame/RunFrames/RunSeconds.
 using System;
 using System.Collections;
@@ -14,20 +14,17 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float time)> s_Destroy = new List<(Object, float)>();
-        class InvokeEntry { public MonoBehaviour mb; public string method; public float time, repeat; }
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
-        static bool s_EndOfFrame;
 
         public static IEnumerable<GameObject> AllObjects => s_Objects.Where(g => !g.m_Destroyed).ToArray();
 
         public static void Reset()
         {
             foreach (var go in s_Objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyNow(go);
-            s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Destroy.Clear(); s_Invokes.Clear();
+            s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Destroy.Clear();
             Time.Reset();
             Application.targetFrameRate = -1;
-            Input.s_Pressed = false; Input.s_DownFrame = Input.s_UpFrame = -1; Input.mousePosition = Vector3.zero;
+            Input.mousePosition = Vector3.zero;
         }
 
         public static void Frame()
@@ -39,10 +36,9 @@ namespace UnityEngine
                 {
                     mb.m_Started = true;
                     var r = Call(mb, "Start", null);
-                    if (r is IEnumerator e) StartCoroutine(mb, e, null);
+                    if (r is IEnumerator e) StartCoroutine(mb, e);
                 }
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.m_OnEnabled && !mb.m_Destroyed) Call(mb, "Update", null);
-            RunInvokes();
             ResumeCoroutines(false);
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Started && mb.m_OnEnabled && !mb.m_Destroyed) Call(mb, "LateUpdate", null);
             ResumeCoroutines(true);
@@ -68,8 +64,6 @@ namespace UnityEngine
         public static void SetPointer(Vector2 screenPos, bool pressed)
         {
             Input.mousePosition = new Vector3(screenPos.x, screenPos.y, 0);
-            if (pressed != Input.s_Pressed) { if (pressed) Input.s_DownFrame = Time.frameCount + 1; else Input.s_UpFrame = Time.frameCount + 1; }
-            Input.s_Pressed = pressed;
         }
 
         // ---- lifecycle ----
@@ -80,8 +74,6 @@ namespace UnityEngine
             foreach (var c in go.m_Components.ToArray()) if (c is MonoBehaviour mb) Register(mb);
             foreach (Transform ch in go.transform.m_Children.ToArray()) MakeLive(ch.gameObject);
         }
-        // a whole tree that became live: Awake/OnEnable through it, object by object
-        internal static void Activate(GameObject go) => Refresh(go);
 
         static void Register(MonoBehaviour mb) { if (!mb.m_Registered) { mb.m_Registered = true; s_Behaviours.Add(mb); } }
 
@@ -138,7 +130,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb, x => true);
-                s_Invokes.RemoveAll(i => i.mb == mb);
                 if (mb.m_Awoken) Call(mb, "OnDestroy", null);
             }
             c.m_Destroyed = true;
@@ -166,30 +157,8 @@ namespace UnityEngine
             return null;
         }
 
-        internal static void SendMessage(GameObject go, string method, object arg)
-        {
-            foreach (var c in go.m_Components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Destroyed) Call(mb, method, arg == null ? null : new[] { arg });
-        }
-
-        // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) =>
-            s_Invokes.Add(new InvokeEntry { mb = mb, method = method, time = Time.time + time, repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => s_Invokes.RemoveAll(i => i.mb == (object)mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => s_Invokes.Any(i => i.mb == (object)mb && (method == null || i.method == method));
-        static void RunInvokes()
-        {
-            foreach (var i in s_Invokes.ToArray())
-            {
-                if (i.time > Time.time || !s_Invokes.Contains(i)) continue;
-                if (i.mb.m_Destroyed) { s_Invokes.Remove(i); continue; }
-                if (i.repeat > 0) i.time += i.repeat; else s_Invokes.Remove(i);
-                if (i.mb.isActiveAndEnabled || i.repeat <= 0) Call(i.mb, i.method, null);
-            }
-        }
-
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) return null;
             if (mb.m_Destroyed || !mb.gameObject.activeInHierarchy)
@@ -197,7 +166,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{mb.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = mb, m_Routine = routine, m_Method = method };
+            var co = new Coroutine { m_Owner = mb, m_Routine = routine };
             s_Coroutines.Add(co);
             Step(co);
             return co;
@@ -223,14 +192,13 @@ namespace UnityEngine
                 if (co.m_Done) return;
                 if (!moved) break;
                 var y = co.m_Routine.Current;
-                if (y is IEnumerator inner && !(y is CustomYieldInstruction))
+                if (y is IEnumerator inner)
                 {
-                    var child = StartCoroutine(co.m_Owner, inner, null);
+                    var child = StartCoroutine(co.m_Owner, inner);
                     if (child == null || child.m_Done) continue;
                     y = child;
                 }
                 if (y is WaitForSeconds w) co.m_Until = Time.time + w.m_Seconds;
-                else if (y is WaitForSecondsRealtime wr) co.m_Until = Time.unscaledTime + wr.m_Seconds;
                 co.m_Wait = y;
                 return;
             }
@@ -249,7 +217,6 @@ namespace UnityEngine
             switch (y)
             {
                 case WaitForSeconds _: return Time.time >= co.m_Until - 1e-5f;
-                case WaitForSecondsRealtime _: return Time.unscaledTime >= co.m_Until - 1e-5f;
                 case AsyncOperation a: return a.isDone;
                 case CustomYieldInstruction cy: return !cy.keepWaiting;
                 default: return true;
@@ -272,7 +239,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
-        internal string m_Method;
         internal bool m_Done;
         internal object m_Wait;
         internal float m_Until;
@@ -280,41 +246,25 @@ namespace UnityEngine
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        internal float m_Seconds;
-        public WaitForSecondsRealtime(float time) { m_Seconds = time; }
-        public override bool keepWaiting => false;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> m_P; public WaitUntil(Func<bool> p) { m_P = p; } public override bool keepWaiting => !m_P(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> m_P; public WaitWhile(Func<bool> p) { m_P = p; } public override bool keepWaiting => m_P(); }
 
     // An operation that completes on a later frame (asset bundle loads); yieldable.
     public class AsyncOperation : YieldInstruction
     {
         internal int m_DoneFrame = Time.frameCount + 1;
-        internal Action m_OnDone;
         bool m_Fired;
         public bool isDone
         {
             get
             {
                 bool d = Time.frameCount >= m_DoneFrame;
-                if (d && !m_Fired) { m_Fired = true; m_OnDone?.Invoke(); completed?.Invoke(this); }
+                if (d && !m_Fired) { m_Fired = true; completed?.Invoke(this); }
                 return d;
             }
         }
-        public float progress => isDone ? 1f : 0f;
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
     }
 
@@ -325,10 +275,7 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
-        public static float timeSinceLevelLoad => time;
         // the game's own clock: unscaled time run by the loop (frames are simulated, not waited for)
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = Math.Max(0f, value); }

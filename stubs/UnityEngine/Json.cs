@@ -26,12 +26,6 @@ namespace UnityEngine
             Serialization.ReadInto(doc.RootElement, o, null);
             return o;
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrWhiteSpace(json) || objectToOverwrite == null) return;
-            using var doc = Parse(json);
-            Serialization.ReadInto(doc.RootElement, objectToOverwrite, null);
-        }
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint)
         {
@@ -43,7 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Task<(byte[] data, string error)> m_Task;
@@ -66,11 +60,8 @@ namespace UnityEngine
             catch (Exception e) { return (new byte[0], e.InnerException?.Message ?? e.Message); }
         }
         public bool isDone => m_Task.IsCompleted;
-        public float progress => isDone ? 1f : 0f;
         public string error => isDone ? m_Task.Result.error : null;
-        public byte[] bytes => isDone ? m_Task.Result.data : new byte[0];
         public string text => isDone ? Encoding.UTF8.GetString(m_Task.Result.data) : "";
         public override bool keepWaiting => !isDone;
-        public void Dispose() { }
     }
 }
