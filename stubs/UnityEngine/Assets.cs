@@ -9,15 +9,11 @@ using System.Text;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -40,26 +36,8 @@ namespace UnityEngine
         }
         int Index(int x, int y) => Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1);
         public Color GetPixel(int x, int y) => width == 0 || height == 0 ? Color.clear : m_Pixels[Index(x, y)];
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = c; }
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-        public Color[] GetPixels(int x, int y, int w, int h)
-        {
-            var r = new Color[w * h];
-            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
-            return r;
-        }
-        public void SetPixels(Color[] colors) { Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length)); }
-        public void SetPixels(int x, int y, int w, int h, Color[] colors)
-        {
-            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]);
-        }
-        public Color32[] GetPixels32() => m_Pixels.Select(c => (Color32)c).ToArray();
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++) m_Pixels[i] = colors[i]; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public bool Resize(int w, int h) { width = w; height = h; m_Pixels = new Color[w * h]; return true; }
-        public static Texture2D whiteTexture => Placeholder("white");
     }
 
     public sealed class Sprite : Object
@@ -69,8 +47,6 @@ namespace UnityEngine
         public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
-        public Vector4 border => Vector4.zero;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
             new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
@@ -80,19 +56,12 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; private set; } = 1f;
-        public int samples => (int)(length * frequency);
-        public int frequency => 44100;
-        public int channels => 2;
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, length = (float)lengthSamples / frequency };
         internal static AudioClip Placeholder(string name) => new AudioClip { name = name, length = 1f };
     }
 
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
         public string text
         {
@@ -103,8 +72,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
         }
-        public byte[] bytes => m_Bytes;
-        public override string ToString() => text;
     }
 
     public sealed class AssetBundleCreateRequest : AsyncOperation
@@ -116,7 +83,6 @@ namespace UnityEngine
     {
         internal Object m_Asset;
         public Object asset => m_Asset; // as Unity: reading it early completes the load
-        public Object[] allAssets => asset != null ? new[] { asset } : new Object[0];
     }
 
     // A bundle is the folder at its path (a missing folder gives a bundle of placeholders only).
@@ -126,7 +92,6 @@ namespace UnityEngine
         readonly Dictionary<(string, Type), Object> m_Cache = new Dictionary<(string, Type), Object>();
         AssetBundle(string path) { m_Path = path; name = Path.GetFileName(path.TrimEnd('/', '\\')); }
 
-        public static AssetBundle LoadFromFile(string path) => new AssetBundle(path);
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest { m_Bundle = new AssetBundle(path) };
 
         // the file named name (any case), with the first of the given extensions that exists
@@ -144,7 +109,6 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public Object LoadAsset(string name, Type type)
         {
             if (m_Destroyed || name == null) return null;
@@ -176,17 +140,7 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] LoadAllAssets<T>() where T : Object => GetAllAssetNames().Select(n => LoadAsset<T>(n)).Where(x => x != null).ToArray();
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
-        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
         public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { m_Asset = LoadAsset(name, type) };
-        public bool Contains(string name) => FindFile(name, ".json", ".txt", ".bytes", "") != null;
-        public string[] GetAllAssetNames() => Directory.Exists(m_Path) ? Directory.GetFiles(m_Path).Select(Path.GetFileNameWithoutExtension).ToArray() : new string[0];
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            if (unloadAllLoadedObjects) foreach (var o in m_Cache.Values) o.m_Destroyed = true;
-            m_Cache.Clear();
-            m_Destroyed = true;
-        }
     }
 }
