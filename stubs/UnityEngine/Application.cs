@@ -1,7 +1,6 @@
 // Stand-in for Unity's Application, Debug, Screen, Input, Camera, Canvas, CanvasGroup, RectTransformUtility,
 // audio (AudioSource, AudioListener), Animator, LineRenderer and the 2D collider types (no physics).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 

@@ -60,7 +60,7 @@ namespace UnityEngine
             foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Awoken && !mb.m_Destroyed) Call(mb, "OnApplicationPause", new object[] { paused });
         }
 
-        // the pointer the game reads through Input (screen pixels; pressed = button 0 held)
+        // the pointer the game reads through Input (screen pixels; nothing reads the button, so pressed is not kept)
         public static void SetPointer(Vector2 screenPos, bool pressed)
         {
             Input.mousePosition = new Vector3(screenPos.x, screenPos.y, 0);

@@ -34,8 +34,8 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineLoop.QueueDestroy(obj, t); }
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Serialization.Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serialization.Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Serialization.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serialization.Clone(original, parent);
 
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's serialization: which fields are serialized, their defaults, Instantiate's copy of an
-// object tree (references inside the tree remapped), and the prefab file loader (PLAN.md "Prefab file format").
+// object tree (references inside the tree remapped), and the prefab file loader (a prefab is one JSON object tree).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -70,7 +70,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? pose)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -84,8 +84,7 @@ namespace UnityEngine
             var root = CopyTree(srcGo, map);
             foreach (var kv in map) if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map, 0);
             root.name = srcGo.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, worldStays);
-            if (pose.HasValue) { root.transform.position = pose.Value.pos; root.transform.rotation = pose.Value.rot; }
+            if (parent != null) root.transform.SetParent(parent, false);
             if (parent == null || parent.gameObject.m_Live)
             {
                 EngineLoop.MakeLive(root);
