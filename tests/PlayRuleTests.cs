@@ -1,5 +1,6 @@
 /*
- * Each GetOrSetItem subclass's own step, bag pops and ComponentSkip's waiting path.
+ * A mission root's chapter operations and locks, each GetOrSetItem subclass's own step, bag pops
+ * and ComponentSkip's waiting path.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,6 +25,21 @@ public class PlayRuleTests
     static Image Img(GameObject Obj, string Name)
     {
         return Obj.transform.Find(Name).GetComponent<Image>();
+    }
+
+    [Fact]
+    public void MissionRootRestoresItsChapterOperationsAndLocksWhenOpened()
+    {
+        Game.Boot();
+        GameManager.Instance.StartMission(1);
+        Play.EndChat();
+        GameDataManager.SaveOperationData("PlayRuleTaken");
+        MissionBase Root = Play.Content("PlayRuleRoot").GetComponent<MissionBase>();
+        Root.Init(MissionName.Mission1);
+        Root.Open();
+        Assert.Equal(0, Img(Root.gameObject, "Shelf").color.a);
+        Assert.False(Img(Root.gameObject, "Door").raycastTarget);
+        Assert.Equal(0, Img(Root.gameObject, "Door").color.a);
     }
 
     [Fact]
