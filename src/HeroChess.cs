@@ -45,7 +45,7 @@ public class HeroChess : DragBase, IEndDragHandler
 		//注意 开局 第四行（是指最下的）前两格和后两格中间是空格的，不代表是空格，而是无法点击的，六个最下的棋子，除非加空格在当前版上不具有操作行
 		m_CanMoveLeft = m_CanMoveRight = m_CanMoveDown = m_CanMoveUp= false;
 
-		m_Pos = m_Min = m_Max = m_trans.anchoredPosition;
+		m_NowPos = m_Pos = m_Min = m_Max = m_trans.anchoredPosition;
 		switch (m_Type)
 		{
 		//张绣

@@ -16,14 +16,14 @@ public class LockMoreTests
     {
         M7BoxLock Box = LockTests.Lock<M7BoxLock>("LockMoreBox");
         HeroChess Cao = Box.m_CaoCaoHero;
+        // free the two cells left of the piece on the board the pieces share
+        bool[,] Board = (bool[,])typeof(M7BoxLock).GetField("m_Checkerboard", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Box);
+        Board[0, 3] = Board[0, 4] = true;
         Assert.True(InputSimulator.Drag(Cao.gameObject, new Vector2(0, 60)));
         Game.Wait();
         Assert.Equal(new Vector2(48, 0), Cao.m_trans.anchoredPosition);
         Assert.False(Box.m_LockOpend);
 
-        // free the two cells left of the piece on the board the pieces share
-        bool[,] Board = (bool[,])typeof(M7BoxLock).GetField("m_Checkerboard", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Box);
-        Board[0, 3] = Board[0, 4] = true;
         Assert.True(InputSimulator.Drag(Cao.gameObject, new Vector2(-60, 0)));
         Game.Wait();
         Assert.Equal(new Vector2(0, 0), Cao.m_trans.anchoredPosition);
