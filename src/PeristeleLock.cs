@@ -618,6 +618,13 @@ public class PeristeleLock : LockBase
     public override void LockReset()
     {
         m_initKey.CopyTo(m_mykey, 0);
+        isLeft1Show = isLeft2Show = isRight1Show = isRight2Show = false;
+        for (int i = 0; i < m_Triggers.Length; i++)
+        {
+            m_Triggers[i].GetComponent<PeristeleItemLock>().isComplete = false;
+            m_Triggers[i].GetComponent<PeristeleItemLock>().enabled = true;
+            m_Triggers[i].transform.Find("colourBarImage").GetComponent<Image>().InVisiable();
+        }
         initPoint();
     }
 

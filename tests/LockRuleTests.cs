@@ -34,19 +34,30 @@ public class LockRuleTests
         Assert.Equal("S1", Board.m_Triggers[0].sprite.name);
         Assert.True(InputSimulator.Drag(Tile, new Vector2(0, -60)));
         Game.Wait();
-        Assert.Equal(new[] { 1, 0, 2 }, Board.m_mykey);
+        Assert.Equal(new[] { 1, 0, 3, 2 }, Board.m_mykey);
         Assert.Equal(Vector2.zero, Board.m_Triggers[0].rectTransform.anchoredPosition);
         Assert.False(Board.m_LockOpend);
 
         // the tile trails the pointer by half: 80 moves it onto the next slot, 40 along
         Assert.True(InputSimulator.Drag(Tile, new Vector2(80, 0)));
         Game.Wait();
-        Assert.True(Board.m_LockOpend);
-        Assert.Equal(new[] { 0, 1, 2 }, Board.m_mykey);
-        Assert.Equal("S0", Board.m_Triggers[0].sprite.name);
-        Assert.Equal(Vector2.zero, Board.m_Triggers[0].rectTransform.anchoredPosition);
+        Assert.Equal(new[] { 0, 1, 3, 2 }, Board.m_mykey);
         Assert.Equal(1, Board.m_Triggers[1].transform.Find("colourBarImage").GetComponent<Image>().color.a, 3);
         Assert.False(Tile.GetComponent<PeristeleItemLock>().enabled);
+
+        // reset brings back the start with the first group open again
+        Board.LockReset();
+        Game.Wait();
+        Assert.Equal(0, Board.m_Triggers[1].transform.Find("colourBarImage").GetComponent<Image>().color.a, 3);
+        Assert.True(InputSimulator.Drag(Tile, new Vector2(80, 0)));
+        Game.Wait();
+        Assert.False(Tile.GetComponent<PeristeleItemLock>().enabled);
+        Assert.True(InputSimulator.Drag(Board.m_Triggers[2].gameObject, new Vector2(80, 0)));
+        Game.Wait();
+        Assert.True(Board.m_LockOpend);
+        Assert.Equal(new[] { 0, 1, 2, 3 }, Board.m_mykey);
+        Assert.Equal("S0", Board.m_Triggers[0].sprite.name);
+        Assert.Equal(Vector2.zero, Board.m_Triggers[0].rectTransform.anchoredPosition);
     }
 
     [Fact]
