@@ -191,7 +191,8 @@ public class RockerPart : DragBase {
 		m_Trigger.raycastTarget = true;
 		m_NowColIndex=m_DefaultColIndex;
 		m_NowRowIndex=m_DefaultRowIndex;
-		m_trans.anchoredPosition=m_DefaultPos;
+		m_trans.anchoredPosition=m_RegionPos=m_DefaultPos;
+		CalculateMinMax();
 	}
 	/// <summary>
 	/// 计算范围

@@ -112,6 +112,15 @@ public class LockTests
         Game.Wait();
         Assert.False(Rocker.m_LockOpend);
         Assert.Equal(new Vector2(100, 0), Rocker.m_Rocker.m_trans.anchoredPosition);
+
+        // back at the start cell the stick moves either way again
+        Rocker.LockReset();
+        Assert.True(InputSimulator.Drag(Stick, new Vector2(-100, 0)));
+        Game.Wait();
+        Assert.Equal(new Vector2(-100, 0), Rocker.m_Rocker.m_trans.anchoredPosition);
+        Rocker.LockReset();
+        Assert.True(InputSimulator.Drag(Stick, new Vector2(100, 0)));
+        Game.Wait();
         Assert.True(InputSimulator.Drag(Stick, new Vector2(0, 100)));
         Game.Wait();
         Assert.True(Rocker.m_LockOpend);
