@@ -134,6 +134,7 @@ public class JigsawLock : LockBase
             for (int i = 0; i < m_Triggers.Length; i++) {
                 m_Triggers[i].sprite = m_Sprites[m_initKey[i]];
             }
+            m_initKey.CopyTo(m_MyKey, 0);
         }
     }
 }

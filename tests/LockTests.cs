@@ -171,6 +171,23 @@ public class LockTests
         Assert.Equal(1, Choose.m_Triggers[6].color.a, 3);
     }
 
+    [Fact]
+    public void JigsawClosedHalfDoneReopensAtTheStartItShows()
+    {
+        JigsawLock Jigsaw = Lock<JigsawLock>("LockJigsaw");
+        Jigsaw.Btn_TriggerClick(2);
+        Jigsaw.Btn_TriggerClick(3);
+        MissionManager.Instance.m_MissionNow.Btn_ClosePanel();
+        Game.Wait();
+        Jigsaw.Btn_Open();
+        Game.Wait();
+        Assert.Equal("S2", Jigsaw.m_Triggers[2].sprite.name);
+        Jigsaw.Btn_TriggerClick(0);
+        Jigsaw.Btn_TriggerClick(1);
+        Game.Wait();
+        Assert.True(Jigsaw.m_LockOpend);
+    }
+
     static Window_Bag Bag => Game.Window<Window_Bag>(WindowName.Window_Bag);
 
     static BagItem Item(string Name)
