@@ -112,6 +112,15 @@ public class LockTests
         Game.Wait();
         Assert.False(Rocker.m_LockOpend);
         Assert.Equal(new Vector2(100, 0), Rocker.m_Rocker.m_trans.anchoredPosition);
+
+        // back at the start cell the stick moves either way again
+        Rocker.LockReset();
+        Assert.True(InputSimulator.Drag(Stick, new Vector2(-100, 0)));
+        Game.Wait();
+        Assert.Equal(new Vector2(-100, 0), Rocker.m_Rocker.m_trans.anchoredPosition);
+        Rocker.LockReset();
+        Assert.True(InputSimulator.Drag(Stick, new Vector2(100, 0)));
+        Game.Wait();
         Assert.True(InputSimulator.Drag(Stick, new Vector2(0, 100)));
         Game.Wait();
         Assert.True(Rocker.m_LockOpend);
@@ -160,6 +169,23 @@ public class LockTests
         Assert.True(Choose.m_LockOpend);
         Assert.Equal(0, GameDataManager.Gold);
         Assert.Equal(1, Choose.m_Triggers[6].color.a, 3);
+    }
+
+    [Fact]
+    public void JigsawClosedHalfDoneReopensAtTheStartItShows()
+    {
+        JigsawLock Jigsaw = Lock<JigsawLock>("LockJigsaw");
+        Jigsaw.Btn_TriggerClick(2);
+        Jigsaw.Btn_TriggerClick(3);
+        MissionManager.Instance.m_MissionNow.Btn_ClosePanel();
+        Game.Wait();
+        Jigsaw.Btn_Open();
+        Game.Wait();
+        Assert.Equal("S2", Jigsaw.m_Triggers[2].sprite.name);
+        Jigsaw.Btn_TriggerClick(0);
+        Jigsaw.Btn_TriggerClick(1);
+        Game.Wait();
+        Assert.True(Jigsaw.m_LockOpend);
     }
 
     static Window_Bag Bag => Game.Window<Window_Bag>(WindowName.Window_Bag);
