@@ -29,14 +29,11 @@ public class Window_CW : WindowBase
     static string GetText(TextID id)
     {
         string Value = LanguageManager.Instance.GetText(((int)id).ToString());
-        if (Value != null)
+        if (Value == null)
         {
-            return Value;
+            Value = string.Empty;
         }
-        else
-        {
-            return string.Empty;
-        }
+        return Value;
     }
 
     /// <summary>
