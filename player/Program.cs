@@ -83,7 +83,8 @@ public static class Program
     }
 
     // An active object by its name (a window is named after its WindowName), "(Clone)" aside, or by
-    // the end of its path ("Window_Start/Btn"); "BagItem#2" is the second of several such objects.
+    // the end of its path ("Window_Start/Btn"); "BagItem#2" is the second of several such objects,
+    // counted as show lists them.
     private static GameObject Find(string Name)
     {
         int Count = 1;
@@ -93,7 +94,7 @@ public static class Program
             Count = int.Parse(Name.Substring(Mark + 1), CultureInfo.InvariantCulture);
             Name = Name.Substring(0, Mark);
         }
-        foreach (GameObject Obj in EngineLoop.AllObjects)
+        foreach (GameObject Obj in EngineLoop.AllObjects.Where(o => o.transform.parent == null).SelectMany(o => o.GetComponentsInChildren<Transform>()).Select(t => t.gameObject))
         {
             if (Obj.activeInHierarchy && (Obj.name == Name || Obj.name == Name + "(Clone)" || PathOf(Obj.transform).EndsWith("/" + Name)) && --Count == 0)
             {
