@@ -87,9 +87,12 @@ public class HttpRequestManager : MonoBehaviour
             }
             if (FailedRequest)
             {
-                this.Request(url, finishCallBack, FailedDefaultInit, FailedRequest);
+                // The retry waits a while and hands on only real data, not another default.
+                yield return new WaitForSeconds(10);
+                this.Request(url, finishCallBack, false, FailedRequest);
             }
         }
+        Request.Dispose();
 
     }
 }

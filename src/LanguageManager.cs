@@ -55,6 +55,7 @@ public class LanguageManager
         string RealText = string.Empty;
         if (!m_TextDic.TryGetValue(id, out RealText))
         {
+            RealText = string.Empty;
             Debug.LogError(string.Format("ID = {0} Language Not Found", id));
         }
         return RealText;

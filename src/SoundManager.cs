@@ -74,7 +74,7 @@ public class SoundManager : MonoBehaviour
             AC = AssetBundleManager.Instance.LoadAsset<AudioClip>(AssetBundleNames.sounds, SoundName.ToString());
             m_ACDic.Add(SoundName, AC);
         }
-        m_ASBGM.PlayOneShot(AC);
+        m_ASEffect.PlayOneShot(AC);
     }
 
     public void PlayBGM()

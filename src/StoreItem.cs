@@ -27,8 +27,8 @@ public class StoreItem : MonoBehaviour
             string sttime = GameDataManager.GetSetttingData("InstallTime", unix.ToString());
             long sttickts = long.Parse(sttime);
 
-            m_TimeLeft = 14400 - (unix - sttickts);
-            if (m_TimeLeft < 0 || GameDataManager.GetSetttingData("BuyPromotion", false))
+            m_TimeLeft = 14400 - (unix - sttickts) + Time.realtimeSinceStartup;
+            if (m_TimeLeft < Time.realtimeSinceStartup || GameDataManager.GetSetttingData("BuyPromotion", false))
             {
                 gameObject.SetActive(false);
             }

@@ -606,6 +606,10 @@ public class Window_AlreadyBuyTip : WindowBase
         // Calling EnterFisrtTip again gets the tip to buy and refreshes the panel text with its
         // price.
         TipsInfo nextTipsInfo = EnterFisrtTip();
+        if (nextTipsInfo == null)
+        {
+            return;
+        }
         int consume = nextTipsInfo.useGold;
         if (GameDataManager.Gold >= consume)
         {

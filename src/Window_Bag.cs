@@ -248,6 +248,7 @@ public class Window_Bag : WindowBase
         }
 
         m_SelectedItem = null;
+        CloseBig();
     }
 
     /// <summary>
@@ -343,6 +344,7 @@ public class Window_Bag : WindowBase
             {
                 Item.UnSelect();
                 m_SelectedItem = null;
+                CloseBig();
             }
             RemoveItem(Item);
             Sort();
@@ -447,6 +449,10 @@ public class Window_Bag : WindowBase
     private void RemoveItem(BagItem Item)
     {
         GameDataManager.SaveUseBagData(Item.m_Info.m_ItemName);
+        if (m_LastItemSelect == Item)
+        {
+            m_LastItemSelect = null;
+        }
         m_ItemCount--;
         Item.Clear();
         if (m_ItemCount >= ItemCount)

@@ -28,12 +28,7 @@ public class Window_CW : WindowBase
 
     static string GetText(TextID id)
     {
-        string Value = LanguageManager.Instance.GetText(((int)id).ToString());
-        if (Value == null)
-        {
-            Value = string.Empty;
-        }
-        return Value;
+        return LanguageManager.Instance.GetText(((int)id).ToString());
     }
 
     /// <summary>

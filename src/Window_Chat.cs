@@ -94,6 +94,7 @@ public class Window_Chat : WindowBase
             Window_Chat window = WindowManager.Instance.OpenWindow<Window_Chat>(WindowName.Window_Chat);
             window.m_MaskImage.sprite = BgSprite;
             window.m_MaskImage.color = Color.white;
+            m_FinishedCallBack = null;
             window.StartChat(ParagraphId, ChatTextsId, IsSave);
             return true;
         }
@@ -157,6 +158,7 @@ public class Window_Chat : WindowBase
             m_ChImages[SharedID].color = Color.white;
             m_ChNameBgTrans[SharedID].GetComponent<Image>().color = Color.white;
             m_ChNameTexts[SharedID].color = Color.white;
+            m_LastSide = SharedID;
             //调整左右边的
             m_ChImages[SharedID].transform.localScale = new Vector3(SharedID == 0 ? 1 : -1, 1, 1);
         }

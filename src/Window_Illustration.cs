@@ -105,10 +105,6 @@ public class Window_Illustration : MonoBehaviour
             if (!string.IsNullOrEmpty(SubtitleId))
             {
                 string Subtitle = LanguageManager.Instance.GetText(SubtitleId);
-                if (Subtitle == null)
-                {
-                    Subtitle = string.Empty;
-                }
                 if (m_moveImage)
                 {
                     m_moveImage.Show();

@@ -29,8 +29,8 @@ public class Window_Store : WindowBase
     private int m_NowLanguage;
     private string[] m_ProductIDs;
     /// <summary>
-    /// Holds a number of seconds that Update compares against Time.realtimeSinceStartup; Open sets
-    /// it to the seconds left of the 14400-second offer.
+    /// The Time.realtimeSinceStartup at which the offer ends, which Update compares against; Open
+    /// sets it to now plus the seconds left of the 14400-second offer.
     /// </summary>
     private float m_TimeLeft;
 
@@ -75,6 +75,7 @@ public class Window_Store : WindowBase
 
         if (GameDataManager.ServerBackInfo)
         {
+            m_AppraiseGo.SetActive(true);
             // Seconds are counted from the 1970 epoch converted to local time; ticks are 100 ns,
             // so dividing by 10,000,000 gives seconds.
             DateTime origin = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
@@ -87,8 +88,8 @@ public class Window_Store : WindowBase
 
             // For example, an install time 3600 seconds ago leaves 14400 - 3600 = 10800 seconds,
             // shown as 03:00:00.
-            m_TimeLeft = (14400 - (nowTime - time));
-            if (!GameDataManager.GetSetttingData("BuyPromotion") && m_TimeLeft > 0)
+            m_TimeLeft = (14400 - (nowTime - time)) + Time.realtimeSinceStartup;
+            if (!GameDataManager.GetSetttingData("BuyPromotion") && m_TimeLeft > Time.realtimeSinceStartup)
             {
                 m_ProductPromotion.SetActive(true);
             }

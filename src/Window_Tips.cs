@@ -98,6 +98,8 @@ public class Window_Tips : WindowBase
         {
             m_TipItemPool[i].RefershName();
         }
+
+        m_NowLanguage = GameDataManager.Language;
     }
 
     public void EnterMission()

@@ -80,6 +80,9 @@ public class HintTests
             GameDataManager.SaveOperationData(Step);
         Tip = OpenBuyTip(Common);
         Assert.True(Tip.noHintPanel.activeInHierarchy);
+        GameDataManager.Gold = 5;
+        Tip.Btn_FirstPanelBuyTip();
+        Assert.Equal(5, GameDataManager.Gold);
 
         Tip.Btn_CloseWindow();
         GameManager.Instance.StartMission(2);

@@ -88,6 +88,12 @@ public class PlayChatTests
         Play.EndChat();
         Assert.Equal(1, Called);
         Assert.False(GameDataManager.GetOpreationData("WatchChat3"));
+
+        // a chat over a picture runs no callback of an earlier chat
+        Assert.True(Window_Chat.ChargeStartChat("4", (Sprite)null, false));
+        Game.Wait(10);
+        Play.EndChat();
+        Assert.Equal(1, Called);
     }
 }
 
@@ -205,6 +211,19 @@ public class PlayBagTests
         Assert.True(Bag.IsContain("M3TomeOfWaterMagic"));
         Bag.Btn_CloseBig();
         Assert.False(Bag.m_CSIcon.enabled);
+
+        // a removed item leaves no big picture and is no longer the first part of a combination
+        Bag.GetItem(Info("PlayRod", ItemType.Combi), false);
+        Bag.GetItem(Info("PlayLine", ItemType.Combi), false);
+        Bag.GetItem(Info("PlayHook", ItemType.Combi), false);
+        Tap("PlayRod");
+        Tap("PlayLine");
+        Bag.DeleteItem("PlayRod");
+        Tap("PlayHook");
+        Assert.True(Bag.IsSelect("PlayHook"));
+        Bag.RemoveItemForName("PlayHook");
+        Assert.False(Bag.m_CSIcon.enabled);
+        Bag.DeleteItem("PlayLine");
 
         Tap("PlayCoin");
         Bag.UseItem(false);

@@ -52,6 +52,8 @@ public class StoreTests
     {
         Game.Boot();
         GameDataManager.Gold = 7;
+        // the countdown runs from the install time, not from the game's start
+        Game.Wait(30);
         Window_Store Store = OpenStore();
 
         Assert.Equal("7", Store.m_GoldCount.text);
@@ -225,11 +227,15 @@ public class StoreTests
     }
 
     [Fact]
-    public void HttpRequestReadsBase64JsonAndFallsBackToADefaultAndRetries()
+    public void HttpRequestFallsBackToADefaultOnceThenRetriesAndReadsBase64Json()
     {
         Game.Boot();
-        int Port = FreePort();
-        string Url = "http://127.0.0.1:" + Port + "/";
+        string Url = "http://127.0.0.1:" + FreePort() + "/";
+        List<AdInfo> Got = new List<AdInfo>();
+        HttpRequestManager.Instance.Request<AdInfo>(Url, i => Got.Add(i));
+        RunUntil(() => Got.Count >= 1);
+        Assert.True(Got[0].showInters && Got[0].time == 0);
+
         using (HttpListener Server = new HttpListener())
         {
             Server.Prefixes.Add(Url);
@@ -241,19 +247,11 @@ public class StoreTests
                 Ctx.Response.OutputStream.Write(Body, 0, Body.Length);
                 Ctx.Response.Close();
             }, null);
-            AdInfo Got = null;
-            HttpRequestManager.Instance.Request<AdInfo>(Url, i => Got = i);
-            RunUntil(() => Got != null);
-            Assert.Equal(5, Got.time);
-            Assert.False(Got.showInters);
-            Assert.Equal("m", Got.moregame);
+            RunUntil(() => Got.Count >= 2);
         }
-
-        List<AdInfo> Defaults = new List<AdInfo>();
-        HttpRequestManager.Instance.Request<AdInfo>("http://127.0.0.1:" + FreePort() + "/", i => Defaults.Add(i));
-        RunUntil(() => Defaults.Count >= 2);
-        EngineLoop.Reset();
-        Assert.True(Defaults.Count >= 2);
-        Assert.All(Defaults, d => Assert.True(d.showInters && d.time == 0));
+        Assert.Equal(2, Got.Count);
+        Assert.Equal(5, Got[1].time);
+        Assert.False(Got[1].showInters);
+        Assert.Equal("m", Got[1].moregame);
     }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Task<(byte[] data, string error)> m_Task;
@@ -63,5 +63,7 @@ namespace UnityEngine
         public string error => isDone ? m_Task.Result.error : null;
         public string text => isDone ? Encoding.UTF8.GetString(m_Task.Result.data) : "";
         public override bool keepWaiting => !isDone;
+        // Fetch already releases its response; no native buffers are held here.
+        public void Dispose() { }
     }
 }
