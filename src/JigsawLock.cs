@@ -102,13 +102,13 @@ public class JigsawLock : LockBase
 
     // 是否发生交换
     private bool IsAdjoin(int lasetIndex, int currIndex) {
-        if ((lasetIndex + 1 == currIndex) && ((lasetIndex % m_row) != (m_row - 1))) {
+        if ((lasetIndex + 1 == currIndex) && ((lasetIndex % m_list) != (m_list - 1))) {
             return true;
         }
-        if ((lasetIndex - 1 == currIndex) && ((lasetIndex % m_row) != 0)) {
+        if ((lasetIndex - 1 == currIndex) && ((lasetIndex % m_list) != 0)) {
             return true;
         }
-        if ((lasetIndex + m_list == currIndex) && (lasetIndex / m_list != m_list - 1)) {
+        if ((lasetIndex + m_list == currIndex) && (lasetIndex / m_list != m_row - 1)) {
             return true;
         }
         if ((lasetIndex - m_list == currIndex) && ((lasetIndex / m_list) != 0)) {

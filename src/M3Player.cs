@@ -55,6 +55,7 @@ public class M3Player : MonoBehaviour
 
     public void Btn_Next()
     {
+        m_layerState = PlayerState.PlayerStateSucceed;
         Window_Chat.ChargeStartChat("mission3GameSuccess",()=> {
             GameManager.Instance.GoTo(3);
             GameDataManager.SaveSetting("Mission3Finish", "3");

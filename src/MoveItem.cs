@@ -65,7 +65,7 @@ public class MoveItem : OperationBase, IPointerClickHandler
         {
             if (bag.IsSelect(m_NeedItemName))
             {
-                if (m_ItemDestroy)
+                if (m_ItemDestroy && (m_CanRewind || m_Value != 1))
                 {
                     bag.UseItem(m_ItemDestroy);
                 }

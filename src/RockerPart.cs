@@ -143,7 +143,7 @@ public class RockerPart : DragBase {
 				CalculateMinMax();
 				//提示锁,添加新的锁
 				//计算格子的索引
-				int index = m_NowColIndex + m_NowRowIndex * m_RowCount;
+				int index = m_NowColIndex + m_NowRowIndex * m_ColCount;
 				m_Lock.AddMyKey(index, tweener);
 			}
 		}
@@ -178,7 +178,7 @@ public class RockerPart : DragBase {
 				CalculateMinMax();
 				//提示锁,添加新的锁
 				//计算格子的索引
-				int index = m_NowColIndex + m_NowRowIndex * m_RowCount;
+				int index = m_NowColIndex + m_NowRowIndex * m_ColCount;
 				m_Lock.AddMyKey(index, tweener);
 			}
 		}
@@ -188,6 +188,7 @@ public class RockerPart : DragBase {
 	/// </summary>
 	public void ResetRocker() {
 		// Restores the start cell and position recorded by Init, without a tween.
+		m_trans.DOKill();
 		m_Trigger.raycastTarget = true;
 		m_NowColIndex=m_DefaultColIndex;
 		m_NowRowIndex=m_DefaultRowIndex;

@@ -48,6 +48,11 @@ public class StoneTabletLock : LockBase
             return;
         }
 
+        // Only the click that records the last entry opens the door, once.
+        if (!isIn)
+        {
+            return;
+        }
         for (int i = 0; i < m_isComplete.Length; i++)
         {
             if (!m_isComplete[i])

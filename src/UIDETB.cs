@@ -204,10 +204,10 @@ public class UIDETB : OperationBase, IPointerDownHandler, IPointerUpHandler
         {
             if(RectTransformUtility.ScreenPointToLocalPointInRectangle(m_trans, Input.mousePosition, m_canvas.worldCamera, out m_endPos))
             {
-                DrawDiamond(m_endPos);
+                m_DrawShapeMethod(m_endPos);
                 Vector2 mid = (m_startPos + m_endPos) / 2;
                 //补足两点的空缺，如果时间差较久的滑动可以考虑补多个点
-                DrawDiamond( mid);
+                m_DrawShapeMethod( mid);
             }
             m_startPos = m_endPos;
         }

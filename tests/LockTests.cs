@@ -113,8 +113,14 @@ public class LockTests
         Assert.False(Rocker.m_LockOpend);
         Assert.Equal(new Vector2(100, 0), Rocker.m_Rocker.m_trans.anchoredPosition);
 
-        // back at the start cell the stick moves either way again
+        // a reset while the stick settles leaves it at the start cell
         Rocker.LockReset();
+        Assert.True(InputSimulator.Drag(Stick, new Vector2(60, 0)));
+        Rocker.LockReset();
+        Game.Wait();
+        Assert.Equal(Vector2.zero, Rocker.m_Rocker.m_trans.anchoredPosition);
+
+        // back at the start cell the stick moves either way again
         Assert.True(InputSimulator.Drag(Stick, new Vector2(-100, 0)));
         Game.Wait();
         Assert.Equal(new Vector2(-100, 0), Rocker.m_Rocker.m_trans.anchoredPosition);

@@ -328,5 +328,6 @@ public class PlayRuleSkipTests
         Assert.True(Box.m_LockOpend);
         Assert.Equal(4, GameDataManager.Gold);
         Assert.True(GameDataManager.GetOpreationData("PlayRuleSkipOpen"));
+        Assert.False(Skip.activeSelf);
     }
 }
