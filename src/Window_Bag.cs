@@ -432,7 +432,7 @@ public class Window_Bag : WindowBase
         float rateX = 80 / Floating.rectTransform.sizeDelta.x;
         float rateY = 80 / Floating.rectTransform.sizeDelta.y;
         float rate = rateX < rateY ? rateX : rateY;
-        Floating.rectTransform.localScale = new Vector3((float)rate, (float)rate, 1);
+        Floating.rectTransform.localScale = new Vector3(rate, rate, 1);
         Floating.rectTransform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         FloatingTrans.DOMove(Item.m_IconTrans.position, 0.4f).OnComplete(() =>
         {
