@@ -14,7 +14,7 @@ public class Mission2 : MissionBase
 
     public void Btn_Next()
     {
-        GameManager.Instance.GoTo(2, true);
+        GameManager.Instance.GoTo((int)MissionName.Mission3, true);
         GameDataManager.SaveSetting("Mission2Finish", "1");
     }
 

@@ -16,7 +16,7 @@ public class Mission4 : MissionBase
     public void Btn_Next()
     {
      
-        GameManager.Instance.GoTo(4);
+        GameManager.Instance.GoTo((int)MissionName.Mission5);
         GameDataManager.SaveSetting("Mission4Finish", "4");
     }
 
