@@ -55,8 +55,8 @@ public class PuzzlePameLock : LockSpriteBase
          }
 
         m_Triggers[index].sprite = m_Sprites[m_MyKey[index]];
-        int[] princes = geEequal3ForIndex(PuzzleType.PuzzleTypePrincess);
-        int[] tag = geEequal3ForIndex(PuzzleType.PuzzleTypePrince);
+        int[] princessKeys = getEqual3ForIndex(PuzzleType.PuzzleTypePrincess);
+        int[] princeKeys = getEqual3ForIndex(PuzzleType.PuzzleTypePrince);
        
         for (int i = 0; i < m_MyKey.Length; i++)
         {
@@ -75,26 +75,26 @@ public class PuzzlePameLock : LockSpriteBase
         PuzzleTypePrincess,
         PuzzleTypePrince
     }
-     int[] geEequal3ForIndex(PuzzleType type) {
+     int[] getEqual3ForIndex(PuzzleType type) {
 
          List<int> ret = new List<int>();
-         List<int>t = new List<int>();
+         List<int>matched = new List<int>();
          int lianxu = 0;
          for (int i = 0; i < m_MyKey.Length; i++)
          {
              //判断是第几行
              if (i % m_row == 0 && lianxu>=3)
              {
-                 for (int j = 0; j < t.ToArray().Length; j++)
+                 for (int j = 0; j < matched.ToArray().Length; j++)
                  {
-                     ret.Add(t.ToArray()[j]);
+                     ret.Add(matched.ToArray()[j]);
                  }
               
                  lianxu = 0;
              }
              if (m_MyKey[i] == (int)type)
              {
-                 t.Add(m_MyKey[i]);
+                 matched.Add(m_MyKey[i]);
                  lianxu++;
              }
     
