@@ -81,10 +81,10 @@ public class GetBowlOrSetItem : GetOrSetItem
         if (m_DelayStart > 0)
         {
             CoroutineManager.Instance.DelayStart(m_DelayStart, SmoothHandle);
-            var temp = MissionManager.Instance.m_MissionNow.GetType().GetMethod("Pre" + m_OperationName);
-            if (temp != null)
+            var method = MissionManager.Instance.m_MissionNow.GetType().GetMethod("Pre" + m_OperationName);
+            if (method != null)
             {
-                temp.Invoke(MissionManager.Instance.m_MissionNow, null);
+                method.Invoke(MissionManager.Instance.m_MissionNow, null);
             }
         }
         else

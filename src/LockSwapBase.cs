@@ -53,14 +53,14 @@ public class LockSwapBase : LockBase {
             m_Texts[index].text = m_MyKey[index].ToString();
             m_Triggers[m_NowSelect].color = Color.white;
             m_NowSelect = -1;
-            string ss = string.Empty;
+            string nowKey = string.Empty;
             for (int i = 0; i < m_MyKey.Length; i++)
             {
-                ss += m_MyKey[i];
+                nowKey += m_MyKey[i];
             }
             for (int i = 0; i < m_Keys.Length; i++)
             {
-                if (m_Keys[i] == ss)
+                if (m_Keys[i] == nowKey)
                 {
                     LockOpen();
                     return;

@@ -50,10 +50,10 @@ public class OfficeBoxPanel : LockMoveBase
         m_Key = new int[] { 4, 2, 2, 3 };//原密码4 2 2 3
         for (int i = 0; i < m_Triggers.Length; i++)
         {
-            Vector2 targetPos = m_Key[i] * m_Distance;
+            Vector2 offset = m_Key[i] * m_Distance;
             m_MoveTrans[i].anchoredPosition = new Vector2(m_MoveTrans[i].anchoredPosition.x, 0);
 
-            m_MoveTrans[i].anchoredPosition += targetPos;
+            m_MoveTrans[i].anchoredPosition += offset;
         }
 
 

@@ -653,7 +653,7 @@ public class Window_Bag : WindowBase
             CombiInfo[i] = GameDataManager.GetItemInfo(info.m_CombiName[i]);
         }
         Sort();
-        BagItem hasItem = GetItem(CombiInfo[0], true);
+        BagItem newItem = GetItem(CombiInfo[0], true);
         GameDataManager.SaveOperationData(CombiInfo[0].m_ItemName);
         for (int i = 1; i < CombiInfo.Length; i++)
         {
@@ -661,8 +661,8 @@ public class Window_Bag : WindowBase
         }
         CloseBig();
         m_LastItemSelect = null;
-        m_SelectedItem = hasItem;
-        hasItem.Select();
+        m_SelectedItem = newItem;
+        newItem.Select();
     }
 
     /// <summary>
