@@ -16,7 +16,7 @@ public class DoorPopPanel : MissionPanelBase
     //黑线
     public Image m_lineImage;
     //是否播放过动画
-    private bool m_isOne;
+    private bool m_isFingerPlayed;
     //无敌滴管对象
     public GameObject m_invincibilityObject;
     //点击关闭滴管按钮
@@ -70,9 +70,9 @@ public class DoorPopPanel : MissionPanelBase
 
     private void StarfingerAnimation()
     {
-        if (!m_isOne)
+        if (!m_isFingerPlayed)
         {
-            m_isOne = true;
+            m_isFingerPlayed = true;
             if (fingerSeq != null)
             {
                 fingerSeq.Complete();

@@ -88,8 +88,8 @@ public class JigsawChoosePanel : LockBase {
     private int getLastIndex(int index) {
         int lastIndex = -1;
         int groupIndex = index / groupCount;                                   // 表示第几组了
-        int temp = groupIndex * groupCount;
-        for (int i = temp; i < temp + groupCount; i++) {
+        int groupStart = groupIndex * groupCount;
+        for (int i = groupStart; i < groupStart + groupCount; i++) {
             if (m_MyKey[i] != 0) {
                 lastIndex = i;
                 break;

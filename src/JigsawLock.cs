@@ -101,17 +101,17 @@ public class JigsawLock : LockBase
     }
 
     // 是否发生交换
-    private bool IsAdjoin(int lasetIndex, int currIndex) {
-        if ((lasetIndex + 1 == currIndex) && ((lasetIndex % m_list) != (m_list - 1))) {
+    private bool IsAdjoin(int lastIndex, int currIndex) {
+        if ((lastIndex + 1 == currIndex) && ((lastIndex % m_list) != (m_list - 1))) {
             return true;
         }
-        if ((lasetIndex - 1 == currIndex) && ((lasetIndex % m_list) != 0)) {
+        if ((lastIndex - 1 == currIndex) && ((lastIndex % m_list) != 0)) {
             return true;
         }
-        if ((lasetIndex + m_list == currIndex) && (lasetIndex / m_list != m_row - 1)) {
+        if ((lastIndex + m_list == currIndex) && (lastIndex / m_list != m_row - 1)) {
             return true;
         }
-        if ((lasetIndex - m_list == currIndex) && ((lasetIndex / m_list) != 0)) {
+        if ((lastIndex - m_list == currIndex) && ((lastIndex / m_list) != 0)) {
             return true;
         }
         return false;

@@ -7,14 +7,14 @@ public class Mission1 : MissionBase {
     public Image m_cabinetBox;
     public Window_Illustration m_illustration;
     public Window_Illustration m_illustration2;
-    float m_MatchWidthSclae;
+    float m_MatchWidthScale;
     public Transform m_helpForm;
 
     public override void Init(MissionName Name)
     {
-        m_MatchWidthSclae = (float)Screen.width / 1136.0f;
+        m_MatchWidthScale = (float)Screen.width / 1136.0f;
         m_illustration.SetCompleteAction(IllustrationComplete);
-        Vector2 tran = UIRoot.Instance.m_FullScreenSize;
+        Vector2 fullScreenSize = UIRoot.Instance.m_FullScreenSize;
         base.Init(Name);
         m_illustration.Open();
         if (GameDataManager.GetQuidData("guid01")&&!GameDataManager.GetQuidData("guid03"))
