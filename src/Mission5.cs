@@ -18,7 +18,7 @@ public class Mission5 : MissionBase {
     }
 
     public void Btn_Next() {
-        GameManager.Instance.GoTo(5, true);
+        GameManager.Instance.GoTo((int)MissionName.Mission6, true);
         GameDataManager.SaveSetting("Mission5Finish", "5");
     }
 

@@ -9,7 +9,7 @@ public class UserM8GrailOrItem : GetOrSetItem
         Window_Chat.ChargeStartChat("12");
         Window_Chat.SetFinishCallBack(delegate ()
         {
-            GameManager.Instance.GoTo(8);
+            GameManager.Instance.GoTo((int)MissionName.Mission9);
             GameDataManager.SaveSetting("Mission8Finish", "8");
         });
     }
