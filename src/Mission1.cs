@@ -12,7 +12,7 @@ public class Mission1 : MissionBase {
 
     public override void Init(MissionName Name)
     {
-        m_MatchWidthScale = (float)Screen.width / 1136.0f;
+        m_MatchWidthScale = Screen.width / 1136.0f;
         m_illustration.SetCompleteAction(IllustrationComplete);
         Vector2 fullScreenSize = UIRoot.Instance.m_FullScreenSize;
         base.Init(Name);
