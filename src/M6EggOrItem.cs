@@ -7,7 +7,7 @@ public class M6EggOrItem : GetOrSetItem
 		base.SmoothHandle();
 		Window_Chat.SetFinishCallBack(() =>
 				{
-					GameManager.Instance.GoTo(6,true);
+					GameManager.Instance.GoTo((int)MissionName.Mission7,true);
 					GameDataManager.SaveSetting("Mission6Finish","6");
 				});
 

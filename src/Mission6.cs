@@ -56,7 +56,7 @@ public class Mission6 : MissionBase
 
 	public void Btn_Next()
 	{
-		GameManager.Instance.GoTo(6,true);
+		GameManager.Instance.GoTo((int)MissionName.Mission7,true);
 		GameDataManager.SaveSetting("Mission6Finish","6");
 	}
 
@@ -69,9 +69,9 @@ public class Mission6 : MissionBase
 	public void ShowM6BoulderPatternPanelTip()
 	{
 
-		Window_Bag m_BagWindow = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+		Window_Bag bagWindow = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
 
-		if (m_BagWindow.IsSelect("M6Mattock"))
+		if (bagWindow.IsSelect("M6Mattock"))
 		{
 			Window_Chat.ChargeStartChat("mission6_10298", () =>
 					{

@@ -16,7 +16,7 @@ public class Mission7 : MissionBase
 
     public void Btn_Next()
     {
-        GameManager.Instance.GoTo(7);
+        GameManager.Instance.GoTo((int)MissionName.Mission8);
         GameDataManager.SaveSetting("Mission7Finish", "7");
     }
 
