@@ -19,20 +19,20 @@ public class GardenPanel : LockBase
     {
         for (int i = 0; i < m_Key.Length; i++)
         {
-            bool isCorrect = isBloom(i);
+            bool isDistinct = isDistinctionIndex(i);
             if (m_Key[i] == 0)
             {
-                m_Triggers[i].sprite = m_flowerSprites[isCorrect?1:0];
+                m_Triggers[i].sprite = m_flowerSprites[isDistinct?1:0];
             }
             else
             {
-                m_Triggers[i].sprite = m_bloomSprites[isCorrect ? 1 : 0];
+                m_Triggers[i].sprite = m_bloomSprites[isDistinct ? 1 : 0];
             }
         }
         base.OpenInit();
     }
 
-    private bool isBloom(int index)
+    private bool isDistinctionIndex(int index)
     {
         for (int i = 0; i < distinctionIndex.Length; i++)
         {
@@ -55,19 +55,19 @@ public class GardenPanel : LockBase
     public override void Btn_TriggerClick(int index)
     {
         SoundManager.Instance.PlayEffect(m_touchSoundName);
-        char[] temp = rotateList[index].ToCharArray();
-        for (int i = 0; i < temp.Length; i++)
+        char[] rotateDigits = rotateList[index].ToCharArray();
+        for (int i = 0; i < rotateDigits.Length; i++)
         {
-            int rotateIndex = int.Parse(temp[i].ToString());
+            int rotateIndex = int.Parse(rotateDigits[i].ToString());
             m_MyKey[rotateIndex] = ++m_MyKey[rotateIndex] % 2;
-            bool isCorrect = isBloom(rotateIndex);
+            bool isDistinct = isDistinctionIndex(rotateIndex);
             if (m_MyKey[rotateIndex] == 0)
             {
-                m_Triggers[rotateIndex].sprite = m_flowerSprites[isCorrect ? 1 : 0];
+                m_Triggers[rotateIndex].sprite = m_flowerSprites[isDistinct ? 1 : 0];
             }
             else
             {
-                m_Triggers[rotateIndex].sprite = m_bloomSprites[isCorrect ? 1 : 0];
+                m_Triggers[rotateIndex].sprite = m_bloomSprites[isDistinct ? 1 : 0];
             }
         }
 
@@ -84,14 +84,14 @@ public class GardenPanel : LockBase
     {
         for (int i = 0; i < m_Key.Length; i++)
         {
-            bool isCorrect = isBloom(i);
+            bool isDistinct = isDistinctionIndex(i);
             if (m_Key[i] == 0)
             {
-                m_Triggers[i].sprite = m_flowerSprites[isCorrect ? 1 : 0];
+                m_Triggers[i].sprite = m_flowerSprites[isDistinct ? 1 : 0];
             }
             else
             {
-                m_Triggers[i].sprite = m_bloomSprites[isCorrect ? 1 : 0];
+                m_Triggers[i].sprite = m_bloomSprites[isDistinct ? 1 : 0];
             }
         }
         base.LockOpen();
@@ -102,14 +102,14 @@ public class GardenPanel : LockBase
         for (int i = 0; i < m_initKey.Length; i++)
         {
             m_MyKey[i] = m_initKey[i];
-            bool isCorrect = isBloom(i);
+            bool isDistinct = isDistinctionIndex(i);
             if (m_initKey[i] == 0)
             {
-                m_Triggers[i].sprite = m_flowerSprites[isCorrect ? 1 : 0];
+                m_Triggers[i].sprite = m_flowerSprites[isDistinct ? 1 : 0];
             }
             else
             {
-                m_Triggers[i].sprite = m_bloomSprites[isCorrect ? 1 : 0];
+                m_Triggers[i].sprite = m_bloomSprites[isDistinct ? 1 : 0];
             }
         }
     }
