@@ -101,16 +101,16 @@ public class MissionManager : MonoBehaviour
         MissionBase Mission;
         if (!m_MissionDic.TryGetValue(Name, out Mission))
         {
-            GameObject PerfabRes;
+            GameObject PrefabRes;
             lock (m_MissionPrefabDic)
             {
-                if (!m_MissionPrefabDic.TryGetValue(Name.ToString(), out PerfabRes))//如果已经被加载过，那么久从字典里读取
+                if (!m_MissionPrefabDic.TryGetValue(Name.ToString(), out PrefabRes))//如果已经被加载过，那么久从字典里读取
                 {
-                    PerfabRes = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, Name.ToString());
-                    m_MissionPrefabDic.Add(Name.ToString(), PerfabRes);
+                    PrefabRes = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, Name.ToString());
+                    m_MissionPrefabDic.Add(Name.ToString(), PrefabRes);
                 }
             }
-            Mission = Instantiate(PerfabRes).GetComponent<MissionBase>();
+            Mission = Instantiate(PrefabRes).GetComponent<MissionBase>();
             Mission.transform.SetParent(m_MissionPanel, false);
             Mission.Init(Name);
             //缓存下来

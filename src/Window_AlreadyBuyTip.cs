@@ -85,12 +85,12 @@ public class Window_AlreadyBuyTip : WindowBase
 	private void ShowTyep()
     {
         // The mission enum value plus one, times 1000, is the first tip ID of this mission.
-        int missionIndex = (int)MissionManager.Instance.m_MissionNow.m_MissionName+1;
-        missionIndex *= 1000;
+        int firstTipID = (int)MissionManager.Instance.m_MissionNow.m_MissionName+1;
+        firstTipID *= 1000;
         bool hasData = false;
         var tips = GameDataManager.tipData.tipConsume;
         for (int i = 0; i <tips.Count; i++){
-                float indexID = tips[i].ID - missionIndex;
+                float indexID = tips[i].ID - firstTipID;
                 // Any unlocked tip of this mission sends the player to the tips panel.
                 if (indexID>=0 && indexID< 1000 && tips[i].unlock==true){
                     hasData = true;
@@ -120,13 +120,13 @@ public class Window_AlreadyBuyTip : WindowBase
         // this mission's tips, locked or not.
         List<TipsInfo> nowTips = info.tipConsume;
         nowTipsInfo = nowTips;
-        int missionIndex = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
-        missionIndex *= 1000;
+        int firstTipID = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
+        firstTipID *= 1000;
         if (nowTips != null)
         {
             for (int i = 0; i < nowTips.Count; i++)
             {
-                float indexID = nowTips[i].ID - missionIndex;
+                float indexID = nowTips[i].ID - firstTipID;
 
                 if (nowTips[i].unlock == true && indexID >= 0 && indexID < 1000)
                 {
@@ -169,11 +169,11 @@ public class Window_AlreadyBuyTip : WindowBase
 							int.TryParse(imageStrList[i], out ID);
 							TipsInfo inf = info.GetTipInfoByID(ID);
 							string conditionString = inf.condition;
-							string[] conditiontStrs = conditionString.Split(',');
+							string[] conditionStrs = conditionString.Split(',');
 							bool haveData = true;
-							for (int k = 0; k < conditiontStrs.Length; k++)
+							for (int k = 0; k < conditionStrs.Length; k++)
 							{
-								if (GameDataManager.GetOpreationData(conditiontStrs[k]) == false)
+								if (GameDataManager.GetOpreationData(conditionStrs[k]) == false)
 								{
 									haveData = false;
 								}
@@ -452,24 +452,24 @@ public class Window_AlreadyBuyTip : WindowBase
     {
         TipsInfo nextTipsInfo = null;
 
-        int missionIndex = (int)MissionManager.Instance.m_MissionNow.m_MissionName+1 ;
-        missionIndex *= 1000;
+        int firstTipID = (int)MissionManager.Instance.m_MissionNow.m_MissionName+1 ;
+        firstTipID *= 1000;
         List<TipsInfo> nowTips = GameDataManager.tipData.tipConsume;
         if (nowTips != null)
         {
             for (int i = 0; i < nowTips.Count; i++)
             {
                 bool conditionMeet = true;
-                float indexID = nowTips[i].ID-missionIndex;
+                float indexID = nowTips[i].ID-firstTipID;
                 if (indexID >= 0 && indexID < 1000)
                 {
                     TipsInfo inf = info.GetTipInfoByID(nowTips[i].ID);
                     string conditionString = inf.condition;
-                    string[] conditiontStrs = conditionString.Split(',');
+                    string[] conditionStrs = conditionString.Split(',');
                     bool haveData = true;
-                    for (int k = 0; k < conditiontStrs.Length; k++)
+                    for (int k = 0; k < conditionStrs.Length; k++)
                     {
-                        if (GameDataManager.GetOpreationData(conditiontStrs[k]) == false)
+                        if (GameDataManager.GetOpreationData(conditionStrs[k]) == false)
                         {
                             haveData = false;
                         }
@@ -548,8 +548,8 @@ public class Window_AlreadyBuyTip : WindowBase
     {
         TipsInfo nextTipsInfo = null;
 
-        int missionIndex = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
-        missionIndex *= 1000;
+        int firstTipID = (int)MissionManager.Instance.m_MissionNow.m_MissionName + 1;
+        firstTipID *= 1000;
         info = GameDataManager.tipData;
         if (info != null)
         {
@@ -557,16 +557,16 @@ public class Window_AlreadyBuyTip : WindowBase
             for (int i = 0; i < nowTips.Count; i++)
             {
                 bool conditionMeet = true;
-                float indexID = nowTips[i].ID - missionIndex;
+                float indexID = nowTips[i].ID - firstTipID;
                 if (indexID >=0 && indexID < 1000)
                 {
                     TipsInfo inf = info.GetTipInfoByID(nowTips[i].ID);
                     string conditionString = inf.condition;
-                    string[] conditiontStrs = conditionString.Split(',');
+                    string[] conditionStrs = conditionString.Split(',');
                     bool haveData = true;
-                    for (int k = 0; k < conditiontStrs.Length; k++)
+                    for (int k = 0; k < conditionStrs.Length; k++)
                     {
-                        if (GameDataManager.GetOpreationData(conditiontStrs[k]) == false)
+                        if (GameDataManager.GetOpreationData(conditionStrs[k]) == false)
                         {
                             haveData = false;
                         }
@@ -587,7 +587,7 @@ public class Window_AlreadyBuyTip : WindowBase
         if (nextTipsInfo != null)
         {
             noHintPanel.SetActive(false);
-            string message = LanguageManager.Instance.GetText(105.ToString());
+            string message = LanguageManager.Instance.GetText(((int)TextID.UseGoldContent).ToString());
 			string tipStr = message.Replace("[consume]", nextTipsInfo.useGold.ToString());
 			firstCcontentText.text = tipStr;
             m_firstBuyBtnText.text = nextTipsInfo.useGold.ToString();
