@@ -50,12 +50,12 @@ public class HeroChess : DragBase, IEndDragHandler
 		{
 		//张绣
 		case 0:
-			int nextY = m_NowPosY + 1;
+			int lowerY = m_NowPosY + 1;
 			//探索左侧
 			if (m_NowPosX > 0)
 			{
 				int nextX = m_NowPosX - 1;
-				if (m_BagPop.m_Checkerboard[nextX, m_NowPosY] && m_BagPop.m_Checkerboard[nextX, nextY])
+				if (m_BagPop.m_Checkerboard[nextX, m_NowPosY] && m_BagPop.m_Checkerboard[nextX, lowerY])
 				{
 					m_Min.x -= m_interval;
 					m_CanMoveLeft = true;
@@ -66,7 +66,7 @@ public class HeroChess : DragBase, IEndDragHandler
 			if (m_NowPosX < 3)
 			{
 				int nextX = m_NowPosX + 1;
-				if (m_BagPop.m_Checkerboard[nextX, m_NowPosY] && m_BagPop.m_Checkerboard[nextX, nextY])
+				if (m_BagPop.m_Checkerboard[nextX, m_NowPosY] && m_BagPop.m_Checkerboard[nextX, lowerY])
 				{
 					m_Max.x += m_interval;
 					m_CanMoveRight = true;
@@ -76,8 +76,8 @@ public class HeroChess : DragBase, IEndDragHandler
 			//探索上方
 			if (m_NowPosY > 0)
 			{
-				int nextY2 = m_NowPosY - 1;
-				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY2])
+				int nextY = m_NowPosY - 1;
+				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY])
 				{
 					m_Max.y += m_interval;
 					m_CanMoveUp = true;
@@ -89,8 +89,8 @@ public class HeroChess : DragBase, IEndDragHandler
 			//探索下方
 			if (m_NowPosY < 3)
 			{
-				int nextY2 = m_NowPosY + 2;
-				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY2])
+				int nextY = m_NowPosY + 2;
+				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY])
 				{
 					m_Min.y -= m_interval;
 					m_CanMoveDown = true;
@@ -100,13 +100,13 @@ public class HeroChess : DragBase, IEndDragHandler
 		//曹操
 		case 1:
 
-			int tempX = m_NowPosX + 1;
-			nextY = m_NowPosY + 1;
+			int rightX = m_NowPosX + 1;
+			lowerY = m_NowPosY + 1;
 			//探索左侧
 			if (m_NowPosX > 0)
 			{
 				int nextX = m_NowPosX - 1;
-				if (m_BagPop.m_Checkerboard[nextX, m_NowPosY] && m_BagPop.m_Checkerboard[nextX, nextY])
+				if (m_BagPop.m_Checkerboard[nextX, m_NowPosY] && m_BagPop.m_Checkerboard[nextX, lowerY])
 				{
 					m_Min.x -= m_interval;
 					m_CanMoveLeft = true;
@@ -117,7 +117,7 @@ public class HeroChess : DragBase, IEndDragHandler
 			if (m_NowPosX < 2)
 			{
 				int nextX = m_NowPosX + 2;
-				if (m_BagPop.m_Checkerboard[nextX, m_NowPosY] && m_BagPop.m_Checkerboard[nextX, nextY])
+				if (m_BagPop.m_Checkerboard[nextX, m_NowPosY] && m_BagPop.m_Checkerboard[nextX, lowerY])
 				{
 					m_Max.x += m_interval;
 					m_CanMoveRight = true;
@@ -127,8 +127,8 @@ public class HeroChess : DragBase, IEndDragHandler
 			//探索上方
 			if (m_NowPosY > 0)
 			{
-				int nextY2 = m_NowPosY - 1;
-				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY2] && m_BagPop.m_Checkerboard[tempX, nextY2])
+				int nextY = m_NowPosY - 1;
+				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY] && m_BagPop.m_Checkerboard[rightX, nextY])
 				{
 					m_Max.y += m_interval;
 					m_CanMoveUp = true;
@@ -140,8 +140,8 @@ public class HeroChess : DragBase, IEndDragHandler
 			//探索下方,
 			if (m_NowPosY < 3)
 			{
-				int nextY2 = m_NowPosY + 2;
-				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY2] && m_BagPop.m_Checkerboard[tempX, nextY2])
+				int nextY = m_NowPosY + 2;
+				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY] && m_BagPop.m_Checkerboard[rightX, nextY])
 				{
 					m_Min.y -= m_interval;
 					m_CanMoveDown = true;
@@ -150,7 +150,7 @@ public class HeroChess : DragBase, IEndDragHandler
 			break;
 		//战马骑士
 		case 2:
-			tempX = m_NowPosX + 1;
+			rightX = m_NowPosX + 1;
 
 			//探索左侧
 			if (m_NowPosX > 0)
@@ -178,8 +178,8 @@ public class HeroChess : DragBase, IEndDragHandler
 			//探索上方
 			if (m_NowPosY > 0)
 			{
-				int nextY2 = m_NowPosY - 1;
-				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY2] && m_BagPop.m_Checkerboard[tempX, nextY2])
+				int nextY = m_NowPosY - 1;
+				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY] && m_BagPop.m_Checkerboard[rightX, nextY])
 				{
 					m_Max.y += m_interval;
 					m_CanMoveUp = true;
@@ -191,8 +191,8 @@ public class HeroChess : DragBase, IEndDragHandler
 			//探索下方,
 			if (m_NowPosY < 4)
 			{
-				int nextY2 = m_NowPosY + 1;
-				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY2] && m_BagPop.m_Checkerboard[tempX, nextY2])
+				int nextY = m_NowPosY + 1;
+				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY] && m_BagPop.m_Checkerboard[rightX, nextY])
 				{
 					m_Min.y -= m_interval;
 					m_CanMoveDown = true;
@@ -228,8 +228,8 @@ public class HeroChess : DragBase, IEndDragHandler
 			//探索上方
 			if (m_NowPosY > 0)
 			{
-				int nextY2 = m_NowPosY - 1;
-				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY2])
+				int nextY = m_NowPosY - 1;
+				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY])
 				{
 					m_Max.y += m_interval;
 					m_CanMoveUp = true;
@@ -240,8 +240,8 @@ public class HeroChess : DragBase, IEndDragHandler
 			//探索下方,
 			if (m_NowPosY < 4)
 			{
-				int nextY2 = m_NowPosY + 1;
-				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY2])
+				int nextY = m_NowPosY + 1;
+				if (m_BagPop.m_Checkerboard[m_NowPosX, nextY])
 				{
 					m_Min.y -= m_interval;
 					m_CanMoveDown = true;
@@ -259,18 +259,18 @@ public class HeroChess : DragBase, IEndDragHandler
 		m_NowPos.y = Mathf.Clamp(m_NowPos.y, m_Min.y, m_Max.y);
 
 		//差值
-		Vector2 tempDif = m_trans.anchoredPosition - m_Pos;
-		float tempX = Mathf.Abs(tempDif.x);
-		float tempY = Mathf.Abs(tempDif.y);
+		Vector2 moved = m_trans.anchoredPosition - m_Pos;
+		float distanceX = Mathf.Abs(moved.x);
+		float distanceY = Mathf.Abs(moved.y);
 
-		if (tempX < 5 && tempY < 5)
+		if (distanceX < 5 && distanceY < 5)
 		{
 			m_trans.anchoredPosition = m_NowPos;
 		}
 		else
 		{
 			//应当不会出现相同的值的情况
-			if (tempX > tempY)
+			if (distanceX > distanceY)
 			{
 				m_trans.anchoredPosition = new Vector2(m_NowPos.x, m_Pos.y);
 			}
@@ -283,12 +283,12 @@ public class HeroChess : DragBase, IEndDragHandler
 
 	public override void OnEndDrag(PointerEventData eventData)
 	{
-		Vector2 tempDif = m_trans.anchoredPosition - m_Pos;
-		float tempX = Mathf.Abs(tempDif.x);
-		float tempY = Mathf.Abs(tempDif.y);
+		Vector2 moved = m_trans.anchoredPosition - m_Pos;
+		float distanceX = Mathf.Abs(moved.x);
+		float distanceY = Mathf.Abs(moved.y);
 
 		//移动距离太小，放弃
-		if (tempX < 5 && tempY < 5)
+		if (distanceX < 5 && distanceY < 5)
 		{
 			m_trans.anchoredPosition = m_Pos;
 			return;
@@ -296,10 +296,10 @@ public class HeroChess : DragBase, IEndDragHandler
 
 		//检查是否可以移动
 		bool CheckLeft = false; bool CheckRight = false; bool CheckUp = false; bool CheckDown = false;
-		if (tempX > tempY)
+		if (distanceX > distanceY)
 		{
 			//左右比较
-			if (tempDif.x < 0)
+			if (moved.x < 0)
 			{
 				//检查左移动
 				CheckLeft = m_CanMoveLeft;
@@ -312,7 +312,7 @@ public class HeroChess : DragBase, IEndDragHandler
 
 			if (!CheckLeft && !CheckRight)
 			{
-				if (tempDif.y < 0)
+				if (moved.y < 0)
 				{
 					//检查向下移动
 					CheckDown = m_CanMoveDown;
@@ -327,7 +327,7 @@ public class HeroChess : DragBase, IEndDragHandler
 		else
 		{
 			//上下比较
-			if (tempDif.y < 0)
+			if (moved.y < 0)
 			{
 				//检查向下移动
 				CheckDown = m_CanMoveDown;
@@ -340,7 +340,7 @@ public class HeroChess : DragBase, IEndDragHandler
 
 			if (!CheckDown && !CheckUp)
 			{
-				if (tempDif.x < 0)
+				if (moved.x < 0)
 				{
 					//检查左移动
 					CheckLeft = m_CanMoveLeft;
