@@ -142,7 +142,7 @@ public class Window_Store : WindowBase
             // The [num] placeholder becomes the product's integer enum value, so planc_coin_1
             // gives "12"; Products[i] requires m_ProductTitleText to be no longer than
             // ProductName.
-            m_ProductTitleText[i].text = Title.Replace("[num]", Products[i].ToString()); //将[num]换成对应的数值
+            m_ProductTitleText[i].text = Title.Replace("[num]", num); //将[num]换成对应的数值
         }
 
         Extension.SetText(m_TitleText, TextID.StoreTitle);
