@@ -58,7 +58,7 @@ public class BalanceScalePanel : LockBase {
         base.CloseInit();
     }
     // 得到天平上砝码的数量
-    private int getLightLeght() {
+    private int getWeightNumber() {
         int count = 0;
         for (int i = 0; i < m_MyKey.Length; i++) {
             if (m_MyKey[i] != 0) {
@@ -127,15 +127,15 @@ public class BalanceScalePanel : LockBase {
 
     // 是否选择了Item里的砝码
     private bool isChooseWeight() {
-        bool flag = false;
+        bool isChosen = false;
         Window_Bag window_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
         for (int i = 0; i < m_weightName.Length; i++) {
             if (window_Bag.IsSelect(m_weightName[i])) {
-                flag = true;
+                isChosen = true;
                 break;
             }
         }
-        return flag;
+        return isChosen;
     }
 
     // 得到选择砝码重量
@@ -244,7 +244,7 @@ public class BalanceScalePanel : LockBase {
         bool isChooseWeight_ = isChooseWeight();
         if (isChooseWeight_) {
             // 计算托盘上的砝码数量
-            int weightNumber = getLightLeght();
+            int weightNumber = getWeightNumber();
             if (weightNumber < 2) {
                 int weight = getWeight();
                 int weightIndex = getWeightIndex(weight);

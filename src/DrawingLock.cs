@@ -97,27 +97,27 @@ public class DrawingLock : LockBase
     }
 
     //是否是相邻两个位置
-    private bool IsAdjoin(int lasetIndex, int chooseIndex)
+    private bool IsAdjoin(int lastIndex, int chooseIndex)
     {
         //向右
-        if ((lasetIndex + 1 == chooseIndex) && (lasetIndex % 4 != 3))
+        if ((lastIndex + 1 == chooseIndex) && (lastIndex % 4 != 3))
         {
             return true;
         }
         //向左
-        if ((lasetIndex - 1 == chooseIndex) && (lasetIndex % 4 != 0))
+        if ((lastIndex - 1 == chooseIndex) && (lastIndex % 4 != 0))
         {
             return true;
         }
 
         //向下
-        if ((lasetIndex + 4 == chooseIndex) && (lasetIndex / 4 != 3))
+        if ((lastIndex + 4 == chooseIndex) && (lastIndex / 4 != 3))
         {
             return true;
         }
 
         //向上
-        if ((lasetIndex - 4 == chooseIndex) && (lasetIndex / 4 != 0))
+        if ((lastIndex - 4 == chooseIndex) && (lastIndex / 4 != 0))
         {
             return true;
         }

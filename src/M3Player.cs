@@ -21,21 +21,21 @@ public class M3Player : MonoBehaviour
 
     public Animator m_playerAnimator;                      //player动画
 
-    private PlayerState m_layerState;                     //玩家状态
+    private PlayerState m_playerState;                     //玩家状态
 
     public BoxCollider2D m_layerCollider2D;             //player 碰撞检测
 
     //游戏初始化
     void Start()
     {
-        m_layerState = PlayerState.PlayerStateNone;
+        m_playerState = PlayerState.PlayerStateNone;
 
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (m_layerState == PlayerState.PlayerStateRuning)
+        if (m_playerState == PlayerState.PlayerStateRuning)
         {
             gameObject.transform.localPosition += new Vector3(2, 0, 0);
         }
@@ -44,9 +44,9 @@ public class M3Player : MonoBehaviour
 
         }
 
-        if (gameObject.transform.localPosition.x >= 370 && m_layerState != PlayerState.PlayerStateSucceed)
+        if (gameObject.transform.localPosition.x >= 370 && m_playerState != PlayerState.PlayerStateSucceed)
         {
-            m_layerState = PlayerState.PlayerStateSucceed;
+            m_playerState = PlayerState.PlayerStateSucceed;
             Btn_Next();
         }
 
@@ -55,7 +55,7 @@ public class M3Player : MonoBehaviour
 
     public void Btn_Next()
     {
-        m_layerState = PlayerState.PlayerStateSucceed;
+        m_playerState = PlayerState.PlayerStateSucceed;
         Window_Chat.ChargeStartChat("mission3GameSuccess",()=> {
             GameManager.Instance.GoTo(3);
             GameDataManager.SaveSetting("Mission3Finish", "3");
@@ -71,7 +71,7 @@ public class M3Player : MonoBehaviour
 
         Debug.Log(coll.gameObject.name);
         m_layerCollider2D.isTrigger = true;
-        m_layerState = PlayerState.PlayerStateFailure;
+        m_playerState = PlayerState.PlayerStateFailure;
 
         m_playerAnimator.Play("FailureAnimation");
 
@@ -101,18 +101,18 @@ public class M3Player : MonoBehaviour
 
     public void jump()
     {
-        if (m_layerState == PlayerState.PlayerStateRuning)
+        if (m_playerState == PlayerState.PlayerStateRuning)
         {
-            m_layerState = PlayerState.PlayerStateJump;
+            m_playerState = PlayerState.PlayerStateJump;
 
             m_playerAnimator.Play("JumpAnimation");
 
             gameObject.transform.DOLocalJump(gameObject.transform.localPosition + new Vector3(90, 0, 0), 40, 1, 0.8f)
                 .OnComplete(()=>{
                     Debug.Log("jump over");
-                    if (m_layerState == PlayerState.PlayerStateJump)
+                    if (m_playerState == PlayerState.PlayerStateJump)
                     {
-                        m_layerState = PlayerState.PlayerStateRuning;
+                        m_playerState = PlayerState.PlayerStateRuning;
                         m_playerAnimator.Play("PrinceAnimation");
                     }
                     
@@ -127,7 +127,7 @@ public class M3Player : MonoBehaviour
         {
             Window_Chat.ChargeStartChat("tilteGame");
             gameObject.transform.localPosition = new Vector3(-292, -16, 0);
-            m_layerState = PlayerState.PlayerStateNone;
+            m_playerState = PlayerState.PlayerStateNone;
             m_playerAnimator.Play("NoneAnimation");
 
             m_startAgain.gameObject.SetActive(true);
@@ -137,7 +137,7 @@ public class M3Player : MonoBehaviour
         else
         {
             gameObject.transform.localPosition = new Vector3(-292, -16, 0);
-            m_layerState = PlayerState.PlayerStateNone;
+            m_playerState = PlayerState.PlayerStateNone;
             m_playerAnimator.Play("NoneAnimation");
 
             m_startAgain.gameObject.SetActive(true);
@@ -148,7 +148,7 @@ public class M3Player : MonoBehaviour
 
     public void BeginGame()
     {
-        m_layerState = PlayerState.PlayerStateRuning;
+        m_playerState = PlayerState.PlayerStateRuning;
         m_playerAnimator.Play("PrinceAnimation");
     }
 }

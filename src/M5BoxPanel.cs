@@ -27,7 +27,7 @@ public class M5BoxPanel : LockBase {
     }
 
     // 得到灯的长度
-    private int getLightLeght() {
+    private int getLightLength() {
         int count = 0;
         for (int i = 0; i < m_MyKey.Length; i++) {
             if (m_MyKey[i] != 0) {
@@ -68,7 +68,7 @@ public class M5BoxPanel : LockBase {
         // 检测结果是否正确
         for (int i = 0; i < m_MyKey.Length; i++) {
             if (m_MyKey[i] != m_Key[i]) {
-                if (getLightLeght() == 4) {
+                if (getLightLength() == 4) {
                     initLight();
                 }
                 return;

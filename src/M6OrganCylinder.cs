@@ -7,8 +7,8 @@ public class M6OrganCylinder : LockMoveBase
 		for (int i = 0; i < m_MyKey.Length; i++)
 		{
 			m_MyKey[i] = 0;
-			Vector2 mydate = (m_Distance * m_MyKey[i]);
-			m_MoveTrans[i].anchoredPosition = m_RegionPos[i] + mydate;
+			Vector2 offset = (m_Distance * m_MyKey[i]);
+			m_MoveTrans[i].anchoredPosition = m_RegionPos[i] + offset;
 		}
 	}
 
@@ -18,8 +18,8 @@ public class M6OrganCylinder : LockMoveBase
 		{
 			//关闭拖拽
 			m_Triggers[i].raycastTarget = false;
-			Vector2 mydate = (m_Distance * m_Key[i]);
-			m_MoveTrans[i].anchoredPosition = m_RegionPos[i] + mydate;
+			Vector2 offset = (m_Distance * m_Key[i]);
+			m_MoveTrans[i].anchoredPosition = m_RegionPos[i] + offset;
 
 		}
 		base.LockOpen();

@@ -156,17 +156,17 @@ public class UIDETB : OperationBase, IPointerDownHandler, IPointerUpHandler
             m_DrawShapeMethod = DrawDiamond;
         }
 
-        DrawTypeDelegate tmp;
+        DrawTypeDelegate fillMethod;
         if (m_DrawType == DrawType.Draw)
         {
             m_DrawTypeMethod = Draw;
-            tmp = Eraser;
+            fillMethod = Eraser;
 
         }
         else
         {
             m_DrawTypeMethod = Eraser;
-            tmp = Draw;
+            fillMethod = Draw;
         }
 
         if (!m_Image)
@@ -188,9 +188,9 @@ public class UIDETB : OperationBase, IPointerDownHandler, IPointerUpHandler
         {
             for (int y = 0; y < m_regionTex.height; y++)
             {
-                Color alpha = m_regionTex.GetPixel(x, y);
-                m_maxAlpha += alpha.a;
-                tmp(ref x, ref y, alpha);
+                Color pixel = m_regionTex.GetPixel(x, y);
+                m_maxAlpha += pixel.a;
+                fillMethod(ref x, ref y, pixel);
             }
         }
 
