@@ -62,8 +62,8 @@ public class HttpRequestManager : MonoBehaviour
 
         if (Request.isDone && string.IsNullOrEmpty(Error))
         {
-            byte[] List = Convert.FromBase64String(Request.text);
-            string Text = Encoding.UTF8.GetString(List);
+            byte[] Bytes = Convert.FromBase64String(Request.text);
+            string Text = Encoding.UTF8.GetString(Bytes);
             Debug.Log(string.Format("Receive:{0}", Text));
 
             T Info = JsonUtility.FromJson<T>(Text);

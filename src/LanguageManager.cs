@@ -33,10 +33,10 @@ public class LanguageManager
         m_SpriteDic.Clear();
         m_TextDic.Clear();
         TextAsset TAsset = AssetBundleManager.Instance.LoadAsset<TextAsset>(AssetBundleNames.gamedatas, "LanguageText");
-        GameDatas Infos = JsonUtility.FromJson<GameDatas>(TAsset.text);
-        for (int i = 0; i < Infos.Infos.Length; i++)
+        GameDatas TextInfos = JsonUtility.FromJson<GameDatas>(TAsset.text);
+        for (int i = 0; i < TextInfos.Infos.Length; i++)
         {
-            m_TextDic.Add(Infos.Infos[i].Texts[0], Infos.Infos[i].Texts[GameDataManager.Language]);
+            m_TextDic.Add(TextInfos.Infos[i].Texts[0], TextInfos.Infos[i].Texts[GameDataManager.Language]);
         }
 
         TAsset = AssetBundleManager.Instance.LoadAsset<TextAsset>(AssetBundleNames.gamedatas, "ChatText");
