@@ -57,7 +57,7 @@ public class M3Player : MonoBehaviour
     {
         m_playerState = PlayerState.PlayerStateSucceed;
         Window_Chat.ChargeStartChat("mission3GameSuccess",()=> {
-            GameManager.Instance.GoTo(3);
+            GameManager.Instance.GoTo((int)MissionName.Mission4);
             GameDataManager.SaveSetting("Mission3Finish", "3");
 
             GameDataManager.IsCompleteTwoMission = true;

@@ -14,7 +14,7 @@ public class Mission3 : MissionBase
     public void Btn_Next()
     {
 
-               GameManager.Instance.GoTo(3);
+               GameManager.Instance.GoTo((int)MissionName.Mission4);
 
 
            GameDataManager.SaveSetting("Mission3Finish", "3");

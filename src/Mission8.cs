@@ -10,7 +10,7 @@ public class Mission8 : MissionBase
 
     public void Btn_Next()
     {
-        GameManager.Instance.GoTo(8);
+        GameManager.Instance.GoTo((int)MissionName.Mission9);
         GameDataManager.SaveSetting("Mission8Finish", "8");
     }
 
