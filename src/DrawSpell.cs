@@ -88,14 +88,14 @@ public class DrawSpell : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             {
                 return;
             }
-            Vector3 tagetPos = m_Line.GetPosition(m_myKey.Length) + new Vector3(offsetX * 150, offsetY * 100, 0); ;
+            Vector3 targetPos = m_Line.GetPosition(m_myKey.Length) + new Vector3(offsetX * 150, offsetY * 100, 0); ;
             m_preX = x;
             m_preY = y;
             m_prePos = pos;
             m_myKey += value;
             Debug.Log("OnDrag =" + value + " m_myKey=" + m_myKey + "x =" + x + "y=" + y + "pos" + pos+ "offsetX =" + offsetX + "offsetY =" + offsetY);
             m_Line.positionCount = m_myKey.Length+1;
-            m_Line.SetPosition(m_myKey.Length, tagetPos);
+            m_Line.SetPosition(m_myKey.Length, targetPos);
         }
     }
 

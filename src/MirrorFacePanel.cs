@@ -22,23 +22,23 @@ public class MirrorFacePanel : BagPopBase {
             Sequence mySequence = DOTween.Sequence();
             mySequence.Append(m_clewImage.DOFade(0, 1f));
             for (int x = 0; x < 4; x++) {
-                Image[] tmCircleImage = m_circleImage1;
+                Image[] circleImages = m_circleImage1;
                 if (x==1) {
-                    tmCircleImage = m_circleImage2;
+                    circleImages = m_circleImage2;
                 } else if (x==2) {
-                    tmCircleImage = m_circleImage3;
+                    circleImages = m_circleImage3;
                 } else if (x==3) {
-                    tmCircleImage = m_circleImage4;
+                    circleImages = m_circleImage4;
                 }
                 mySequence.AppendCallback(() => {
-                    for (int i = 0; i < tmCircleImage.Length; i++) {
-                        tmCircleImage[i].Show();
+                    for (int i = 0; i < circleImages.Length; i++) {
+                        circleImages[i].Show();
                     }
                 });
                 mySequence.AppendInterval(2);
                 mySequence.AppendCallback(() => {
-                    for (int i = 0; i < tmCircleImage.Length; i++) {
-                        tmCircleImage[i].Hide();
+                    for (int i = 0; i < circleImages.Length; i++) {
+                        circleImages[i].Hide();
                     }
                 });
                 mySequence.AppendInterval(2);
