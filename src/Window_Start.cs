@@ -201,12 +201,12 @@ public class Window_Start : WindowBase
             UIRoot.Instance.m_LoadingBg.raycastTarget = true;
 
             
-            Sequence d = DOTween.Sequence();
+            Sequence seq = DOTween.Sequence();
 
             // The shade fades to fully opaque over one second, and only after that does the
             // callback start the mission, so the switch happens behind the opaque shade.
-            d.Append(m_shadeImage.DOFade(1, 1));
-            d.AppendCallback(new TweenCallback(() =>
+            seq.Append(m_shadeImage.DOFade(1, 1));
+            seq.AppendCallback(new TweenCallback(() =>
             {
                 GameManager.Instance.StartMission(m_SelectIndex);
                 UIRoot.Instance.m_LoadingBg.raycastTarget = false;
@@ -250,10 +250,10 @@ public class Window_Start : WindowBase
         else
         {
             UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-            Sequence d = DOTween.Sequence();
+            Sequence seq = DOTween.Sequence();
 
-            d.Append(m_shadeImage.DOFade(1,1));
-            d.AppendCallback(new TweenCallback(() =>
+            seq.Append(m_shadeImage.DOFade(1,1));
+            seq.AppendCallback(new TweenCallback(() =>
             {
                 GameManager.Instance.StartMission(0);
                 UIRoot.Instance.m_LoadingBg.raycastTarget = false;
