@@ -115,7 +115,7 @@ public class Window_Start : WindowBase
             return;
         // Mission names live under numeric text keys offset by 3000, matching TextID.MissionName;
         // index 2 gives key "3002".
-        m_MissionName.text = LanguageManager.Instance.GetText((3000 + m_SelectIndex).ToString());
+        m_MissionName.text = LanguageManager.Instance.GetText(((int)TextID.MissionName + m_SelectIndex).ToString());
 
         m_NowLanguage = GameDataManager.Language;
         setLanguage();
@@ -136,7 +136,7 @@ public class Window_Start : WindowBase
     {
         m_SelectIndex = index;
         m_MissionImage.sprite = m_MissionSprites[m_SelectIndex];
-        m_MissionName.text = LanguageManager.Instance.GetText((3000 + m_SelectIndex).ToString());
+        m_MissionName.text = LanguageManager.Instance.GetText(((int)TextID.MissionName + m_SelectIndex).ToString());
 
         // A mission counts as unlocked once its "Mission" + index setting is true; otherwise the
         // lock overlay is shown.
@@ -255,13 +255,13 @@ public class Window_Start : WindowBase
             seq.Append(m_shadeImage.DOFade(1,1));
             seq.AppendCallback(new TweenCallback(() =>
             {
-                GameManager.Instance.StartMission(0);
+                GameManager.Instance.StartMission((int)MissionName.Mission1);
                 UIRoot.Instance.m_LoadingBg.raycastTarget = false;
             }));
         }
 
         // The name text is set on both paths, including the direct start.
-        m_MissionName.text = LanguageManager.Instance.GetText((3000 + m_SelectIndex).ToString());
+        m_MissionName.text = LanguageManager.Instance.GetText(((int)TextID.MissionName + m_SelectIndex).ToString());
     }//打开到关卡的界面
 
     public void Btn_CloseMissionPanel()
