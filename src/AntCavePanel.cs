@@ -73,7 +73,7 @@ public class AntCavePanel : LockBase
 
 	    
         if(!GameDataManager.GetOpreationData("SetM3PlugButton1")){
-            waterAnimitor(main,m_waterObject1);
+            waterAnimator(main,m_waterObject1);
             main.AppendCallback(()=>{
                 Window_Chat.ChargeStartChat("M3AntCaveLost",()=>{
                 
@@ -85,7 +85,7 @@ public class AntCavePanel : LockBase
         }
 
         if(!GameDataManager.GetOpreationData("SetM3PlugButton2")){
-            waterAnimitor(main,m_waterObject2);
+            waterAnimator(main,m_waterObject2);
            //打开找蚂蚁
             main.AppendCallback(()=>{
                 Window_Chat.ChargeStartChat("M3AntCaveLost",()=>{
@@ -98,7 +98,7 @@ public class AntCavePanel : LockBase
         }
 
         if(!GameDataManager.GetOpreationData("SetM3PlugButton3")){
-            waterAnimitor(main,m_waterObject3);
+            waterAnimator(main,m_waterObject3);
             main.AppendCallback(()=>{
                 Window_Chat.ChargeStartChat("M3AntCaveLost",()=>{
                 
@@ -110,7 +110,7 @@ public class AntCavePanel : LockBase
 
 
         if(!GameDataManager.GetOpreationData("SetM3PlugButton4")){
-            waterAnimitor(main,m_waterObject4);
+            waterAnimator(main,m_waterObject4);
             main.AppendCallback(()=>{
                 Window_Chat.ChargeStartChat("M3AntCaveLost",()=>{
                 
@@ -197,7 +197,7 @@ public class AntCavePanel : LockBase
     /// <summary>
     /// 水龙头动画
     /// </summary>
-    private void waterAnimitor(Sequence seq,Image[] waterImage){
+    private void waterAnimator(Sequence seq,Image[] waterImage){
         
         for(int i =0;i<waterImage.Length;i++){
             

@@ -62,13 +62,13 @@ public class DoorPopPanel : MissionPanelBase
         {
             m_invincibilityObject.SetActive(true);
             //开始手指动画
-            StarfingerAnimation();
+            StartfingerAnimation();
             //关闭门打开滴管面板
             m_closeDoorImage.raycastTarget = false;
         }
     }
 
-    private void StarfingerAnimation()
+    private void StartfingerAnimation()
     {
         if (!m_isFingerPlayed)
         {

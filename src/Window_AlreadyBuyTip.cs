@@ -1,7 +1,7 @@
 /*
  * Shows the hint pictures bought for the current mission and sells the next one for gold. A tip in
  * GameDataManager.tipData belongs to the mission when its ID minus (mission value + 1) * 1000
- * falls in 0 to 999, so mission value 2 owns IDs 3000 to 3999. Open calls ShowTyep, which picks
+ * falls in 0 to 999, so mission value 2 owns IDs 3000 to 3999. Open calls ShowType, which picks
  * the first-buy panel when no such tip is unlocked yet and the tips panel otherwise. On the tips
  * panel, imageStrList holds unlocked IDs as strings and nowIndex is the one shown. The previous
  * and next buttons move through that list, and pressing next past its end buys the tip CheckBuy
@@ -82,7 +82,7 @@ public class Window_AlreadyBuyTip : WindowBase
         info = null;
         Ad_Manager.Instance.HidenBottomBanner();
 	}
-	private void ShowTyep()
+	private void ShowType()
     {
         // The mission enum value plus one, times 1000, is the first tip ID of this mission.
         int firstTipID = (int)MissionManager.Instance.m_MissionNow.m_MissionName+1;
@@ -107,7 +107,7 @@ public class Window_AlreadyBuyTip : WindowBase
         {
             tipPanel.SetActive(false);
             firstBuyPanel.SetActive(true);
-			EnterFisrtTip();
+			EnterFirstTip();
         }
     }
     private void EnterTip()
@@ -277,7 +277,7 @@ public class Window_AlreadyBuyTip : WindowBase
     public override void Open()
     {
         base.Open();
-        ShowTyep();
+        ShowType();
         // The bottom banner shows only when GetQuidData returns true for this key.
         if (GameDataManager.GetQuidData("guid3")==true){
             Ad_Manager.Instance.ShowBottmBanner();
@@ -544,7 +544,7 @@ public class Window_AlreadyBuyTip : WindowBase
     /// With no candidate, the no-hint panel opens instead. The total gold label is updated either
     /// way, and the candidate, or null, is returned.
     /// </summary>
-    private TipsInfo EnterFisrtTip()
+    private TipsInfo EnterFirstTip()
     {
         TipsInfo nextTipsInfo = null;
 
@@ -603,9 +603,9 @@ public class Window_AlreadyBuyTip : WindowBase
     public void OnBtnBuyPuzzles()
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
-        // Calling EnterFisrtTip again gets the tip to buy and refreshes the panel text with its
+        // Calling EnterFirstTip again gets the tip to buy and refreshes the panel text with its
         // price.
-        TipsInfo nextTipsInfo = EnterFisrtTip();
+        TipsInfo nextTipsInfo = EnterFirstTip();
         if (nextTipsInfo == null)
         {
             return;
@@ -618,8 +618,8 @@ public class Window_AlreadyBuyTip : WindowBase
             RefreshToalGold();
             nextTipsInfo.unlock = true;
             SaveTipData();
-            // With the tip now unlocked, ShowTyep switches to the tips panel and shows it.
-            ShowTyep();
+            // With the tip now unlocked, ShowType switches to the tips panel and shows it.
+            ShowType();
             Window_Bag windowBag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
             if (windowBag != null)
             {

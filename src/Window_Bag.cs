@@ -169,7 +169,7 @@ public class Window_Bag : WindowBase
             {
                 if (info.m_BigSprite != null)
                 {
-                    if (m_LastItemSelect == null || !ContaionCombiInfo(m_LastItemSelect.m_Info, info))
+                    if (m_LastItemSelect == null || !ContainCombiInfo(m_LastItemSelect.m_Info, info))
                     {
                         OpenBig(info);
                         m_LastItemSelect = Item;
@@ -524,7 +524,7 @@ public class Window_Bag : WindowBase
     /// <param name="last"></param>
     /// <param name="now"></param>
     /// <returns></returns>
-    private bool ContaionCombiInfo(ItemInfo last, ItemInfo now)
+    private bool ContainCombiInfo(ItemInfo last, ItemInfo now)
     {
         for (int i = 0; i < m_CombiInfos.Length; i++)
         {
