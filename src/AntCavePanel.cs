@@ -33,7 +33,7 @@ public class AntCavePanel : LockBase
     {
         base.Btn_Open();
         //////判断是否已经解锁
-        if (GameDataManager.GetOpreationData(m_OpreationName))
+        if (GameDataManager.GetOperationData(m_OpreationName))
         {
             m_antImage.transform.localPosition = new Vector3(195, 158, 0);
         }
@@ -72,7 +72,7 @@ public class AntCavePanel : LockBase
         Sequence main = DOTween.Sequence();
 
 	    
-        if(!GameDataManager.GetOpreationData("SetM3PlugButton1")){
+        if(!GameDataManager.GetOperationData("SetM3PlugButton1")){
             waterAnimator(main,m_waterObject1);
             main.AppendCallback(()=>{
                 Window_Chat.ChargeStartChat("M3AntCaveLost",()=>{
@@ -84,7 +84,7 @@ public class AntCavePanel : LockBase
             return;
         }
 
-        if(!GameDataManager.GetOpreationData("SetM3PlugButton2")){
+        if(!GameDataManager.GetOperationData("SetM3PlugButton2")){
             waterAnimator(main,m_waterObject2);
            //打开找蚂蚁
             main.AppendCallback(()=>{
@@ -97,7 +97,7 @@ public class AntCavePanel : LockBase
             return;
         }
 
-        if(!GameDataManager.GetOpreationData("SetM3PlugButton3")){
+        if(!GameDataManager.GetOperationData("SetM3PlugButton3")){
             waterAnimator(main,m_waterObject3);
             main.AppendCallback(()=>{
                 Window_Chat.ChargeStartChat("M3AntCaveLost",()=>{
@@ -109,7 +109,7 @@ public class AntCavePanel : LockBase
         }
 
 
-        if(!GameDataManager.GetOpreationData("SetM3PlugButton4")){
+        if(!GameDataManager.GetOperationData("SetM3PlugButton4")){
             waterAnimator(main,m_waterObject4);
             main.AppendCallback(()=>{
                 Window_Chat.ChargeStartChat("M3AntCaveLost",()=>{

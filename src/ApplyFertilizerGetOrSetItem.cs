@@ -12,7 +12,7 @@ public class ApplyFertilizerGetOrSetItem : GetOrSetItem
     public override void OnPointerClick(PointerEventData eventData)
     {
         Debug.Log("OnPointerClick");
-        if (GameDataManager.GetOpreationData("M1FeedBirdButton"))
+        if (GameDataManager.GetOperationData("M1FeedBirdButton"))
             base.OnPointerClick(eventData);
     }
      public override void SmoothHandle()

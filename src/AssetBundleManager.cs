@@ -46,7 +46,7 @@ public class AssetBundleManager
     /// <summary>
     /// 是否还有资源包在加载
     /// </summary>
-    public bool IsLoadAseetBundle
+    public bool IsLoadAssetBundle
     {
         get
         {
@@ -108,7 +108,7 @@ public class AssetBundleManager
     /// </summary>
     public IEnumerator LoadAssetAsync<T>(AssetBundleNames BundleName, string AssetName, LoadFinishCallBack CallBack) where T : Object
     {
-        while (m_LoadingDic.ContainsKey(BundleName) && IsLoadAseetBundle)
+        while (m_LoadingDic.ContainsKey(BundleName) && IsLoadAssetBundle)
         {
             yield return null;
         }

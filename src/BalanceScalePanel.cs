@@ -43,7 +43,7 @@ public class BalanceScalePanel : LockBase {
 
     public override void Btn_Open() {
         base.Btn_Open();
-        if (GameDataManager.GetOpreationData(m_OpreationName)) {
+        if (GameDataManager.GetOperationData(m_OpreationName)) {
 
             m_topWeightImage.transform.DOLocalMoveY(116, 0);
         }

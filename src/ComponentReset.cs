@@ -18,7 +18,7 @@ public class ComponentReset : MonoBehaviour
     private void OnEnable()
     {
         if (string.IsNullOrEmpty(m_NeedPreOperation)
-            || GameDataManager.GetOpreationData(m_NeedPreOperation))
+            || GameDataManager.GetOperationData(m_NeedPreOperation))
         {
             if (!m_Lock.m_LockOpend)
             {
@@ -53,7 +53,7 @@ public class ComponentReset : MonoBehaviour
         if (!m_Lock.m_LockOpend)
         {
             if (string.IsNullOrEmpty(m_NeedPreOperation)
-            || GameDataManager.GetOpreationData(m_NeedPreOperation))
+            || GameDataManager.GetOperationData(m_NeedPreOperation))
             {
                 if(isPop)
                 {
@@ -69,7 +69,7 @@ public class ComponentReset : MonoBehaviour
 
     private IEnumerator ChargeCondition()
     {
-        while (!GameDataManager.GetOpreationData(m_NeedPreOperation))
+        while (!GameDataManager.GetOperationData(m_NeedPreOperation))
         {
             yield return null;
         }

@@ -20,7 +20,7 @@ public class ComponentSkip : MonoBehaviour
     private void OnEnable()
     {
         if (string.IsNullOrEmpty(m_NeedPreOperation)
-            || GameDataManager.GetOpreationData(m_NeedPreOperation))
+            || GameDataManager.GetOperationData(m_NeedPreOperation))
         {
             if (!m_Lock.m_LockOpend)
             {
@@ -56,7 +56,7 @@ public class ComponentSkip : MonoBehaviour
         if(!m_Lock.m_LockOpend)
         {
             if (string.IsNullOrEmpty(m_NeedPreOperation)
-            || GameDataManager.GetOpreationData(m_NeedPreOperation))
+            || GameDataManager.GetOperationData(m_NeedPreOperation))
             {
                 if (isPop)
                 {
@@ -72,7 +72,7 @@ public class ComponentSkip : MonoBehaviour
 
     private IEnumerator ChargeCondition()
     {
-        while (!GameDataManager.GetOpreationData(m_NeedPreOperation))
+        while (!GameDataManager.GetOperationData(m_NeedPreOperation))
         {
             yield return null;
         }

@@ -36,7 +36,7 @@ public class DoorPopPanel : MissionPanelBase
 
         for (int i = 0; i < m_SpellImages.Length; i++)
         {
-            if (GameDataManager.GetOpreationData("DrawSpell" + i))
+            if (GameDataManager.GetOperationData("DrawSpell" + i))
             {
                 m_SpellImages[i].Show();
                 m_MainSpellImages[i].Show();
@@ -49,7 +49,7 @@ public class DoorPopPanel : MissionPanelBase
     {
         base.Open();
         showInvincibilityObject();
-        if (GameDataManager.GetOpreationData(m_OpreationName))    //已开锁
+        if (GameDataManager.GetOperationData(m_OpreationName))    //已开锁
         {
             m_skipImage.gameObject.SetActive(false);
         }
@@ -58,7 +58,7 @@ public class DoorPopPanel : MissionPanelBase
     //出现无敌滴管对象
     private void showInvincibilityObject()
     {
-        if (GameDataManager.GetOpreationData("M2WoodenCabinetPane") && GameDataManager.GetOpreationData("M2UserPowderButton"))
+        if (GameDataManager.GetOperationData("M2WoodenCabinetPane") && GameDataManager.GetOperationData("M2UserPowderButton"))
         {
             m_invincibilityObject.SetActive(true);
             //开始手指动画
@@ -110,26 +110,26 @@ public class DoorPopPanel : MissionPanelBase
     {
         m_fingerImage.gameObject.SetActive(false);
         m_lineImage.gameObject.SetActive(false);
-        if (GameDataManager.GetOpreationData("DrawSpell" + index))  //重复
+        if (GameDataManager.GetOperationData("DrawSpell" + index))  //重复
         {
             return;
         }
-        if (index == 0 && !GameDataManager.GetOpreationData("M2WoodenCabinetPane"))
+        if (index == 0 && !GameDataManager.GetOperationData("M2WoodenCabinetPane"))
         {
             return;
         }
-        if (index == 1 && !GameDataManager.GetOpreationData("M2WoodenDeskPanel"))
+        if (index == 1 && !GameDataManager.GetOperationData("M2WoodenDeskPanel"))
         {
             return;
         }
-        if (index == 2 && !GameDataManager.GetOpreationData("M2StoneTablePanel"))
+        if (index == 2 && !GameDataManager.GetOperationData("M2StoneTablePanel"))
         {
             return;
         }
         GameDataManager.SaveOperationData("DrawSpell" + index);
         m_SpellImages[index].Show();
         m_MainSpellImages[index].Show();
-        if (GameDataManager.GetOpreationData("DrawSpell0") && GameDataManager.GetOpreationData("DrawSpell1") && GameDataManager.GetOpreationData("DrawSpell2"))
+        if (GameDataManager.GetOperationData("DrawSpell0") && GameDataManager.GetOperationData("DrawSpell1") && GameDataManager.GetOperationData("DrawSpell2"))
         {
             SaveOperation();
             m_skipImage.gameObject.SetActive(false);

@@ -167,7 +167,7 @@ public class DrawingLock : LockBase
     public override void Close()
     {
         base.Close();
-        if (!GameDataManager.GetOpreationData(m_OpreationName))   //未开锁
+        if (!GameDataManager.GetOperationData(m_OpreationName))   //未开锁
         {
             if (chooseIndex != -1)
             {

@@ -208,7 +208,7 @@ public static class GameDataManager
         }
     }
 
-    public static bool GetOpreationData(string key)
+    public static bool GetOperationData(string key)
     {
         string value;
         if (string.IsNullOrEmpty(key) || !m_OperationDic.TryGetValue(key, out value))

@@ -123,7 +123,7 @@ public class GameManager : MonoBehaviour
 
     private IEnumerator WaitForLoadAllAssetBundles()
     {
-        while (AssetBundleManager.Instance.IsLoadAseetBundle)
+        while (AssetBundleManager.Instance.IsLoadAssetBundle)
         {
             yield return null;
         }

@@ -20,7 +20,7 @@ public class GetBowlOrSetItem : GetOrSetItem
         {
             for (int i = 0; i < m_saveOperationName.Length; i++)
             {
-                if (GameDataManager.GetOpreationData(m_saveOperationName[i]))
+                if (GameDataManager.GetOperationData(m_saveOperationName[i]))
                 {
                     m_showSeqImage[i].Visiable();
                 }
@@ -67,7 +67,7 @@ public class GetBowlOrSetItem : GetOrSetItem
         m_showSeqImage[index].Show();
         for (int i = 0; i < m_saveOperationName.Length; i++)
         {
-            if (!GameDataManager.GetOpreationData(m_saveOperationName[i]))
+            if (!GameDataManager.GetOperationData(m_saveOperationName[i]))
             {
                 return;
             }

@@ -69,7 +69,7 @@ public class GetOrSetItem : OperationBase, IPointerClickHandler
         {
             if (!string.IsNullOrEmpty(m_NeedOperationName[i]))
             {
-                if (GameDataManager.GetOpreationData(m_NeedOperationName[i]) == false)
+                if (GameDataManager.GetOperationData(m_NeedOperationName[i]) == false)
                 {
                     if (i < m_NeedOperatioTextId.Length && !string.IsNullOrEmpty(m_NeedOperatioTextId[i]))
                     {

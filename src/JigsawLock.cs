@@ -126,7 +126,7 @@ public class JigsawLock : LockBase
 
     public override void Close() {
         base.Close();
-        if (!GameDataManager.GetOpreationData(m_OpreationName)) {
+        if (!GameDataManager.GetOperationData(m_OpreationName)) {
             if (chooseIndex != -1) {
                 m_shadow[chooseIndex].Shadow(0);
             }

@@ -22,7 +22,7 @@ public class LeftMoaiPanel : LockBase
     protected override void OpenInit()
     {
         base.OpenInit();
-        if (!string.IsNullOrEmpty(m_completeLockName) && GameDataManager.GetOpreationData(m_completeLockName))
+        if (!string.IsNullOrEmpty(m_completeLockName) && GameDataManager.GetOperationData(m_completeLockName))
         {
             m_bridgeImage.Show();
             m_treeImage.raycastTarget = true;
@@ -57,7 +57,7 @@ public class LeftMoaiPanel : LockBase
         {
             m_RayCastFalseImages[i].raycastTarget = true;
         }
-        if (GameDataManager.GetOpreationData(m_completeLockName))
+        if (GameDataManager.GetOperationData(m_completeLockName))
         {
             m_bridgeImage.Hide();
             m_treeImage.raycastTarget = false;
@@ -85,7 +85,7 @@ public class LeftMoaiPanel : LockBase
             }
         }
 
-        if (!string.IsNullOrEmpty(m_completeLockName) && GameDataManager.GetOpreationData(m_completeLockName))
+        if (!string.IsNullOrEmpty(m_completeLockName) && GameDataManager.GetOperationData(m_completeLockName))
         {
             m_bridgeImage.Show();
             m_treeImage.raycastTarget = true;

@@ -17,7 +17,7 @@ public class LighthouseGetOrSetItem : GetOrSetItem {
         for (int i = 0; i < m_NeedOperationName.Length; i++) {
             if (!string.IsNullOrEmpty(m_NeedOperationName[i])) {
                 //  判定操作完成
-                if (!GameDataManager.GetOpreationData(m_NeedOperationName[i])) {
+                if (!GameDataManager.GetOperationData(m_NeedOperationName[i])) {
                     if (i < m_NeedOperatioTextId.Length && !string.IsNullOrEmpty(m_NeedOperatioTextId[i])) {
                         UIRoot.Instance.ShowTop(m_NeedOperatioTextId[i]);
                     }
@@ -73,7 +73,7 @@ public class LighthouseGetOrSetItem : GetOrSetItem {
 	public override void Handle() {
 		base.Handle ();
         if (!string.IsNullOrEmpty(m_needCompleteName)) {
-            if (GameDataManager.GetOpreationData(m_needCompleteName)) {
+            if (GameDataManager.GetOperationData(m_needCompleteName)) {
                 m_doorImage.Visiable();
                 m_doorButton.raycastTarget = true;
             }
@@ -83,7 +83,7 @@ public class LighthouseGetOrSetItem : GetOrSetItem {
 	public override void SmoothHandle() {
 		base.SmoothHandle ();
         if (!string.IsNullOrEmpty(m_needCompleteName)) {
-            if (GameDataManager.GetOpreationData(m_needCompleteName)) {
+            if (GameDataManager.GetOperationData(m_needCompleteName)) {
                 m_doorImage.Show();
                 m_doorButton.raycastTarget = true;
             }

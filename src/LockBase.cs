@@ -19,7 +19,7 @@ public class LockBase : MissionPanelBase
     public override void Init()
     {
         //未开启时的状态, 已开启的由 MissionPanelBase 调 OpenInit
-        if (!GameDataManager.GetOpreationData(m_OpreationName))
+        if (!GameDataManager.GetOperationData(m_OpreationName))
             CloseInit();
         base.Init();
     }

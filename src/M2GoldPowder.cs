@@ -27,7 +27,7 @@ public class M2GoldPowder : GetOrSetItem
     //出现无敌滴管对象
     private void showInvincibilityObject()
     {
-        if (GameDataManager.GetOpreationData("M2StoneTablePanel") && GameDataManager.GetOpreationData("M2WoodenCabinetPane"))
+        if (GameDataManager.GetOperationData("M2StoneTablePanel") && GameDataManager.GetOperationData("M2WoodenCabinetPane"))
         {
             m_invincibilityObject.SetActive(true);
             //小烨：奥，<角色名字>，这个药剂不就是药剂师留给你的入门配方吗？

@@ -123,7 +123,7 @@ public class M3Player : MonoBehaviour
 
     public void StartGame()
     {
-        if (!GameDataManager.GetOpreationData("WatchChattilteGame"))
+        if (!GameDataManager.GetOperationData("WatchChattilteGame"))
         {
             Window_Chat.ChargeStartChat("tilteGame");
             gameObject.transform.localPosition = new Vector3(-292, -16, 0);

@@ -34,7 +34,7 @@ public class M5SpellPaper : BagPopBase
 
     public void InitSpell(int index)
     {
-        if (GameDataManager.GetOpreationData("DrawSpell" + index))
+        if (GameDataManager.GetOperationData("DrawSpell" + index))
         {
             return;
         }

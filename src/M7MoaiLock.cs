@@ -19,7 +19,7 @@ public class M7MoaiLock : LockBase
             m_Triggers[i].sprite = m_Sprites[m_Key[i]];
         }
         base.OpenInit();
-        if (GameDataManager.GetOpreationData("LeftMoaiPanel"))
+        if (GameDataManager.GetOperationData("LeftMoaiPanel"))
         {
             m_bridgeImage.Show();
             m_treeImage.raycastTarget = true;
@@ -70,7 +70,7 @@ public class M7MoaiLock : LockBase
 
     public override void LockOpen()
     {
-        if (GameDataManager.GetOpreationData("LeftMoaiPanel"))
+        if (GameDataManager.GetOperationData("LeftMoaiPanel"))
         {
             m_bridgeImage.Show();
             m_treeImage.raycastTarget = true;

@@ -15,7 +15,7 @@ public class Mission6 : MissionBase
 	{
 		base.InitOperation();
 
-		if (GameDataManager.GetOpreationData("PlayDisplacingsnakes") && !GameDataManager.GetOpreationData("GetM6EggOfWonder"))
+		if (GameDataManager.GetOperationData("PlayDisplacingsnakes") && !GameDataManager.GetOperationData("GetM6EggOfWonder"))
 		{
 			m_eggImage.gameObject.SetActive(true);
 		}

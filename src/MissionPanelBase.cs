@@ -24,7 +24,7 @@ public class MissionPanelBase : PanelBase
 
     public override void Init()
     {
-        if (GameDataManager.GetOpreationData(m_OpreationName))
+        if (GameDataManager.GetOperationData(m_OpreationName))
             OpenInit();
         base.Init();
         for (int i = 0; i < m_Operations.Length; i++)

@@ -21,7 +21,7 @@ public class MoreGetOrSetItem : GetOrSetItem
         {
             if (!string.IsNullOrEmpty(m_needCompleteName[i]))
             {
-                if (GameDataManager.GetOpreationData(m_needCompleteName[i]) == false)
+                if (GameDataManager.GetOperationData(m_needCompleteName[i]) == false)
                 {
                     return;
                 }
@@ -40,7 +40,7 @@ public class MoreGetOrSetItem : GetOrSetItem
         {
             if (!string.IsNullOrEmpty(m_needCompleteName[i]))
             {
-                if (GameDataManager.GetOpreationData(m_needCompleteName[i]) == false)
+                if (GameDataManager.GetOperationData(m_needCompleteName[i]) == false)
                 {
                     return;
                 }

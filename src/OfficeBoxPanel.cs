@@ -86,7 +86,7 @@ public class OfficeBoxPanel : LockMoveBase
     {
         base.Btn_Open();
 
-        m_boxOnObject.gameObject.SetActive(GameDataManager.GetOpreationData(m_OpreationName));
-        m_boxOffObject.gameObject.SetActive(!GameDataManager.GetOpreationData(m_OpreationName));
+        m_boxOnObject.gameObject.SetActive(GameDataManager.GetOperationData(m_OpreationName));
+        m_boxOffObject.gameObject.SetActive(!GameDataManager.GetOperationData(m_OpreationName));
     }
 }

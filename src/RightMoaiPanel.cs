@@ -23,7 +23,7 @@ public class RightMoaiPanel : LockBase
         base.OpenInit();
         if (!string.IsNullOrEmpty(m_completeLockName))
         {
-            if (GameDataManager.GetOpreationData(m_completeLockName) || GameDataManager.GetOpreationData("M7MoaiLock"))
+            if (GameDataManager.GetOperationData(m_completeLockName) || GameDataManager.GetOperationData("M7MoaiLock"))
             {
                 m_bridgeRastImage.Show();
             }
@@ -38,7 +38,7 @@ public class RightMoaiPanel : LockBase
             l_Bag.GetItem(GameDataManager.GetItemInfo(m_NeedItemName), true, true);
         }
 
-        if (!GameDataManager.GetOpreationData("M7MoaiLock"))
+        if (!GameDataManager.GetOperationData("M7MoaiLock"))
         {
             GameDataManager.SaveMissionData(m_OpreationName, "0");
         }
@@ -69,7 +69,7 @@ public class RightMoaiPanel : LockBase
             m_RayCastFalseImages[i].raycastTarget = true;
         }
 
-        if (!string.IsNullOrEmpty(m_completeLockName) && GameDataManager.GetOpreationData(m_completeLockName))
+        if (!string.IsNullOrEmpty(m_completeLockName) && GameDataManager.GetOperationData(m_completeLockName))
         {
             m_bridgeRastImage.Show();
         }

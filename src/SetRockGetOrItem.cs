@@ -10,7 +10,7 @@ public class SetRockGetOrItem : GetOrSetItem
     public override void Handle()
     {
         base.Handle();
-        if (GameDataManager.GetOpreationData(m_FinishOperationName))
+        if (GameDataManager.GetOperationData(m_FinishOperationName))
         {
             for (int i = 0; i < m_wordImage.Length; i++)
             {
@@ -31,7 +31,7 @@ public class SetRockGetOrItem : GetOrSetItem
 
     private void showImage()
     {
-        if (GameDataManager.GetOpreationData(m_FinishOperationName))
+        if (GameDataManager.GetOperationData(m_FinishOperationName))
         {
             for (int i = 0; i < m_wordImage.Length; i++)
             {

@@ -16,7 +16,7 @@ public class StoneMillPanel : BagPopBase
 	public override void Init(params string[] paramter)
 	{
 		base.Init(paramter);
-		if (GameDataManager.GetOpreationData("StoneMillPanel") && !GameDataManager.GetOpreationData("SetCompoundImage"))
+		if (GameDataManager.GetOperationData("StoneMillPanel") && !GameDataManager.GetOperationData("SetCompoundImage"))
 		{
 			m_millObject.SetActive(false);
 			m_compoundImage.raycastTarget = true;

@@ -163,7 +163,7 @@ public class Window_AlreadyBuyTip : WindowBase
 						int unLockIndex = -1;
 					// Looks for the first unlocked tip whose conditions are not all met and shows
 					// it; each condition is a comma-separated key checked with
-					// GameDataManager.GetOpreationData, and one false key counts as unmet.
+					// GameDataManager.GetOperationData, and one false key counts as unmet.
 					for (int i =0;i< imageStrList.Count;i++){
 						int ID = -1;
 							int.TryParse(imageStrList[i], out ID);
@@ -173,7 +173,7 @@ public class Window_AlreadyBuyTip : WindowBase
 							bool haveData = true;
 							for (int k = 0; k < conditionStrs.Length; k++)
 							{
-								if (GameDataManager.GetOpreationData(conditionStrs[k]) == false)
+								if (GameDataManager.GetOperationData(conditionStrs[k]) == false)
 								{
 									haveData = false;
 								}
@@ -469,7 +469,7 @@ public class Window_AlreadyBuyTip : WindowBase
                     bool haveData = true;
                     for (int k = 0; k < conditionStrs.Length; k++)
                     {
-                        if (GameDataManager.GetOpreationData(conditionStrs[k]) == false)
+                        if (GameDataManager.GetOperationData(conditionStrs[k]) == false)
                         {
                             haveData = false;
                         }
@@ -566,7 +566,7 @@ public class Window_AlreadyBuyTip : WindowBase
                     bool haveData = true;
                     for (int k = 0; k < conditionStrs.Length; k++)
                     {
-                        if (GameDataManager.GetOpreationData(conditionStrs[k]) == false)
+                        if (GameDataManager.GetOperationData(conditionStrs[k]) == false)
                         {
                             haveData = false;
                         }

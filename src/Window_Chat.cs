@@ -54,7 +54,7 @@ public class Window_Chat : WindowBase
     /// </summary>
     public static bool ChargeStartChat(string ParagraphId, System.Action finishedCallBack = null, bool IsSave = true)
     {
-        if (GameDataManager.GetOpreationData("WatchChat" + ParagraphId))
+        if (GameDataManager.GetOperationData("WatchChat" + ParagraphId))
         {
             return false;
         }
@@ -83,7 +83,7 @@ public class Window_Chat : WindowBase
     /// <returns></returns>
     public static bool ChargeStartChat(string ParagraphId, Sprite BgSprite, bool IsSave = true)
     {
-        if (GameDataManager.GetOpreationData("WatchChat" + ParagraphId))
+        if (GameDataManager.GetOperationData("WatchChat" + ParagraphId))
         {
             return false;
         }

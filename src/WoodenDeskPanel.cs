@@ -28,7 +28,7 @@ public class WoodenDeskPanel : LockBase
     //触发交换提示书的顺序
     public override void Btn_TriggerClick(int index)
     {
-        if (!GameDataManager.GetOpreationData("M2RockLeftButton") || !GameDataManager.GetOpreationData("M2RockRightButton"))
+        if (!GameDataManager.GetOperationData("M2RockLeftButton") || !GameDataManager.GetOperationData("M2RockRightButton"))
         {
             return;
         }

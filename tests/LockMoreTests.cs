@@ -29,7 +29,7 @@ public class LockMoreTests
         Assert.Equal(new Vector2(0, 0), Cao.m_trans.anchoredPosition);
         Assert.Equal(0, Cao.m_NowPosX);
         Assert.True(Box.m_LockOpend);
-        Assert.True(GameDataManager.GetOpreationData("LockMoreBoxOpen"));
+        Assert.True(GameDataManager.GetOperationData("LockMoreBoxOpen"));
 
         Box.LockReset();
         Assert.Equal(new Vector2(48, 0), Cao.m_trans.anchoredPosition);

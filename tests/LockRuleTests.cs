@@ -125,7 +125,7 @@ public class LockRuleTests
         Assert.False(Cave.m_entranceIButton.raycastTarget);
 
         Cave.LockReset();
-        Assert.False(GameDataManager.GetOpreationData("SetM3PlugButton1"));
+        Assert.False(GameDataManager.GetOperationData("SetM3PlugButton1"));
         Assert.True(Cave.plugButton[0].raycastTarget);
     }
 
@@ -150,7 +150,7 @@ public class LockRuleTests
         Moai.Btn_GetCrystalBall();
         Game.Wait();
         Assert.True(Bag.IsContain("M6Roller"));
-        Assert.False(GameDataManager.GetOpreationData("LockRuleMoaiOpen"));
+        Assert.False(GameDataManager.GetOperationData("LockRuleMoaiOpen"));
         Assert.Equal(0, Moai.m_bridgeImage.color.a, 3);
         Assert.True(Moai.m_lakeImage.raycastTarget);
     }
@@ -163,15 +163,15 @@ public class LockRuleTests
         Moai.Btn_SetCrystalBall();
         Game.Wait(3);
         Assert.True(Moai.m_LockOpend);
-        Assert.False(GameDataManager.GetOpreationData("LockRuleTakeDown"));
+        Assert.False(GameDataManager.GetOperationData("LockRuleTakeDown"));
         EndChat();
 
         GameDataManager.SaveOperationData("M7MoaiLock");
         Moai.Btn_GetCrystalBall();
         Game.Wait();
         Assert.True(Bag.IsContain("M6Mattock"));
-        Assert.True(GameDataManager.GetOpreationData("LockRuleMoaiRightOpen"));
-        Assert.True(GameDataManager.GetOpreationData("LockRuleTakeDown"));
+        Assert.True(GameDataManager.GetOperationData("LockRuleMoaiRightOpen"));
+        Assert.True(GameDataManager.GetOperationData("LockRuleTakeDown"));
         Assert.True(Chatting);
     }
 

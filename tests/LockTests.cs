@@ -39,7 +39,7 @@ public class LockTests
         Assert.False(UIRoot.Instance.m_SkipReset.m_BtnSkip.gameObject.activeSelf);
         Assert.True(Game.Window<Window_Chat>(WindowName.Window_Chat).gameObject.activeInHierarchy);
         GameDataManager.GetMissionDatas(7);
-        Assert.True(GameDataManager.GetOpreationData("LockCodeOpen"));
+        Assert.True(GameDataManager.GetOperationData("LockCodeOpen"));
     }
 
     [Fact]
@@ -82,7 +82,7 @@ public class LockTests
         Assert.Equal("2", Swap.m_Texts[0].text);
         Assert.Equal(-1, Swap.m_NowSelect);
         Assert.True(Swap.m_LockOpend);
-        Assert.True(GameDataManager.GetOpreationData("LockSwapOpen"));
+        Assert.True(GameDataManager.GetOperationData("LockSwapOpen"));
     }
 
     [Fact]

@@ -150,7 +150,7 @@ public class MenuTests
         Assert.False(Active(WindowName.Window_CW));
         Assert.Equal(-1, GameDataManager.LastMission);
         GameDataManager.GetMissionDatas(1);
-        Assert.False(GameDataManager.GetOpreationData("MenuOp"));
+        Assert.False(GameDataManager.GetOperationData("MenuOp"));
         Assert.True(GameDataManager.GetSetttingData("Mission1"));
     }
 
@@ -175,7 +175,7 @@ public class MenuTests
         Game.Restart();
         Assert.False(GameDataManager.GetSetttingData("Mission1"));
         GameDataManager.GetMissionDatas(1);
-        Assert.False(GameDataManager.GetOpreationData("MenuOp"));
+        Assert.False(GameDataManager.GetOperationData("MenuOp"));
     }
 
     [Fact]

@@ -67,13 +67,13 @@ public class PlayMoreTests
         DrawSpell Spell = Door.GetComponentInChildren<DrawSpell>();
         int[] Spell2 = { -1, 1, 0, 1, 1, 1, 0, 0, -1, -1, 0, -1, 1, -1, 0, 0, -1, 1 };
         DrawPath(Spell, Spell2);
-        Assert.False(GameDataManager.GetOpreationData("DrawSpell2"));
+        Assert.False(GameDataManager.GetOperationData("DrawSpell2"));
 
         GameDataManager.SaveOperationData("M2StoneTablePanel");
         DrawPath(Spell, -1, 1, 0, 1, 1, 1);
-        Assert.False(GameDataManager.GetOpreationData("DrawSpell2"));
+        Assert.False(GameDataManager.GetOperationData("DrawSpell2"));
         DrawPath(Spell, Spell2);
-        Assert.True(GameDataManager.GetOpreationData("DrawSpell2"));
+        Assert.True(GameDataManager.GetOperationData("DrawSpell2"));
         Assert.Equal(1, Door.m_SpellImages[2].color.a);
         Assert.Equal(0, Door.m_SpellImages[0].color.a);
 
@@ -81,11 +81,11 @@ public class PlayMoreTests
         Door.Skip();
         Assert.True(Game.Window<Window_CW>(WindowName.Window_CW).gameObject.activeInHierarchy);
         Assert.Equal(2, GameDataManager.Gold);
-        Assert.False(GameDataManager.GetOpreationData("PlayMoreDoorOpen"));
+        Assert.False(GameDataManager.GetOperationData("PlayMoreDoorOpen"));
         GameDataManager.Gold = 5;
         Door.Skip();
         Assert.Equal(2, GameDataManager.Gold);
-        Assert.True(GameDataManager.GetOpreationData("PlayMoreDoorOpen"));
+        Assert.True(GameDataManager.GetOperationData("PlayMoreDoorOpen"));
         Assert.False(Door.m_skipImage.gameObject.activeSelf);
     }
 
@@ -98,17 +98,17 @@ public class PlayMoreTests
         GameObject Dust = Obj.transform.Find("Dust").gameObject, Paint = Obj.transform.Find("Paint").gameObject;
         Assert.True(InputSimulator.Drag(Dust, new Vector2(10, 0)));
         Assert.Equal(LanguageManager.Instance.GetText("2_1"), UIRoot.Instance.m_TopText.text);
-        Assert.False(GameDataManager.GetOpreationData("PlayMoreDusted"));
+        Assert.False(GameDataManager.GetOperationData("PlayMoreDusted"));
 
         Game.Click(Play.Give("PlayMoreCloth").gameObject);
         InputSimulator.Drag(Dust, new Vector2(10, 0));
-        Assert.True(GameDataManager.GetOpreationData("PlayMoreDusted"));
+        Assert.True(GameDataManager.GetOperationData("PlayMoreDusted"));
         Assert.False(Play.Bag.IsContain("PlayMoreCloth"));
         Assert.False(Dust.GetComponent<Image>().enabled);
 
         Game.Click(Play.Give("PlayMoreBrush").gameObject);
         InputSimulator.Drag(Paint, new Vector2(10, 0));
-        Assert.True(GameDataManager.GetOpreationData("PlayMorePainted"));
+        Assert.True(GameDataManager.GetOperationData("PlayMorePainted"));
         Assert.True(Play.Bag.IsContain("PlayMoreBrush"));
         Assert.False(Paint.GetComponent<Image>().raycastTarget);
     }
@@ -122,7 +122,7 @@ public class PlayMoreTests
         Game.Wait();
         Image MarkA = Obj.transform.Find("MarkA").GetComponent<Image>(), MarkB = Obj.transform.Find("MarkB").GetComponent<Image>();
         Game.Click(Obj.transform.Find("A").gameObject);
-        Assert.True(GameDataManager.GetOpreationData("PlayMoreA"));
+        Assert.True(GameDataManager.GetOperationData("PlayMoreA"));
         Assert.Equal(1, MarkA.color.a);
         Game.Click(Obj.transform.Find("B").gameObject);
         Assert.Equal(0, MarkB.color.a);

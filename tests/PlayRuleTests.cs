@@ -47,7 +47,7 @@ public class PlayRuleTests
     {
         GameObject Obj = Start("PlayRuleOps");
         Assert.True(InputSimulator.Click(Obj.transform.Find("Pot").gameObject));
-        Assert.False(GameDataManager.GetOpreationData("PlayRulePot"));
+        Assert.False(GameDataManager.GetOperationData("PlayRulePot"));
         foreach (string Name in new[] { "Bird", "Altar", "Bomb", "Mill" })
         {
             Assert.True(InputSimulator.Click(Obj.transform.Find(Name).gameObject), Name);
@@ -75,7 +75,7 @@ public class PlayRuleTests
         }
 
         Assert.True(InputSimulator.Click(Obj.transform.Find("Pot").gameObject));
-        Assert.True(GameDataManager.GetOpreationData("PlayRulePot"));
+        Assert.True(GameDataManager.GetOperationData("PlayRulePot"));
         Game.Wait(4);
         Assert.Equal(1, Img(Obj, "Pot").color.a);
         Game.Wait(2);
@@ -123,7 +123,7 @@ public class PlayRuleMoreTests
     {
         GameObject Obj = Start();
         Tap(Obj, "Rock");
-        Assert.True(GameDataManager.GetOpreationData("PlayRuleRock"));
+        Assert.True(GameDataManager.GetOperationData("PlayRuleRock"));
         Assert.Equal(0, Obj.transform.Find("Word").GetComponent<Image>().color.a);
         GameDataManager.SaveOperationData("PlayRuleRockDone");
         Tap(Obj, "Rock");
@@ -143,10 +143,10 @@ public class PlayRuleMoreTests
         Tap(Obj, "Tower");
         Assert.True(Play.Chat.gameObject.activeInHierarchy);
         Play.EndChat();
-        Assert.False(GameDataManager.GetOpreationData("PlayRuleTower"));
+        Assert.False(GameDataManager.GetOperationData("PlayRuleTower"));
         Select("M5BlueRoundMagicStone");
         Tap(Obj, "Tower");
-        Assert.True(GameDataManager.GetOpreationData("PlayRuleTower"));
+        Assert.True(GameDataManager.GetOperationData("PlayRuleTower"));
         // the lighthouse gives its items but never removes any
         Assert.True(Play.Bag.IsContain("PlayRuleLens"));
         Assert.False(Door.raycastTarget);
@@ -183,11 +183,11 @@ public class PlayRuleMoreTests
         Image Rice = Obj.transform.Find("Rice").GetComponent<Image>(), Bean = Obj.transform.Find("Bean").GetComponent<Image>();
         Assert.Equal(0, Rice.color.a);
         Tap(Obj, "Bowl");
-        Assert.False(GameDataManager.GetOpreationData("PlayRuleRiceIn"));
+        Assert.False(GameDataManager.GetOperationData("PlayRuleRiceIn"));
         Select("PlayRuleRice");
         Tap(Obj, "Bowl");
         Assert.False(Play.Bag.IsContain("PlayRuleRice"));
-        Assert.True(GameDataManager.GetOpreationData("PlayRuleRiceIn"));
+        Assert.True(GameDataManager.GetOperationData("PlayRuleRiceIn"));
         Assert.Equal(1, Rice.color.a);
         Assert.Equal(0, Bean.color.a);
         Assert.False(Play.Bag.IsContain("PlayRuleSoup"));
@@ -201,7 +201,7 @@ public class PlayRuleMoreTests
         Select("PlayRuleBean");
         Tap(Obj, "Bowl");
         Assert.True(Play.Bag.IsContain("PlayRuleSoup"));
-        Assert.True(GameDataManager.GetOpreationData("PlayRuleBowl"));
+        Assert.True(GameDataManager.GetOperationData("PlayRuleBowl"));
     }
 }
 
@@ -273,9 +273,9 @@ public class PlayRulePopTests
         Assert.False(Play.Bag.IsContain("M6Roller"));
         Assert.True(Mill.m_millObject.activeSelf);
         Game.Wait(4);
-        Assert.False(GameDataManager.GetOpreationData("StoneMillPanel"));
+        Assert.False(GameDataManager.GetOperationData("StoneMillPanel"));
         Game.Wait(3);
-        Assert.True(GameDataManager.GetOpreationData("StoneMillPanel"));
+        Assert.True(GameDataManager.GetOperationData("StoneMillPanel"));
         Assert.False(Mill.m_millObject.activeSelf);
         Assert.True(Img(Mill, "Compound").raycastTarget);
         Assert.Equal(1, Img(Mill, "Compound").color.a);
@@ -294,7 +294,7 @@ public class PlayRulePopTests
         Assert.Equal(1, Img(Paper, "S1").color.a);
         Assert.Equal(0, Img(Paper, "S0").color.a);
         Assert.False(Paper.m_DrawPanel.activeSelf);
-        Assert.True(GameDataManager.GetOpreationData("DrawSpell1"));
+        Assert.True(GameDataManager.GetOperationData("DrawSpell1"));
         Paper.m_DrawPanel.SetActive(true);
         Paper.InitSpell(1);
         Assert.True(Paper.m_DrawPanel.activeSelf);
@@ -327,7 +327,7 @@ public class PlayRuleSkipTests
         Game.Click(Skip);
         Assert.True(Box.m_LockOpend);
         Assert.Equal(4, GameDataManager.Gold);
-        Assert.True(GameDataManager.GetOpreationData("PlayRuleSkipOpen"));
+        Assert.True(GameDataManager.GetOperationData("PlayRuleSkipOpen"));
         Assert.False(Skip.activeSelf);
     }
 }

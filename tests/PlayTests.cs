@@ -75,11 +75,11 @@ public class PlayChatTests
         Assert.Equal(LanguageManager.Instance.GetText("2_2"), Window.m_ContentText.text);
         Assert.NotEmpty(Window.m_ChNameTexts[0].text);
         Assert.NotEmpty(Window.m_ChNameTexts[1].text);
-        Assert.False(GameDataManager.GetOpreationData("WatchChat2"));
+        Assert.False(GameDataManager.GetOperationData("WatchChat2"));
 
         Game.Click(Window.m_MaskImage.gameObject);
         Assert.False(Window.gameObject.activeInHierarchy);
-        Assert.True(GameDataManager.GetOpreationData("WatchChat2"));
+        Assert.True(GameDataManager.GetOperationData("WatchChat2"));
 
         int Called = 0;
         Assert.False(Window_Chat.ChargeStartChat("2", () => Called++));
@@ -87,7 +87,7 @@ public class PlayChatTests
         Game.Wait(10);
         Play.EndChat();
         Assert.Equal(1, Called);
-        Assert.False(GameDataManager.GetOpreationData("WatchChat3"));
+        Assert.False(GameDataManager.GetOperationData("WatchChat3"));
 
         // a chat over a picture runs no callback of an earlier chat
         Assert.True(Window_Chat.ChargeStartChat("4", (Sprite)null, false));
@@ -112,10 +112,10 @@ public class PlayOperationTests
 
         Game.Click(Door);
         Assert.Equal(LanguageManager.Instance.GetText("2_1"), UIRoot.Instance.m_TopText.text);
-        Assert.False(GameDataManager.GetOpreationData("PlayDoor"));
+        Assert.False(GameDataManager.GetOperationData("PlayDoor"));
 
         Assert.True(InputSimulator.Click(Key));
-        Assert.True(GameDataManager.GetOpreationData("PlayKeyFound"));
+        Assert.True(GameDataManager.GetOperationData("PlayKeyFound"));
         Assert.True(Bag.IsContain("PlayKey"));
         Assert.True(Key.activeSelf);
         Game.Wait(1.5f);
@@ -123,14 +123,14 @@ public class PlayOperationTests
 
         Game.Click(Door);
         Assert.Equal(LanguageManager.Instance.GetText("2_2"), UIRoot.Instance.m_TopText.text);
-        Assert.False(GameDataManager.GetOpreationData("PlayDoor"));
+        Assert.False(GameDataManager.GetOperationData("PlayDoor"));
 
         BagItem KeyItem;
         Assert.True(Bag.GetItem("PlayKey", out KeyItem));
         Game.Click(KeyItem.gameObject);
         Assert.True(Bag.IsSelect("PlayKey"));
         Game.Click(Door);
-        Assert.True(GameDataManager.GetOpreationData("PlayDoor"));
+        Assert.True(GameDataManager.GetOperationData("PlayDoor"));
         Assert.False(Bag.IsContain("PlayKey"));
         Assert.False(Bag.IsContain("PlayMap"));
         Assert.True(Bag.IsContain("PlayGem"));
@@ -196,7 +196,7 @@ public class PlayBagTests
         Assert.False(Bag.IsContain("PlayRod"));
         Assert.False(Bag.IsContain("PlayLine"));
         Assert.True(Bag.IsSelect("PlayFishingRod"));
-        Assert.True(GameDataManager.GetOpreationData("PlayFishingRod"));
+        Assert.True(GameDataManager.GetOperationData("PlayFishingRod"));
         Assert.False(Bag.m_CSIcon.enabled);
 
         Tap("PlayBox");
@@ -300,7 +300,7 @@ public class PlaySceneTests
         Game.Click(Obj.transform.Find("Talk").gameObject);
         Assert.True(Play.Chat.gameObject.activeInHierarchy);
         Play.EndChat();
-        Assert.False(GameDataManager.GetOpreationData("WatchChat3"));
+        Assert.False(GameDataManager.GetOperationData("WatchChat3"));
 
         BagItem Lamp = Play.Bag.GetItem(GameDataManager.GetItemInfo("PlayLamp"), false);
         Game.Click(Lamp.gameObject);
@@ -331,11 +331,11 @@ public class PlaySceneTests
         Game.Click(Rug.gameObject);
         Game.Wait(1.5f);
         Assert.Equal(300, Rug.anchoredPosition.x, 1);
-        Assert.True(GameDataManager.GetOpreationData("PlayRug"));
+        Assert.True(GameDataManager.GetOperationData("PlayRug"));
         Game.Click(Rug.gameObject);
         Game.Wait(1.5f);
         Assert.Equal(0, Rug.anchoredPosition.x, 1);
-        Assert.False(GameDataManager.GetOpreationData("PlayRug"));
+        Assert.False(GameDataManager.GetOperationData("PlayRug"));
     }
 }
 
