@@ -17,7 +17,6 @@ public class ApplyFertilizerGetOrSetItem : GetOrSetItem
     }
      public override void SmoothHandle()
      {    
-         Window_Bag bag =  WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
           Debug.Log("SmoothHandle");
           for (int i = 0; i < m_RayCastFalseImages.Length; i++)
           {

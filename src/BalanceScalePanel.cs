@@ -175,7 +175,6 @@ public class BalanceScalePanel : LockBase {
 
     // 删除天平上的砝码
     private void removeWeight() {
-        int weight = getWeight();
         Window_Bag window_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
         for (int i = 0; i < m_MyKey.Length; i++) {
             if (m_MyKey[i] != 0) {
@@ -310,7 +309,6 @@ public class BalanceScalePanel : LockBase {
 
     // 删除天平上的砝码
     private void removeLeftWeight() {
-        int weight = getWeight();
         Window_Bag window_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
         for (int i = 0; i < m_leftWeightWeight.Length; i++) {
             if (m_leftWeightWeight[i] != 0) {
@@ -359,7 +357,6 @@ public class BalanceScalePanel : LockBase {
     }
     // 删除天平上的砝码
     private void removeRightWeight() {
-        int weight = getWeight();
         Window_Bag window_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
         for (int i = 0; i < m_rightWeightWeight.Length; i++) {
             if (m_rightWeightWeight[i] != 0) {

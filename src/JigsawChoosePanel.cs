@@ -45,7 +45,6 @@ public class JigsawChoosePanel : LockBase {
     /// <param name="index">触发区域索引</param>
     public override void Btn_TriggerClick(int index) {
         SoundManager.Instance.PlayEffect(m_touchSoundName);
-        int groupIndex = index / groupCount;
         if (m_MyKey[index] == 0) {
             // 先判断,当前组里面有没有勾
             int lastIndex = getLastIndex(index);

@@ -14,7 +14,6 @@ public class Mission1 : MissionBase {
     {
         m_MatchWidthScale = Screen.width / 1136.0f;
         m_illustration.SetCompleteAction(IllustrationComplete);
-        Vector2 fullScreenSize = UIRoot.Instance.m_FullScreenSize;
         base.Init(Name);
         m_illustration.Open();
         if (GameDataManager.GetQuidData("guid01")&&!GameDataManager.GetQuidData("guid03"))
