@@ -40,7 +40,7 @@ public class StoreItem : MonoBehaviour
 
     private void LanguageTitle()
     {
-        string strTitle = LanguageManager.Instance.GetText("204");
+        string strTitle = LanguageManager.Instance.GetText(((int)TextID.BtnBuyGold).ToString());
         int goldnum = IAPManager.Instance.IAP_Config.GetBuyNumByProduct_ID(productId);
         mTitle.text = strTitle.Replace("[num]", goldnum.ToString());
     }
